@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Spawns one pooled power-up of the configured type. Types whose data has m_IncludeInBuild off are
+/// never placed.
+/// </summary>
+public class AssetsLoader_PowerUp : AssetsLoader
+{
+    public enum PowerUpType
+    {
+        CoinMagnet = 1,
+        Invincibility = 2,
+        Multiplier = 3,
+        Random = 4,
+
+    }
+
+
+    [Header("Assets To Spawn")]
+    public PowerUpType mPowerUpType;
+
+    public override void Awake()
+    {
+        base.Awake();
+
+        mAssetType = AssetsType.PowerUp;
+    }
+
+    public override void SpawnAssets()
+    {
+        base.SpawnAssets();
+        PowerUpType _powerUpType = mPowerUpType;
+        // Each power-up included in the build adds 10 entries holding its enum value, so included
+        // types are equally likely. With two included, the list has 20 entries and each has 1/2
+        // odds. The values 1, 2 and 3 must stay aligned with PowerUpType.
+        if (mPowerUpType == PowerUpType.Random)
+        {
+            List<int> _powerUpFromEasyToHardCompletion = new List<int>();
+            //Add Powerups only if there in the configuration
+            if(Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.Magnet).m_IncludeInBuild)
+                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(1); }
+            if(Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.Invincible).m_IncludeInBuild)
+                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(2); }
+            if(Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.CoinMultiplier).m_IncludeInBuild)
+                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(3); }
+
+            // Range excludes its maximum, so the index stays within 0..Count-1.
+            _powerUpType = (PowerUpType)_powerUpFromEasyToHardCompletion[UnityEngine.Random.Range(0, _powerUpFromEasyToHardCompletion.Count)];
+        }
+
+        GameObject goPowerUp = null;
+
+        switch (_powerUpType)
+        {
+            case PowerUpType.CoinMagnet:
+                ToyBoxData.PowerupData _magnet = Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.Magnet);
+                // The build flag is checked again here, so a fixed type that is excluded from the
+                // build spawns nothing.
+                if(_magnet.m_IncludeInBuild)
+                    goPowerUp = PoolManager.Instance.GetObjectForType("PowerUp_Magnet");
+                break;
+
+            case PowerUpType.Invincibility:
+                ToyBoxData.PowerupData _invicible = Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.Invincible);
+                if (_invicible.m_IncludeInBuild)
+                    goPowerUp = PoolManager.Instance.GetObjectForType("PowerUp_Invincibility");
+                break;
+
+            case PowerUpType.Multiplier:
+                ToyBoxData.PowerupData _multiplier = Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.CoinMultiplier);
+                if (_multiplier.m_IncludeInBuild)
+                    goPowerUp = PoolManager.Instance.GetObjectForType("PowerUp_MultiplierCoin");
+                break;
+        }
+        // Stays null when the chosen power-up is excluded, and then nothing is parented or placed.
+        if (goPowerUp != null)
+        {
+            goPowerUp.transform.SetParent(GameManager.Instance.m_InteractiveHolder);
+            goPowerUp.transform.rotation = transform.rotation;
+            Vector3 vPos = transform.position;
+            vPos.z = 0.0f;
+            goPowerUp.transform.position = vPos;
+        }
+    }
+}

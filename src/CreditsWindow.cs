@@ -1,0 +1,25 @@
+using DaltaZo;
+using UnityEngine;
+
+public class CreditsWindow : DRAVATRO_LayerWindow.Window
+{
+    private WindowID.ID oNextScreen;
+
+    public void OnClick_Back()
+    {
+        // Set before Close so that WindowClosed opens the main menu.
+        oNextScreen = WindowID.ID.MainMenuWindow;
+        Close(false);
+    }
+
+    protected override void WindowClosed()
+    {
+        Close(false);
+
+        // NONE means nothing opens after the credits.
+        if (oNextScreen != WindowID.ID.NONE)
+        {
+            Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.AddWindow(oNextScreen);
+        }
+    }
+}
