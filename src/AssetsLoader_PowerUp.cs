@@ -39,11 +39,11 @@ public class AssetsLoader_PowerUp : AssetsLoader
         {
             List<int> _powerUpFromEasyToHardCompletion = new List<int>();
             //Add Powerups only if there in the configuration
-            if(Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.Magnet).m_IncludeInBuild)
+            if(Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.Magnet).m_IncludeInBuild)
                 for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(1); }
-            if(Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.Invincible).m_IncludeInBuild)
+            if(Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.Invincible).m_IncludeInBuild)
                 for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(2); }
-            if(Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.CoinMultiplier).m_IncludeInBuild)
+            if(Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.CoinMultiplier).m_IncludeInBuild)
                 for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(3); }
 
             // Range excludes its maximum, so the index stays within 0..Count-1.
@@ -55,7 +55,7 @@ public class AssetsLoader_PowerUp : AssetsLoader
         switch (_powerUpType)
         {
             case PowerUpType.CoinMagnet:
-                ToyBoxData.PowerupData _magnet = Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.Magnet);
+                ToyBoxData.PowerupData _magnet = Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.Magnet);
                 // The build flag is checked again here, so a fixed type that is excluded from the
                 // build spawns nothing.
                 if(_magnet.m_IncludeInBuild)
@@ -63,13 +63,13 @@ public class AssetsLoader_PowerUp : AssetsLoader
                 break;
 
             case PowerUpType.Invincibility:
-                ToyBoxData.PowerupData _invicible = Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.Invincible);
+                ToyBoxData.PowerupData _invicible = Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.Invincible);
                 if (_invicible.m_IncludeInBuild)
                     goPowerUp = PoolManager.Instance.GetObjectForType("PowerUp_Invincibility");
                 break;
 
             case PowerUpType.Multiplier:
-                ToyBoxData.PowerupData _multiplier = Singleton<PowerupManager>.Instance.GetUpgradeData(PowerupType.CoinMultiplier);
+                ToyBoxData.PowerupData _multiplier = Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.CoinMultiplier);
                 if (_multiplier.m_IncludeInBuild)
                     goPowerUp = PoolManager.Instance.GetObjectForType("PowerUp_MultiplierCoin");
                 break;

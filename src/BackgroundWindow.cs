@@ -25,7 +25,7 @@ public class BackgroundWindow : DRAVATRO_LayerWindow.Window
     {
         // FadeIn must run before opening to choose the follow-up window. NONE opens only the
         // background.
-        if (m_NextScreen != WindowID.ID.NONE)
+        if (m_NextScreen != WindowID.ID.None)
         {
             Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.AddWindow(m_NextScreen);
         }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class BuildingParalaxWindow : DRAVATRO_LayerWindow.Window
 {
-    public static WindowID.ID m_NextWindow = WindowID.ID.NONE;
+    public static WindowID.ID m_NextWindow = WindowID.ID.None;
     public static SceneID.ID m_NextScene;
 
     public Image m_ProgressImage;

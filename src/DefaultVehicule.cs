@@ -150,7 +150,7 @@ public class DefaultVehicule : Vehicule
 		// Any other MonkeyType plays no landing sound.
 		if (!i_Backflipped)
 		{
-			if (Driver.m_UniqueID == MonkeyType.Monkey)
+			if (Driver.m_UniqueID == MonkeyType.Spider)
 			{
 				AudioManager.Instance.Play(AudioID_Global.game_monkey_land);
 			}
@@ -167,7 +167,7 @@ public class DefaultVehicule : Vehicule
 		}
 		else
 		{
-			if (Driver.m_UniqueID == MonkeyType.Monkey)
+			if (Driver.m_UniqueID == MonkeyType.Spider)
 			{
 				AudioManager.Instance.Play(AudioID_Global.game_monkey_landflip);
 			}
@@ -190,7 +190,7 @@ public class DefaultVehicule : Vehicule
 		StopRunAudio();
 		m_Jumping = true;
 	
-		if (Driver.m_UniqueID == MonkeyType.Monkey)
+		if (Driver.m_UniqueID == MonkeyType.Spider)
 		{
 			AudioManager.Instance.Play(AudioID_Global.game_monkey_jump);
 		}
@@ -272,7 +272,7 @@ public class DefaultVehicule : Vehicule
 	public override void SetAudio()
 	{
 		// Any other driver type keeps the previous run and sprint clips.
-		if (Driver.m_UniqueID == MonkeyType.Monkey)
+		if (Driver.m_UniqueID == MonkeyType.Spider)
 		{
 			m_CurrentRunAudio = AudioID_Global.game_monkey_run;
 			m_CurrentSprintAudio = AudioID_Global.game_monkey_sprint;

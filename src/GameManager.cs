@@ -238,7 +238,7 @@ public class GameManager : Singleton<GameManager>
             Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.AddWindow(DaltaZo.WindowID.ID.ChallengePopup, null);
             m_ChallengePopup = Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.GetWindow(DaltaZo.WindowID.ID.ChallengePopup) as ChallengePopup;
         }
-        m_Player.m_SM.SetState(Player.StateMachine.State.Run);
+        m_Player.m_SM.SetState((int)Player.States.SLIDE);
         m_Player.m_CurrentVehicule.SetAnimationSpeed(1f, true);
         m_Player.m_CurrentVehicule.SetIdleAnimation();
         // Releases the kinematic lock set in IntroBoulderDone.
@@ -385,7 +385,7 @@ public class GameManager : Singleton<GameManager>
         if(m_Player.m_CurrentVehicule.CarriedMonkeysCount == 4)
             Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.AllAboard, mAmount);
 
-        if(m_Player.m_SM.CurrentState == Player.StateMachine.State.FreeFly)
+        if(m_Player.m_SM.CurrentState == (int)Player.States.FLY)
             Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.MileHighClub, mAmount);
     }
 
@@ -436,7 +436,7 @@ public class GameManager : Singleton<GameManager>
         // Picking up any coin restarts the PoorFish progress.
         Singleton<BadgeManager>.Instance.NotifyReset(BadgeID.ID.PoorFish);
         Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.CoinsFlying, (float)coins);
-        if(m_Player.m_SM.CurrentState == Player.StateMachine.State.FreeFly)
+        if(m_Player.m_SM.CurrentState == (int)Player.States.FLY)
             Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.AerialCash, (float)coins);
 
         if(m_Player.m_PowerupInventory.GetPowerupByName(PowerupType.Magnet) != null)

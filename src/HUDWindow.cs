@@ -237,8 +237,8 @@ public class HUDWindow : Window {
 
     private void OnPowerup(Powerup i_Powerup)
     {
-        // MultiUse powerups produce no log line.
-        if (i_Powerup.m_UniqueName != PowerupType.MultiUse)
+        // The landing boost, granted on every landing, produces no log line.
+        if (i_Powerup.m_UniqueName != PowerupType.Landing)
         {
             ToyBoxData.PowerupData data = PowerupManager.Instance.GetLatestUpgradeData(i_Powerup.m_UniqueName);
 

@@ -30,7 +30,7 @@ public class MonkeyTrigger : MonoBehaviour
                     Singleton<BadgeManager>.Instance.NotifyReset(BadgeID.ID.MonkeyFree);
                     // Only these three types have a pickup sound; any other type is collected
                     // silently.
-                    if (mMonkey.m_UniqueID == MonkeyType.Curious)
+                    if (mMonkey.m_UniqueID == MonkeyType.Spider)
                     {
                         Singleton<RenneVan.AudioManager>.Instance.Play(RenneVan.AudioID_Global.game_monkey_collected);
                     }

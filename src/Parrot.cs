@@ -323,10 +323,10 @@ public class Parrot : InteractiveElement
     {
         if (m_SM.CurrentState == (int)States.IDLE || m_SM.CurrentState == (int)States.HUNT)
         {
-           if (i_Player.m_SM.CurrentState != (int)Player.State.DEAD &&
-               i_Player.m_SM.CurrentState != (int)Player.State.FLY &&
-               i_Player.m_SM.CurrentState != (int)Player.State.AIRSHOOT &&
-               i_Player.m_SM.CurrentState != (int)Player.State.OUTRO)
+           if (i_Player.m_SM.CurrentState != (int)Player.States.DEAD &&
+               i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
+               i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
+               i_Player.m_SM.CurrentState != (int)Player.States.DEAD)
             {
                 transform.SetParent(i_Player.m_CurrentVehicule.m_ParrotSeat.transform);
                 transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
@@ -353,10 +353,10 @@ public class Parrot : InteractiveElement
     {
         if (m_SM.CurrentState == (int)States.IDLE)
         {
-            if (i_Player.m_SM.CurrentState != (int)Player.State.DEAD &&
-               i_Player.m_SM.CurrentState != (int)Player.State.FLY &&
-               i_Player.m_SM.CurrentState != (int)Player.State.AIRSHOOT &&
-               i_Player.m_SM.CurrentState != (int)Player.State.OUTRO)
+            if (i_Player.m_SM.CurrentState != (int)Player.States.DEAD &&
+               i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
+               i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
+               i_Player.m_SM.CurrentState != (int)Player.States.DEAD)
             {
                 ((ParrotHuntState)GetState((int)States.HUNT)).m_Player = i_Player;
                 // HUNT's target is assigned before the switch, so its first update has a player.
@@ -370,10 +370,10 @@ public class Parrot : InteractiveElement
         {
             if (m_SM.CurrentState == (int)States.IDLE)
             {
-                if (i_Player.m_SM.CurrentState != (int)Player.State.DEAD &&
-                   i_Player.m_SM.CurrentState != (int)Player.State.FLY &&
-                   i_Player.m_SM.CurrentState != (int)Player.State.AIRSHOOT &&
-                   i_Player.m_SM.CurrentState != (int)Player.State.OUTRO)
+                if (i_Player.m_SM.CurrentState != (int)Player.States.DEAD &&
+                   i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
+                   i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
+                   i_Player.m_SM.CurrentState != (int)Player.States.DEAD)
                 {
                     ((ParrotHuntState)GetState((int)States.HUNT)).m_Player = i_Player;
                     m_SM.SetState((int)States.HUNT);
@@ -389,7 +389,7 @@ public class Parrot : InteractiveElement
     {
         if (m_SM.CurrentState == (int)States.HUNT)
         {
-            if (i_Player.m_SM.CurrentState != (int)Player.State.DEAD)
+            if (i_Player.m_SM.CurrentState != (int)Player.States.DEAD)
             {
                 m_SM.SetState((int)States.IDLE);
             }

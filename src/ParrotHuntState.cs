@@ -21,10 +21,10 @@ public class ParrotHuntState : State
         base.OnFixedUpdate();
 
         // As soon as the player can't be caught, the parrot gives up and returns to IDLE.
-        if (m_Player.m_SM.CurrentState != (int)Player.State.DEAD &&
-            m_Player.m_SM.CurrentState != (int)Player.State.FLY &&
-            m_Player.m_SM.CurrentState != (int)Player.State.AIRSHOOT &&
-            m_Player.m_SM.CurrentState != (int)Player.State.OUTRO)
+        if (m_Player.m_SM.CurrentState != (int)Player.States.DEAD &&
+            m_Player.m_SM.CurrentState != (int)Player.States.FLY &&
+            m_Player.m_SM.CurrentState != (int)Player.States.FLY &&
+            m_Player.m_SM.CurrentState != (int)Player.States.DEAD)
         {
             Rotate();
             Move();

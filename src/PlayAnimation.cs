@@ -159,6 +159,6 @@ public class PlayAnimation : MonoBehaviour
 	IEnumerator PlayIdle(AnimInfo i_Info)
 	{
 		yield return new WaitForSeconds(i_Info.m_AnimIn.length);
-		i_Info.m_Anim.Play(i_Info.m_AnimIdle);
+		i_Info.m_Anim.Play(i_Info.m_AnimIdle.name);
 	}
 }

@@ -576,7 +576,7 @@ public class Player : MonoBehaviour {
     /// <param name="i_Monkey">The new driver.</param>
     private void OnDriverChanged(Monkey i_Monkey)
     {
-        if (m_CurrentVehicule.m_UniqueID == VehiculeType.BikeInternal)
+        if (m_CurrentVehicule.m_UniqueID == VehiculeType.None)
         {
             m_PowerupInventory.transform.SetParent(m_CurrentVehicule.Driver.m_PowerUpPosition, false);
             m_PowerupInventory.transform.localPosition = Vector3.zero;

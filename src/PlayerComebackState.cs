@@ -1,7 +1,7 @@
 using UnityEngine;
 using RenneVan;
 /// <summary>
-/// Turns the fish back to the slope after a crash or bump, then returns to RUN.
+/// Turns the fish back to the slope after a crash or bump, then returns to SLIDE.
 /// </summary>
 public class PlayerComebackState : State
 {
@@ -34,16 +34,16 @@ public class PlayerComebackState : State
         m_Timer += Time.deltaTime;
 
         // Si on se retourne suite à un crash, on attend un peu avant de se replacer.
-        if (m_Player.m_CurrentVehicule.m_UniqueID == VehiculeType.Type.Default)
+        if (m_Player.m_CurrentVehicule.m_UniqueID == VehiculeType.Default)
         {
-            // The snap starts on the second frame, but the timer counts from entry, so RUN follows
+            // The snap starts on the second frame, but the timer counts from entry, so SLIDE follows
             // m_CrashComebackTime seconds after entering.
             if (!m_FirstFrame)
             {
                 m_Player.FaceSlope();
                 if (m_Timer >= m_Player.m_CrashComebackTime)
                 {
-                    m_Player.m_SM.SetState((int)Player.States.RUN);
+                    m_Player.m_SM.SetState((int)Player.States.SLIDE);
                 }
             }
         }
@@ -55,7 +55,7 @@ public class PlayerComebackState : State
             m_Player.SmoothFaceSlope(m_Player.m_GetUpSpeed);
             if (m_Player.IsFacingSlope())
             {
-                m_Player.m_SM.SetState((int)Player.States.RUN);
+                m_Player.m_SM.SetState((int)Player.States.SLIDE);
 
             }
         }

@@ -36,7 +36,7 @@ public class PlayerCrashState : State
         m_Player.SmoothDecceleration(m_Player.m_CrashSpeed);
         if (m_Player.CurrentSpeed < 1.0f)
         {
-            m_Player.m_SM.SetState((int)Player.States.DEATH);
+            m_Player.m_SM.SetState((int)Player.States.RECOVER);
         }
     }
 

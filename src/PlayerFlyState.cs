@@ -60,9 +60,9 @@ public class PlayerFlyState : State
         m_Timer += Time.deltaTime;
 
         // Keeps the parrot in FLY for the whole carry.
-        if (m_Flyer.m_SM.CurrentState != (int)Parrot.States.FLY)
+        if (m_Flyer.m_SM.CurrentState != (int)Parrot.States.CARRY)
         {
-            m_Flyer.m_SM.SetState((int)Parrot.States.FLY);
+            m_Flyer.m_SM.SetState((int)Parrot.States.CARRY);
         }
 
         // The flight ends after the maximum duration or once the ground is farther below than the

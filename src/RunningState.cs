@@ -116,7 +116,7 @@ public class RunningState : MonoBehaviour
             Monkey lMonkey = GetComponent<Monkey>();
             if (lMonkey != null)
             {
-                if (lMonkey.m_UniqueID == MonkeyType.Curious)
+                if (lMonkey.m_UniqueID == MonkeyType.Spider)
                 {
                     Singleton<RenneVan.AudioManager>.Instance.Play(RenneVan.AudioID_Global.game_monkey_appears);
                 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-using ToyBoxData;
+using static ToyBoxData;
 using System.Collections.Generic;
 
 /// <summary>

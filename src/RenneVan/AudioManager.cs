@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace RenneVan
@@ -128,5 +129,99 @@ namespace RenneVan
         /// The trailing comma is valid C#, so an entry can be appended without editing this line.
         /// </summary>
         ui_popup_out,
+    }
+
+    /// <summary>
+    /// Plays the game's sounds, one AudioSource per sound id. Music (ids starting with "mu") loops; other
+    /// sounds stop after their clip's length. MuteAll mutes every source, present and future.
+    /// </summary>
+    public class AudioManager : Singleton<AudioManager>
+    {
+        private readonly Dictionary<AudioID_Global, AudioSource> m_Sources = new Dictionary<AudioID_Global, AudioSource>();
+        private readonly Dictionary<AudioSource, float> m_Remaining = new Dictionary<AudioSource, float>();
+        private bool m_Muted = false;
+
+        public void Play(AudioID_Global i_ID, Transform i_Parent = null)
+        {
+            if (i_ID == AudioID_Global.NONE)
+            {
+                return;
+            }
+            AudioSource source = GetSource(i_ID);
+            source.Play();
+            if (!source.loop)
+            {
+                m_Remaining[source] = source.clip.length;
+            }
+        }
+
+        public void Play(string i_ID)
+        {
+            AudioID_Global id;
+            if (System.Enum.TryParse(i_ID, out id))
+            {
+                Play(id);
+            }
+        }
+
+        public void Stop(AudioID_Global i_ID)
+        {
+            AudioSource source;
+            if (m_Sources.TryGetValue(i_ID, out source))
+            {
+                source.Stop();
+                m_Remaining.Remove(source);
+            }
+        }
+
+        public bool IsPlaying(AudioID_Global i_ID)
+        {
+            AudioSource source;
+            return m_Sources.TryGetValue(i_ID, out source) && source.isPlaying;
+        }
+
+        public bool IsMuted
+        {
+            get { return m_Muted; }
+        }
+
+        public void MuteAll(bool i_Mute)
+        {
+            m_Muted = i_Mute;
+            foreach (AudioSource source in m_Sources.Values)
+            {
+                source.mute = i_Mute;
+            }
+        }
+
+        private AudioSource GetSource(AudioID_Global i_ID)
+        {
+            AudioSource source;
+            if (!m_Sources.TryGetValue(i_ID, out source))
+            {
+                GameObject go = new GameObject(i_ID.ToString());
+                go.transform.SetParent(transform, false);
+                source = go.AddComponent<AudioSource>();
+                source.clip = new AudioClip();
+                source.clip.name = i_ID.ToString();
+                source.loop = i_ID.ToString().StartsWith("mu");
+                source.mute = m_Muted;
+                m_Sources[i_ID] = source;
+            }
+            return source;
+        }
+
+        private void Update()
+        {
+            foreach (AudioSource source in new List<AudioSource>(m_Remaining.Keys))
+            {
+                m_Remaining[source] -= Time.deltaTime;
+                if (m_Remaining[source] <= 0f)
+                {
+                    source.Stop();
+                    m_Remaining.Remove(source);
+                }
+            }
+        }
     }
 }

@@ -1,0 +1,110 @@
+// The start of the game outside the engine: it does the engine's part and no more. It creates the
+// ApplicationManager object (as the first scene would), runs frames, and reads commands on standard input:
+//   frames N                       advance N frames (1/60 s each)
+//   CLASS METHOD [ARG...]          call a public method of a live script of that class, as a button would
+//   back                           the device's Back key
+//   show                           print the open windows and the texts they show
+//   online on|off                  the network as the reachability check sees it
+// Each command is followed by one frame. It ends on Application.Quit or at the end of input.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using DRAVATRO_LayerWindow;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        if (args.Length >= 2 && args[0] == "--save") Application.persistentDataPath = args[1];
+        Engine.SceneLoaded += scene => Console.WriteLine("scene loaded: " + scene);
+
+        new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
+        Engine.Frame();
+
+        string line;
+        while (!Application.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e)
+            {
+                Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message);
+            }
+            Console.WriteLine("windows: " + OpenWindows());
+        }
+        if (Application.HasQuit) Console.WriteLine("application quit");
+        Show();
+        return 0;
+    }
+
+    private static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "frames":
+                Engine.Frames(int.Parse(words[1]));
+                return;
+            case "back":
+                WindowManager.Instance.OnBackButton();
+                break;
+            case "show":
+                Show();
+                return;
+            case "online":
+                InternetReachabilityVerifier.Instance.status = words[1] == "on" ? InternetReachabilityVerifier.Status.NetVerified : InternetReachabilityVerifier.Status.Offline;
+                Application.internetReachability = words[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                break;
+            default:
+                Call(words[0], words[1], words.Skip(2).ToArray());
+                break;
+        }
+        Engine.Frame();
+    }
+
+    private static void Call(string className, string methodName, string[] args)
+    {
+        MonoBehaviour target = Engine.FindAll<MonoBehaviour>().LastOrDefault(b => b.GetType().Name == className && b.gameObject.activeInHierarchy);
+        if (target == null) throw new InvalidOperationException("no active " + className);
+        MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+        if (method == null) throw new InvalidOperationException(className + " has no public " + methodName + " taking " + args.Length + " arguments");
+        object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
+        method.Invoke(target, values);
+    }
+
+    private static object Parse(string text, Type type)
+    {
+        if (type.IsEnum) return Enum.Parse(type, text);
+        if (type == typeof(string)) return text;
+        return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    private static string OpenWindows()
+    {
+        return WindowManager.Exists() ? string.Join(", ", WindowManager.Instance.Windows.Select(w => w.m_ID)) : string.Empty;
+    }
+
+    private static void Show()
+    {
+        if (!WindowManager.Exists()) return;
+        foreach (Window window in WindowManager.Instance.Windows)
+        {
+            Console.WriteLine("[" + window.m_ID + "]");
+            foreach (TMPro.TMP_Text text in window.GetComponentsInChildren<TMPro.TMP_Text>())
+            {
+                if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.name + ": " + text.text);
+            }
+            foreach (UnityEngine.UI.Text text in window.GetComponentsInChildren<UnityEngine.UI.Text>())
+            {
+                if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.name + ": " + text.text);
+            }
+        }
+    }
+}

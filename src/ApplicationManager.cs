@@ -1,0 +1,37 @@
+using DaltaZo;
+using DRAVATRO_LayerWindow;
+using UnityEngine;
+
+/// <summary>
+/// The start of the game, as its first scene: creates the managers, kept across scene loads (the save is
+/// loaded as they register with SaveGameManager), then opens the main menu.
+/// </summary>
+public class ApplicationManager : Singleton<ApplicationManager>
+{
+    /// <summary>The managers, in the order they are created.</summary>
+    private static readonly System.Type[] s_Managers =
+    {
+        typeof(SaveGameManager),
+        typeof(RenneVan.AudioManager),
+        typeof(LocalizationManager),
+        typeof(OptionsManager),
+        typeof(ProfileManager),
+        typeof(InternetReachabilityVerifier),
+        typeof(WindowManager),
+    };
+
+    public bool m_PoolLoaded = false;
+
+    public override void Awake()
+    {
+        m_DontDestroyOnLoad = true;
+        base.Awake();
+
+        foreach (System.Type type in s_Managers)
+        {
+            Prefabs.Create(type).transform.SetParent(transform, false);
+        }
+
+        WindowManager.Instance.AddWindow(WindowID.ID.MainMenuWindow);
+    }
+}

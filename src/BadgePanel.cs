@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// One badge in the badge carousel.
+/// </summary>
+public class BadgePanel : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using DRAVATRO_LayerWindow;
+
+/// <summary>
+/// Shows the current challenge before the run.
+/// </summary>
+public class ChallengePopup : Window
+{
+}

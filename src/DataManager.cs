@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's data assets, loaded from Resources.
+/// </summary>
+public class DataManager : Singleton<DataManager>
+{
+    [System.Serializable]
+    public class StageDifficulty
+    {
+        public float m_DistanceToAchieve;
+        public List<int> m_AvailableWorldPart = new List<int>();
+        public List<int> m_RandomSegment = new List<int>();
+    }
+
+    public static bool InTestMode = false;
+    public static bool TestStage = false;
+    public static int StageTest = 0;
+
+    public ToyBoxData ToyBoxData;
+    public PatternData PatternData;
+    public StageData StageData;
+    public StageDataNight StageDataNight;
+    public WorldPartTesterData WorldPartTesterData;
+}

@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using DaltaZo;
+using DRAVATRO_LayerWindow;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test gets a fresh engine and its own save folder, removed afterwards.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string m_SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = m_SaveFolder;
+    }
+
+    public virtual void Dispose()
+    {
+        Engine.Reset();
+        if (Directory.Exists(m_SaveFolder)) Directory.Delete(m_SaveFolder, true);
+    }
+
+    /// <summary>Starts the game as the host does, and runs its first frames.</summary>
+    protected void StartGame()
+    {
+        new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
+        Engine.Frames(2);
+    }
+
+    /// <summary>Quits and starts again on the same save folder, as a second launch would.</summary>
+    protected void Restart()
+    {
+        Engine.Reset();
+        StartGame();
+    }
+
+    protected static T Window<T>(WindowID.ID i_ID) where T : Window
+    {
+        return WindowManager.Instance.GetWindow(i_ID) as T;
+    }
+}
