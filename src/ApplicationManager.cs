@@ -12,9 +12,16 @@ public class ApplicationManager : Singleton<ApplicationManager>
     private static readonly System.Type[] s_Managers =
     {
         typeof(SaveGameManager),
+        typeof(DataManager),
         typeof(RenneVan.AudioManager),
         typeof(LocalizationManager),
         typeof(OptionsManager),
+        typeof(ProgressionManager),
+        typeof(MonkeyManager),
+        typeof(VehiculeManager),
+        typeof(PowerupManager),
+        typeof(TutorialManager),
+        typeof(BadgeManager),
         typeof(ProfileManager),
         typeof(InternetReachabilityVerifier),
         typeof(WindowManager),

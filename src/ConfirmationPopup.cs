@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A question with a title, a text and an optional icon. Accepting calls callback_Accept, then closes;
-/// cancelling (or Back) only closes.
+/// cancelling only closes. Back is left to the window below.
 /// </summary>
 public class ConfirmationPopup : Window
 {
@@ -42,11 +42,5 @@ public class ConfirmationPopup : Window
     public void OnClick_Cancel()
     {
         Close();
-    }
-
-    public override bool OnBackButton()
-    {
-        OnClick_Cancel();
-        return true;
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The game's data assets, loaded from Resources.
+/// The game's data assets, loaded from Resources when the manager wakes.
 /// </summary>
 public class DataManager : Singleton<DataManager>
 {
@@ -23,4 +23,14 @@ public class DataManager : Singleton<DataManager>
     public StageData StageData;
     public StageDataNight StageDataNight;
     public WorldPartTesterData WorldPartTesterData;
+
+    public override void Awake()
+    {
+        base.Awake();
+        ToyBoxData = Resources.Load<ToyBoxData>("ToyBoxData");
+        PatternData = Resources.Load<PatternData>("PatternData");
+        StageData = Resources.Load<StageData>("StageData");
+        StageDataNight = Resources.Load<StageDataNight>("StageDataNight");
+        WorldPartTesterData = Resources.Load<WorldPartTesterData>("WorldPartTesterData");
+    }
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The players' profiles, kept in the save under this class's name: the list, and which one is current.
+/// The managers that keep a part of the current profile are loaded from it, and write back to it before a save.
 /// </summary>
 public class ProfileManager : Singleton<ProfileManager>
 {
@@ -35,6 +36,33 @@ public class ProfileManager : Singleton<ProfileManager>
         m_Profiles = new List<Profile>();
         m_Profiles.Add(new Profile());
         m_CurrentIndex = 0;
+        LoadManagers();
+    }
+
+    private void LoadManagers()
+    {
+        Profile profile = CurrentProfile;
+        Singleton<MonkeyManager>.Instance.Reset();
+        Singleton<MonkeyManager>.Instance.LoadProfile(profile.m_MonkeyInfo);
+        Singleton<VehiculeManager>.Instance.Reset();
+        Singleton<VehiculeManager>.Instance.LoadProfile(profile.m_VehiculeInfo);
+        Singleton<PowerupManager>.Instance.Reset();
+        Singleton<PowerupManager>.Instance.LoadProfile(profile.m_PowerupInfo);
+        Singleton<TutorialManager>.Instance.LoadProfile(profile.m_TutorialInfo);
+        Singleton<BadgeManager>.Instance.ClearEarnedBadge();
+        Singleton<BadgeManager>.Instance.LoadProfile(profile.m_BadgeInfo);
+        Singleton<ProgressionManager>.Instance.GetLevelInfo(0).m_BestDistance = (int)profile.m_BestDistanceDay;
+        Singleton<ProgressionManager>.Instance.GetLevelInfo(1).m_BestDistance = (int)profile.m_BestDistanceNight;
+    }
+
+    private void SaveManagers()
+    {
+        Profile profile = CurrentProfile;
+        profile.m_MonkeyInfo = Singleton<MonkeyManager>.Instance.SaveProfile();
+        profile.m_VehiculeInfo = Singleton<VehiculeManager>.Instance.SaveProfile();
+        profile.m_PowerupInfo = Singleton<PowerupManager>.Instance.SaveProfile();
+        profile.m_TutorialInfo = Singleton<TutorialManager>.Instance.SaveProfile();
+        profile.m_BadgeInfo = Singleton<BadgeManager>.Instance.SaveProfile();
     }
 
     public void LoadGame(BinaryReader i_Reader)
@@ -48,10 +76,12 @@ public class ProfileManager : Singleton<ProfileManager>
             DravatroSerializerClass<Profile>.Read(i_Reader, out profile);
             m_Profiles.Add(profile);
         }
+        LoadManagers();
     }
 
     public void SaveGame(BinaryWriter i_Writer)
     {
+        SaveManagers();
         i_Writer.Write(m_Profiles.Count);
         i_Writer.Write(m_CurrentIndex);
         foreach (Profile profile in m_Profiles)
@@ -72,7 +102,9 @@ public class ProfileManager : Singleton<ProfileManager>
     /// <summary>Makes the profile at i_Index the current one, and saves.</summary>
     public void SwitchProfile(int i_Index)
     {
+        SaveManagers();
         m_CurrentIndex = i_Index;
+        LoadManagers();
         Singleton<SaveGameManager>.Instance.SaveAllData();
     }
 
@@ -80,6 +112,7 @@ public class ProfileManager : Singleton<ProfileManager>
     public void ResetData()
     {
         m_Profiles[m_CurrentIndex] = new Profile();
+        LoadManagers();
     }
 
     public void MergeProfile(Profile i_Profile)

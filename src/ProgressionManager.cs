@@ -12,5 +12,10 @@ public class ProgressionManager : Singleton<ProgressionManager>
 
     public int m_CurrentLevel = 0;
 
-    public LevelInfo GetLevelInfo(int i_Level) { throw new System.NotImplementedException(); }
+    private readonly LevelInfo[] m_Levels = { new LevelInfo(), new LevelInfo() };
+
+    public LevelInfo GetLevelInfo(int i_Level)
+    {
+        return m_Levels[i_Level];
+    }
 }

@@ -66,6 +66,11 @@ public class SaveGameManager : Singleton<SaveGameManager>
         }
     }
 
+    private void OnApplicationQuit()
+    {
+        SaveAllData();
+    }
+
     /// <summary>The version of the slot being read, or the current version outside a load.</summary>
     public int GetCurrentFileVersion()
     {

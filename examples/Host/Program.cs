@@ -1,11 +1,11 @@
 // The start of the game outside the engine: it does the engine's part and no more. It creates the
 // ApplicationManager object (as the first scene would), runs frames, and reads commands on standard input:
 //   frames N                       advance N frames (1/60 s each)
-//   CLASS METHOD [ARG...]          call a public method of a live script of that class, as a button would
+//   CLASS[#N] METHOD [ARG...]      call a public method of a live script of that class (the N-th, from 0), as a button would
 //   back                           the device's Back key
 //   show                           print the open windows and the texts they show
 //   online on|off                  the network as the reachability check sees it
-// Each command is followed by one frame. It ends on Application.Quit or at the end of input.
+// Each command is followed by one frame. It ends on Application.Quit, or at the end of input, which quits.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -37,10 +37,13 @@ public static class Program
                 Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
                 Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message);
             }
+            foreach (string url in Application.OpenedURLs) Console.WriteLine("opened URL: " + url);
+            Application.OpenedURLs.Clear();
             Console.WriteLine("windows: " + OpenWindows());
         }
         if (Application.HasQuit) Console.WriteLine("application quit");
         Show();
+        Application.Quit();
         return 0;
     }
 
@@ -70,7 +73,9 @@ public static class Program
 
     private static void Call(string className, string methodName, string[] args)
     {
-        MonoBehaviour target = Engine.FindAll<MonoBehaviour>().LastOrDefault(b => b.GetType().Name == className && b.gameObject.activeInHierarchy);
+        string[] parts = className.Split('#');
+        MonoBehaviour[] live = Engine.FindAll<MonoBehaviour>().Where(b => b.GetType().Name == parts[0] && b.gameObject.activeInHierarchy).ToArray();
+        MonoBehaviour target = parts.Length > 1 ? live.ElementAtOrDefault(int.Parse(parts[1])) : live.LastOrDefault();
         if (target == null) throw new InvalidOperationException("no active " + className);
         MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
@@ -104,6 +109,10 @@ public static class Program
             foreach (UnityEngine.UI.Text text in window.GetComponentsInChildren<UnityEngine.UI.Text>())
             {
                 if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + text.name + ": " + text.text);
+            }
+            foreach (UnityEngine.UI.Image image in window.GetComponentsInChildren<UnityEngine.UI.Image>())
+            {
+                if (image.sprite != null && image.enabled) Console.WriteLine("  " + image.name + ": [" + image.sprite.name + "]");
             }
         }
     }

@@ -125,11 +125,14 @@ namespace DRAVATRO_LayerWindow
             Destroy(i_Window.gameObject);
         }
 
-        /// <summary>The device's Back key: handed to the top window.</summary>
+        /// <summary>The device's Back key: handed to the top window, then to the ones below until one handles it.</summary>
         public bool OnBackButton()
         {
-            Window top = m_Windows.LastOrDefault(w => w != null && !w.IsClosed);
-            return top != null && top.OnBackButton();
+            foreach (Window window in Windows.Reverse())
+            {
+                if (!window.IsClosed && window.OnBackButton()) return true;
+            }
+            return false;
         }
     }
 }
