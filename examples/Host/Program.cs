@@ -35,7 +35,7 @@ public static class Program
             catch (Exception e)
             {
                 Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message);
+                Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message + (Environment.GetEnvironmentVariable("HOST_TRACE") != null ? inner.StackTrace : ""));
             }
             foreach (string url in Application.OpenedURLs) Console.WriteLine("opened URL: " + url);
             Application.OpenedURLs.Clear();
