@@ -24,6 +24,7 @@ public class ApplicationManager : Singleton<ApplicationManager>
         typeof(BadgeManager),
         typeof(ProfileManager),
         typeof(InternetReachabilityVerifier),
+        typeof(MovieManager),
         typeof(WindowManager),
     };
 

@@ -5,6 +5,8 @@
 //   back                           the device's Back key
 //   show                           print the open windows and the texts they show
 //   online on|off                  the network as the reachability check sees it
+//   send CLASS METHOD [ARG]        deliver a message to the object of a live script of that class, as the
+//                                  engine does for animation events and device reports
 // Each command is followed by one frame. It ends on Application.Quit, or at the end of input, which quits.
 using System;
 using System.Globalization;
@@ -18,7 +20,7 @@ public static class Program
     public static int Main(string[] args)
     {
         if (args.Length >= 2 && args[0] == "--save") Application.persistentDataPath = args[1];
-        Engine.SceneLoaded += scene => Console.WriteLine("scene loaded: " + scene);
+        Engine.SceneLoaded += OnSceneLoaded;
 
         new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
         Engine.Frame();
@@ -47,6 +49,16 @@ public static class Program
         return 0;
     }
 
+    /// <summary>
+    /// Scenes are not written. The pool loader scene holds only its PoolSwitcher, put in place here; the
+    /// other scenes are reported.
+    /// </summary>
+    private static void OnSceneLoaded(string scene)
+    {
+        Console.WriteLine("scene loaded: " + scene);
+        if (scene == "PoolLoader") Prefabs.Create<PoolSwitcher>();
+    }
+
     private static void Run(string[] words)
     {
         switch (words[0])
@@ -64,6 +76,9 @@ public static class Program
                 InternetReachabilityVerifier.Instance.status = words[1] == "on" ? InternetReachabilityVerifier.Status.NetVerified : InternetReachabilityVerifier.Status.Offline;
                 Application.internetReachability = words[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
                 break;
+            case "send":
+                Find(words[1]).gameObject.SendMessage(words[2], words.Length > 3 ? words[3] : null);
+                break;
             default:
                 Call(words[0], words[1], words.Skip(2).ToArray());
                 break;
@@ -71,12 +86,19 @@ public static class Program
         Engine.Frame();
     }
 
-    private static void Call(string className, string methodName, string[] args)
+    /// <summary>The live, active script of that class: the last one made, or the N-th from 0 with CLASS#N.</summary>
+    private static MonoBehaviour Find(string className)
     {
         string[] parts = className.Split('#');
         MonoBehaviour[] live = Engine.FindAll<MonoBehaviour>().Where(b => b.GetType().Name == parts[0] && b.gameObject.activeInHierarchy).ToArray();
         MonoBehaviour target = parts.Length > 1 ? live.ElementAtOrDefault(int.Parse(parts[1])) : live.LastOrDefault();
         if (target == null) throw new InvalidOperationException("no active " + className);
+        return target;
+    }
+
+    private static void Call(string className, string methodName, string[] args)
+    {
+        MonoBehaviour target = Find(className);
         MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
         if (method == null) throw new InvalidOperationException(className + " has no public " + methodName + " taking " + args.Length + " arguments");

@@ -97,14 +97,22 @@ namespace UnityEngine
     public class CreateAssetMenuAttribute : Attribute { public string fileName; public string menuName; public int order; }
     public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
-    /// <summary>The Android bridge (a device): it records each call and answers with the type's default.</summary>
+    /// <summary>The Android bridge (a device): it records each call; its state reports are delivered by the host or a test.</summary>
     public class AndroidJavaObject : IDisposable
     {
         public static List<string> Calls { get; } = new List<string>();
         public AndroidJavaObject(string className, params object[] args) { Calls.Add("new " + className); }
         public void Call(string methodName, params object[] args) { Calls.Add(methodName); }
-        public T Call<T>(string methodName, params object[] args) { Calls.Add(methodName); return default(T); }
-        public T CallStatic<T>(string methodName, params object[] args) { Calls.Add(methodName); return default(T); }
+        public T Call<T>(string methodName, params object[] args) { Calls.Add(methodName); return Answer<T>(); }
+        public T CallStatic<T>(string methodName, params object[] args) { Calls.Add(methodName); return Answer<T>(); }
+
+        /// <summary>An object asked for is the device's own; a request (bool) is accepted; anything else is the default.</summary>
+        private static T Answer<T>()
+        {
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject("instance");
+            if (typeof(T) == typeof(bool)) return (T)(object)true;
+            return default(T);
+        }
         public T GetStatic<T>(string fieldName) { Calls.Add(fieldName); return default(T); }
         public void Dispose() { }
     }

@@ -135,15 +135,17 @@ namespace UnityEngine
             c.m_Destroyed = true;
         }
 
-        /// <summary>Destroys every object and forgets every timer, coroutine and scene: a fresh engine for the next run or test.</summary>
+        /// <summary>Destroys every object and forgets every timer, coroutine, scene and scene handler: a fresh engine for the next run or test.</summary>
         public static void Reset()
         {
             foreach (GameObject go in s_Roots.ToArray()) Destroy(go);
             s_Roots.Clear(); s_Behaviours.Clear(); s_Timers.Clear(); s_Coroutines.Clear(); s_PendingScenes.Clear();
             ActiveScene = string.Empty;
+            SceneLoaded = null;
             Time.Reset();
             Input.Reset();
             Application.Reset();
+            AndroidJavaObject.Calls.Clear();
         }
 
         // ---------------------------------------------------------------- loop

@@ -140,6 +140,12 @@ namespace UnityEngine
 
         internal IEnumerable<Component> Live() { return m_Components.Where(c => !c.m_Destroyed); }
 
+        /// <summary>Calls the named method on every script of this object and of its active children.</summary>
+        public void BroadcastMessage(string methodName, object value = null)
+        {
+            foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>()) Engine.CallMessage(mb, methodName, value);
+        }
+
         /// <summary>Calls the named method on every script of this object, as the engine does for messages and contacts.</summary>
         public void SendMessage(string methodName, object value = null)
         {
