@@ -22,6 +22,8 @@ public class ApplicationManager : Singleton<ApplicationManager>
         typeof(PowerupManager),
         typeof(TutorialManager),
         typeof(BadgeManager),
+        typeof(ChallengesManager),
+        typeof(ScoreManager),
         typeof(ProfileManager),
         typeof(InternetReachabilityVerifier),
         typeof(MovieManager),

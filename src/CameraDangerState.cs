@@ -40,8 +40,8 @@ public class CameraDangerState : State
         }
         float distPlayerBoulder = m_Camera.GetPlayerBoulderDifference();
 
-        // Mirrors the idle state's entry test, so a springing player always leaves danger view.
-        if(distPlayerBoulder > m_Camera.m_DangerModeDistance || m_Camera.m_Player.m_SM.CurrentState == (int)PlayerState.ePlayerState.eSpringing)
+        // Mirrors the idle state's entry test, so a jumping player always leaves danger view.
+        if(distPlayerBoulder > m_Camera.m_DangerModeDistance || m_Camera.m_Player.m_SM.CurrentState == (int)Player.States.JUMP)
         {
             m_Camera.ExitDanger();
         }

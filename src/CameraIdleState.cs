@@ -25,9 +25,9 @@ public class CameraIdleState : State
 
         float distPlayerBoulder = m_Camera.GetPlayerBoulderDifference();
         // Danger view is entered only when the boulder is close, the game is running, the player
-        // is not springing and no second chance is being offered.
+        // is not jumping and no second chance is being offered.
         if(distPlayerBoulder <= m_Camera.m_DangerModeDistance  && !GameManager.Instance.GameEnded 
-            && m_Camera.m_Player.m_SM.CurrentState != (int)PlayerState.ePlayerState.eSpringing 
+            && m_Camera.m_Player.m_SM.CurrentState != (int)Player.States.JUMP 
             && !GameManager.Instance.m_AskingForSecondChance)
         {
             m_Camera.EnterDanger();

@@ -1,15 +1,48 @@
+using UnityEngine;
+
 /// <summary>
-/// A monkey the vehicle can pick up.
+/// A monkey that runs ahead until the vehicle picks it up. As the driver or a passenger it stops running
+/// and rides along; thrown off, it falls away and goes back to the pool.
 /// </summary>
 public class CollectableMonkey : InteractiveElement
 {
-    public void SetAsDriver()
+    public float m_KillDelay = 1f;
+
+    public override void PoolOnStart()
     {
-        throw new System.NotImplementedException();
+        base.PoolOnStart();
+        SetRunning(true);
     }
 
+    public void SetAsDriver()
+    {
+        CancelInvoke("Remove");
+        SetRunning(false);
+    }
+
+    /// <summary>Thrown off the vehicle; after a crash it tumbles away faster.</summary>
     public void Kill(bool i_Crashed)
     {
-        throw new System.NotImplementedException();
+        transform.SetParent(null);
+        Invoke("Remove", i_Crashed ? m_KillDelay / 2f : m_KillDelay);
+    }
+
+    private void SetRunning(bool i_Running)
+    {
+        RunningState running = GetComponent<RunningState>();
+        if (running != null)
+        {
+            if (!i_Running)
+            {
+                running.RemoveRollback();
+            }
+            running.enabled = i_Running;
+        }
+        Rigidbody2D body = GetComponent<Rigidbody2D>();
+        if (body != null && !i_Running)
+        {
+            body.velocity = Vector2.zero;
+            body.isKinematic = true;
+        }
     }
 }

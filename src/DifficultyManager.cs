@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Raises the difficulty with the distance travelled.
+/// Raises the difficulty with the distance travelled: the difficulty is the last entry of the list whose
+/// distance is reached, and OnDifficultyReached tells each new one.
 /// </summary>
 public class DifficultyManager : MonoBehaviour
 {
@@ -16,8 +18,30 @@ public class DifficultyManager : MonoBehaviour
     public delegate void OnDifficultyReachedEvent(int i_Difficulty, DifficultyInfo i_Info);
     public OnDifficultyReachedEvent OnDifficultyReached;
 
+    public List<DifficultyInfo> m_Difficulties = new List<DifficultyInfo>();
+
+    private int m_CurrentDifficulty = -1;
+
+    public int CurrentDifficulty
+    {
+        get { return m_CurrentDifficulty; }
+    }
+
     public void UpdateDifficulty(float i_Distance)
     {
-        throw new System.NotImplementedException();
+        int difficulty = m_CurrentDifficulty;
+        while (difficulty + 1 < m_Difficulties.Count && i_Distance >= m_Difficulties[difficulty + 1].m_Distance)
+        {
+            difficulty++;
+        }
+
+        if (difficulty != m_CurrentDifficulty)
+        {
+            m_CurrentDifficulty = difficulty;
+            if (OnDifficultyReached != null)
+            {
+                OnDifficultyReached(difficulty, m_Difficulties[difficulty]);
+            }
+        }
     }
 }

@@ -53,6 +53,7 @@ public class ProfileManager : Singleton<ProfileManager>
         Singleton<BadgeManager>.Instance.LoadProfile(profile.m_BadgeInfo);
         Singleton<ProgressionManager>.Instance.GetLevelInfo(0).m_BestDistance = (int)profile.m_BestDistanceDay;
         Singleton<ProgressionManager>.Instance.GetLevelInfo(1).m_BestDistance = (int)profile.m_BestDistanceNight;
+        Singleton<ChallengesManager>.Instance.GoToChallenge(profile.m_CurrentChallenge, profile.m_CurrentValue);
     }
 
     private void SaveManagers()

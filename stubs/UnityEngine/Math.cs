@@ -254,20 +254,34 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        private static readonly List<string> s_Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+        private static readonly string[] s_Names = new string[32];
+
+        static LayerMask()
+        {
+            // The engine's built-in layers, and the project's layers whose numbers its scripts write down.
+            string[] fixedNames = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+            for (int i = 0; i < fixedNames.Length; i++) s_Names[i] = fixedNames[i];
+            s_Names[13] = "Player";
+            s_Names[16] = "Obstacle_Ground";
+            s_Names[22] = "Second_Ground";
+            s_Names[23] = "Under_Ground";
+        }
+
         public int value { get; set; }
         public static implicit operator int(LayerMask mask) { return mask.value; }
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 
-        /// <summary>The project's layers are numbered from 8 in the order they are first named.</summary>
+        /// <summary>The project's other layers take the free numbers from 8, in the order they are first named.</summary>
         public static int NameToLayer(string layerName)
         {
-            int i = s_Names.IndexOf(layerName);
+            int i = Array.IndexOf(s_Names, layerName);
             if (i >= 0) return i;
-            s_Names.Add(layerName);
-            return s_Names.Count - 1;
+            i = Array.FindIndex(s_Names, 8, n => n == null);
+            if (i < 0) return -1;
+            s_Names[i] = layerName;
+            return i;
         }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : string.Empty; }
+        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] ?? string.Empty : string.Empty; }
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

@@ -17,7 +17,7 @@ public class ToyBoxTests : GameTest
 
     private static T Panel<T>(System.Func<T, bool> i_Which) where T : Component
     {
-        return Engine.FindAll<T>().First(i_Which);
+        return Engine.FindAll<T>().Where(p => p.gameObject.activeInHierarchy).First(i_Which);
     }
 
     /// <summary>Opens the toy box and takes the free chimp, which ends the first visit's tutorial.</summary>
@@ -121,7 +121,7 @@ public class ToyBoxTests : GameTest
     [Fact]
     public void UpgradingAPowerupBuysTheNextLevelAndItsInfoShowsItsPicture()
     {
-        OpenToyBoxPastTutorial(200);
+        OpenToyBoxPastTutorial(200).OnClick_PowerupTab();
         PowerupPanel shield = Panel<PowerupPanel>(p => p.m_Type == PowerupType.Invincible);
         shield.OnClick_Info();
         ConfirmationPopup info = Window<ConfirmationPopup>(WindowID.ID.PowerupInfoPopup);
