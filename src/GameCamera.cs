@@ -32,7 +32,7 @@ public class GameCamera : MonoBehaviour
     public float m_DangerViewY = 0.3f;
     public float m_NormalViewY = 0.5f;
     public float m_PlayerTooHighY = 0.8f;
-    public float m_IntroMaxProgress = 3f;
+    public float m_IntroMaxProgress = 1f;
     public float m_MaxDangerZoom = 14f;
     public float m_MaxZoom = 16f;
     public float m_MinHeight = 2f;

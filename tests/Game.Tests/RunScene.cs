@@ -144,7 +144,12 @@ public class RunScene
         Rigidbody2D[] bodies = Engine.RootObjects.SelectMany(g => g.GetComponentsInChildren<Rigidbody2D>()).ToArray();
         foreach (Rigidbody2D body in bodies)
         {
-            if (body.isKinematic || !body.simulated || !body.gameObject.activeInHierarchy) continue;
+            if (body.isKinematic || !body.simulated || !body.gameObject.activeInHierarchy)
+            {
+                // A kinematic body reports no contact with the ground; touching it again as a dynamic one is a new contact.
+                m_Contacts.Remove(body);
+                continue;
+            }
             Vector2 velocity = body.velocity;
             velocity.y -= Gravity * body.gravityScale * i_Dt;
             Vector2 position = (Vector2)body.transform.position + velocity * i_Dt;
