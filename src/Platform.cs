@@ -34,7 +34,7 @@ public class Platform : InteractiveElement
 		// flag.
 		if (componentInParent != null)
 		{
-			componentInParent.OnLandingCollision(_collider.gameObject);
+			componentInParent.OnLandingCollision(gameObject);
 		}
 	}
 

@@ -45,6 +45,49 @@ public class RunScene
         return scene;
     }
 
+    /// <summary>Plays the level through the intro, as the player would, up to the challenge popup.</summary>
+    public static RunScene ToChallenge(int i_Level)
+    {
+        new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
+        Engine.Frames(2);
+        RunScene run = Play(i_Level);
+        run.FramesUntil(() => run.Player.m_Rigidbody.isKinematic);
+        run.Frames(70);
+        run.Player.m_CurrentVehicule.m_Fish.SendMessage("OnIntroAnimationDone");
+        run.Frames(70);
+        return run;
+    }
+
+    /// <summary>Plays the level up to the run's start, the challenge closed.</summary>
+    public static RunScene Riding(int i_Level)
+    {
+        RunScene run = ToChallenge(i_Level);
+        (WindowManager.Instance.GetWindow(WindowID.ID.ChallengePopup) as ChallengePopup).OnClick_Start();
+        run.Frames(1);
+        return run;
+    }
+
+    /// <summary>Takes the boulder out of the run, for tests of what happens away from it.</summary>
+    public void WithoutBoulder()
+    {
+        Boulders.m_Boulder.gameObject.SetActive(false);
+    }
+
+    /// <summary>Holds the screen down (or lets go), as a finger would.</summary>
+    public void Hold(bool i_Down)
+    {
+        Input.SetMouseButton(0, i_Down);
+    }
+
+    /// <summary>A press and release, one frame each.</summary>
+    public void Tap()
+    {
+        Hold(true);
+        Frames(1);
+        Hold(false);
+        Frames(1);
+    }
+
     private static T Add<T>(GameObject i_Parent, string i_Name) where T : Component
     {
         GameObject go = new GameObject(i_Name);

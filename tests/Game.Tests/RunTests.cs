@@ -6,25 +6,9 @@ using Xunit;
 
 public class RunTests : GameTest
 {
-    /// <summary>Plays the day level through the intro, as the player would, up to the challenge popup.</summary>
-    private RunScene ToChallenge(int i_Level = 0)
-    {
-        StartGame();
-        RunScene run = RunScene.Play(i_Level);
-        run.FramesUntil(() => run.Player.m_Rigidbody.isKinematic);
-        run.Frames(70);
-        run.Player.m_CurrentVehicule.m_Fish.SendMessage("OnIntroAnimationDone");
-        run.Frames(70);
-        return run;
-    }
+    private RunScene ToChallenge() { return RunScene.ToChallenge(0); }
 
-    private RunScene Riding()
-    {
-        RunScene run = ToChallenge();
-        Window<ChallengePopup>(WindowID.ID.ChallengePopup).OnClick_Start();
-        run.Frames(1);
-        return run;
-    }
+    private RunScene Riding() { return RunScene.Riding(0); }
 
     [Fact]
     public void TheIntroGoesFromTheBoulderToThePlayerAndShowsTheChallenge()
