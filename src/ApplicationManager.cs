@@ -24,6 +24,7 @@ public class ApplicationManager : Singleton<ApplicationManager>
         typeof(BadgeManager),
         typeof(ChallengesManager),
         typeof(ScoreManager),
+        typeof(CoinPatternManager),
         typeof(ProfileManager),
         typeof(InternetReachabilityVerifier),
         typeof(MovieManager),

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A monkey that runs ahead until the vehicle picks it up. As the driver or a passenger it stops running
-/// and rides along; thrown off, it falls away and goes back to the pool.
+/// A monkey that runs ahead until the vehicle picks it up. As the driver or a passenger it stops running,
+/// can no longer be picked up, and rides along; thrown off, it falls away and goes back to the pool.
 /// </summary>
 public class CollectableMonkey : InteractiveElement
 {
@@ -37,6 +37,11 @@ public class CollectableMonkey : InteractiveElement
                 running.RemoveRollback();
             }
             running.enabled = i_Running;
+        }
+        MonkeyTrigger pickup = GetComponentInChildren<MonkeyTrigger>(true);
+        if (pickup != null)
+        {
+            pickup.gameObject.SetActive(i_Running);
         }
         Rigidbody2D body = GetComponent<Rigidbody2D>();
         if (body != null && !i_Running)

@@ -95,8 +95,9 @@ public class Monkey : CollectableMonkey
         }
     }
 
-    void OnPoolStart()
+    public override void PoolOnStart()
     {
+        base.PoolOnStart();
         m_Animator.SetTrigger("Run");
         // Immunity is refilled each time the pooled monkey is reused.
         m_CurrentImmunity = m_ObstacleImmunity;

@@ -223,7 +223,9 @@ public class RunScene
         {
             foreach (Collider2D other in colliders)
             {
-                if (other == trigger || SameBody(trigger, other)) continue;
+                // Two triggers never meet, a body's own colliders neither, and one side needs a body.
+                if (other == trigger || other.isTrigger || SameBody(trigger, other)) continue;
+                if (trigger.GetComponentInParent<Rigidbody2D>() == null && other.GetComponentInParent<Rigidbody2D>() == null) continue;
                 if (Overlap(trigger.bounds, other.bounds)) now.Add((trigger, other));
             }
         }

@@ -153,7 +153,8 @@ public class RunTests : GameTest
         Assert.False(run.Game.GamePaused);
         Assert.Null(Window<CountdownPopup>(WindowID.ID.CountdownPopup));
 
-        run.FramesUntil(() => run.Boulders.m_Boulder != null);
+        ProfileManager.Instance.CurrentProfile.m_Coins = 120;
+        run.Boulders.SpawnBoulder();
         Crush(run);
         Assert.True(run.Game.GameEnded);
     }
