@@ -129,6 +129,7 @@ public class PickupTests : GameTest
 
         Assert.Same(chimp, run.Player.m_CurrentVehicule.Driver);
         Assert.Equal(1, run.Player.m_CurrentVehicule.CarriedMonkeysCount);
+        Assert.NotNull(spider.transform.parent.GetComponentInParent<MonkeySeat>());
         Assert.Equal(1, monkeys);
         Assert.False(chimp.GetComponent<RunningState>().enabled);
 
