@@ -156,7 +156,7 @@ public class LevelManager : MonoBehaviour
 			m_WorldPartList.Remove(m_WorldPartList[0]);
 			// The first part comes from the scene rather than the pool, so it is destroyed instead
 			// of being returned.
-			if(m_FirstWorldPart != null && m_WorldPartTemp == m_FirstWorldPart)
+			if(m_FirstWorldPart != null && m_WorldPartTemp == m_FirstWorldPart.gameObject)
 			{
 				Destroy(m_WorldPartTemp);
 			}

@@ -24,14 +24,17 @@ public class RunScene
     public BoulderManager Boulders;
     public DifficultyManager Difficulty;
     public CoinManager Coins;
+    public ParalaxStage Background;
 
+    private float m_FirstPartEnd;
     private readonly Dictionary<Rigidbody2D, Collider2D> m_Contacts = new Dictionary<Rigidbody2D, Collider2D>();
     private readonly HashSet<(Collider2D, Collider2D)> m_Overlaps = new HashSet<(Collider2D, Collider2D)>();
 
     /// <summary>From the main menu, plays the level (0 day, 1 night) through the loading screen, up to the intro's start.</summary>
-    public static RunScene Play(int i_Level)
+    public static RunScene Play(int i_Level, float i_FirstPartEnd = 3000f)
     {
         RunScene scene = new RunScene();
+        scene.m_FirstPartEnd = i_FirstPartEnd;
         Engine.SceneLoaded += name =>
         {
             if (name == "PoolLoader") Prefabs.Create<PoolSwitcher>();
@@ -46,11 +49,11 @@ public class RunScene
     }
 
     /// <summary>Plays the level through the intro, as the player would, up to the challenge popup.</summary>
-    public static RunScene ToChallenge(int i_Level)
+    public static RunScene ToChallenge(int i_Level, float i_FirstPartEnd = 3000f)
     {
         new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
         Engine.Frames(2);
-        RunScene run = Play(i_Level);
+        RunScene run = Play(i_Level, i_FirstPartEnd);
         run.FramesUntil(() => run.Player.m_Rigidbody.isKinematic);
         run.Frames(70);
         run.Player.m_CurrentVehicule.m_Fish.SendMessage("OnIntroAnimationDone");
@@ -59,9 +62,9 @@ public class RunScene
     }
 
     /// <summary>Plays the level up to the run's start, the challenge closed.</summary>
-    public static RunScene Riding(int i_Level)
+    public static RunScene Riding(int i_Level, float i_FirstPartEnd = 3000f)
     {
-        RunScene run = ToChallenge(i_Level);
+        RunScene run = ToChallenge(i_Level, i_FirstPartEnd);
         (WindowManager.Instance.GetWindow(WindowID.ID.ChallengePopup) as ChallengePopup).OnClick_Start();
         run.Frames(1);
         return run;
@@ -95,6 +98,17 @@ public class RunScene
         return go.AddComponent<T>();
     }
 
+    /// <summary>A parallax stage with its first piece, as the scene holds it.</summary>
+    private static ParalaxStage Paralax(GameObject i_Root, string i_Name)
+    {
+        ParalaxStage stage = Add<ParalaxStage>(i_Root, i_Name);
+        stage.m_PrefabHolder = stage.transform;
+        stage.m_FirstParalax = new GameObject("Paralax_00").transform;
+        stage.m_FirstParalax.SetParent(stage.transform, false);
+        stage.m_ParalaxList = new List<Transform> { stage.m_FirstParalax };
+        return stage;
+    }
+
     private void Build()
     {
         GameObject root = new GameObject("Gameplay");
@@ -108,7 +122,7 @@ public class RunScene
         ground.transform.SetParent(FirstPart.transform, false);
         FirstPart._GroundTerrain = ground.AddComponent<Ferr2DT_PathTerrain>();
         FirstPart._GroundPath = ground.AddComponent<Ferr2D_Path>();
-        FirstPart._GroundPath.pathVerts.AddRange(new[] { new Vector2(-100f, 0f), new Vector2(3000f, 0f) });
+        FirstPart._GroundPath.pathVerts.AddRange(new[] { new Vector2(-100f, 0f), new Vector2(m_FirstPartEnd, 0f) });
         FirstPart.m_Renderer = FirstPart.gameObject.AddComponent<MeshRenderer>();
         FirstPart.m_Renderer.materials = new[] { new Material(), new Material() };
 
@@ -136,8 +150,9 @@ public class RunScene
         Boulders = Add<BoulderManager>(root, "BoulderManager");
         Difficulty = Add<DifficultyManager>(root, "DifficultyManager");
         Coins = Add<CoinManager>(root, "CoinManager");
-        ParalaxStage mushrooms = Add<ParalaxStage>(root, "MushroomParalax");
+        ParalaxStage mushrooms = Paralax(root, "MushroomParalax");
         mushrooms.gameObject.SetActive(false);
+        Background = Paralax(root, "BackgroundParalax");
         Transform interactive = new GameObject("Interactive").transform;
         interactive.SetParent(root.transform, false);
 
