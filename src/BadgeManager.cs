@@ -96,10 +96,11 @@ public class BadgeManager : Singleton<BadgeManager> {
 
     /// <summary>
     /// Keys are list positions as written by SaveProfile, and missing positions reset to zero.
-    /// Completed badges are appended to the earned list as it stands; the list is not cleared here.
+    /// The earned list is made again from the completed badges.
     /// </summary>
     public void LoadProfile(Dictionary<int,float> saveInfo)
     {
+        m_BadgesEarned_Infos.Clear();
         for (int i = 0; i < m_Badges.Count; i++)
         {
             if (saveInfo.ContainsKey(i))

@@ -49,7 +49,6 @@ public class ProfileManager : Singleton<ProfileManager>
         Singleton<PowerupManager>.Instance.Reset();
         Singleton<PowerupManager>.Instance.LoadProfile(profile.m_PowerupInfo);
         Singleton<TutorialManager>.Instance.LoadProfile(profile.m_TutorialInfo);
-        Singleton<BadgeManager>.Instance.ClearEarnedBadge();
         Singleton<BadgeManager>.Instance.LoadProfile(profile.m_BadgeInfo);
         Singleton<ProgressionManager>.Instance.GetLevelInfo(0).m_BestDistance = (int)profile.m_BestDistanceDay;
         Singleton<ProgressionManager>.Instance.GetLevelInfo(1).m_BestDistance = (int)profile.m_BestDistanceNight;

@@ -4,7 +4,8 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// The run's results: distance, coins and score. The run's coins go to the profile, a longer distance
+/// The run's results: distance, coins and score. The level is complete for the badges (an open badge
+/// popup closes, queued ones are dropped); the run's coins go to the profile, a longer distance
 /// than the level's best becomes the new best, a completed challenge is paid, and all is saved.
 /// Continuing goes back to the main menu through the loading screen.
 /// </summary>
@@ -17,6 +18,7 @@ public class ResultWindow : Window
 
     private void Start()
     {
+        BadgeManager.Instance.CompleteLevel();
         int distance = (int)GameManager.Instance.DistanceDone;
         int coins = GameManager.Instance.CoinsCollected;
         m_Distance.text = distance.ToString();

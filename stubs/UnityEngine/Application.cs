@@ -35,7 +35,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Engine.FindAll<MonoBehaviour>()) Engine.CallMessage(mb, "OnApplicationQuit");
         }
 
-        internal static void Reset() { HasQuit = false; OpenedURLs.Clear(); EvaluatedScripts.Clear(); internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+        internal static void Reset() { HasQuit = false; OpenedURLs.Clear(); EvaluatedScripts.Clear(); internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; platform = RuntimePlatform.LinuxPlayer; }
     }
 
     public static class Time
