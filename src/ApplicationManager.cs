@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start of the game, as its first scene: creates the managers, kept across scene loads (the save is
-/// loaded as they register with SaveGameManager), then opens the main menu.
+/// loaded as they register with SaveGameManager), signs in again to a remembered online account, then
+/// opens the main menu.
 /// </summary>
 public class ApplicationManager : Singleton<ApplicationManager>
 {
@@ -26,6 +27,7 @@ public class ApplicationManager : Singleton<ApplicationManager>
         typeof(ScoreManager),
         typeof(CoinPatternManager),
         typeof(ProfileManager),
+        typeof(PhotonManager),
         typeof(InternetReachabilityVerifier),
         typeof(MovieManager),
         typeof(WindowManager),
@@ -44,5 +46,10 @@ public class ApplicationManager : Singleton<ApplicationManager>
         }
 
         WindowManager.Instance.AddWindow(WindowID.ID.MainMenuWindow);
+    }
+
+    private void Start()
+    {
+        PhotonManager.Instance.CheckReconnect();
     }
 }

@@ -115,13 +115,28 @@ public class ProfileManager : Singleton<ProfileManager>
         LoadManagers();
     }
 
+    /// <summary>Merges a profile saved elsewhere into the current one, the managers' state written back first.</summary>
     public void MergeProfile(Profile i_Profile)
     {
+        SaveManagers();
         CurrentProfile.Merge(i_Profile);
     }
 
+    /// <summary>
+    /// Makes the profile of the account signed in on the web page the current one, a new profile when none
+    /// has its token; returns whether it is new.
+    /// </summary>
     public bool HtmlSwitchUser(string i_Token, string i_Name)
     {
-        throw new System.NotImplementedException();
+        int index = m_Profiles.FindIndex(p => p.m_UserToken == i_Token);
+        bool isNew = index < 0;
+        if (isNew)
+        {
+            index = CreateProfile(0);
+            m_Profiles[index].m_Name = i_Name;
+            m_Profiles[index].m_UserToken = i_Token;
+        }
+        SwitchProfile(index);
+        return isNew;
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// The run's results: distance, coins and score. The level is complete for the badges (an open badge
 /// popup closes, queued ones are dropped); the run's coins go to the profile, a longer distance
-/// than the level's best becomes the new best, a completed challenge is paid, and all is saved.
+/// than the level's best becomes the new best, a completed challenge is paid, and all is saved, online too when signed in.
 /// Continuing goes back to the main menu through the loading screen.
 /// </summary>
 public class ResultWindow : Window
@@ -57,6 +57,10 @@ public class ResultWindow : Window
         }
 
         SaveGameManager.Instance.SaveAllData();
+        if (PhotonManager.Instance.IsPhotonUser)
+        {
+            PhotonManager.Instance.OnSave();
+        }
     }
 
     public void OnClick_Continue()

@@ -64,7 +64,12 @@ public static class Program
         switch (words[0])
         {
             case "frames":
-                Engine.Frames(int.Parse(words[1]));
+                // A millisecond of real time a frame, so that requests to a server can travel meanwhile.
+                for (int i = 0; i < int.Parse(words[1]); i++)
+                {
+                    Engine.Frame();
+                    System.Threading.Thread.Sleep(1);
+                }
                 return;
             case "back":
                 WindowManager.Instance.OnBackButton();

@@ -1,6 +1,7 @@
 // Stand-in for the maker's window framework (DRAVATRO_LayerWindow): windows stacked in the order they open,
 // each driven by a small state machine (active: WindowOpened once, then WindowIdle each frame; desactive:
-// WindowClosed, then the window is removed). A window is made from the class named like its id.
+// WindowClosed, then the window leaves the stack and is destroyed once its closing time is over, or at once
+// when closed instantly). A window is made from the class named like its id.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,18 +44,32 @@ namespace DRAVATRO_LayerWindow
         /// <summary>Back on this window; true when the window handled it.</summary>
         public virtual bool OnBackButton() { return false; }
 
-        /// <summary>Runs WindowClosed, then removes the window.</summary>
+        /// <summary>The time a window takes to close, unless closed at once.</summary>
+        public float m_CloseTime = 0.3f;
+
+        /// <summary>Runs WindowClosed and takes the window off the stack; it is destroyed once closed, at once if i_Instant.</summary>
         public void Close(bool i_Instant = false)
         {
-            Deactivate();
+            Deactivate(i_Instant);
         }
 
         private void Deactivate()
         {
+            Deactivate(false);
+        }
+
+        private void Deactivate(bool i_Instant)
+        {
             if (m_Closed) return;
             m_Closed = true;
             WindowClosed();
-            if (!WindowManager.IsDestroyed()) WindowManager.Instance.Remove(this);
+            if (WindowManager.IsDestroyed()) return;
+            WindowManager.Instance.Remove(this, i_Instant);
+        }
+
+        private void DestroyWindow()
+        {
+            Destroy(gameObject);
         }
 
         public bool IsClosed { get { return m_Closed; } }
@@ -119,10 +134,11 @@ namespace DRAVATRO_LayerWindow
             if (window != null) Remove(window);
         }
 
-        internal void Remove(Window i_Window)
+        internal void Remove(Window i_Window, bool i_Instant = true)
         {
             m_Windows.Remove(i_Window);
-            Destroy(i_Window.gameObject);
+            if (i_Instant) Destroy(i_Window.gameObject);
+            else i_Window.Invoke("DestroyWindow", i_Window.m_CloseTime);
         }
 
         /// <summary>The device's Back key: handed to the top window, then to the ones below until one handles it.</summary>

@@ -26,10 +26,11 @@ public abstract class GameTest : IDisposable
         if (Directory.Exists(m_SaveFolder)) Directory.Delete(m_SaveFolder, true);
     }
 
-    /// <summary>Starts the game as the host does, and runs its first frames.</summary>
-    protected void StartGame()
+    /// <summary>Starts the game as the host does, and runs its first frames (after i_BeforeFirstFrame, if given).</summary>
+    protected void StartGame(System.Action i_BeforeFirstFrame = null)
     {
         new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
+        if (i_BeforeFirstFrame != null) i_BeforeFirstFrame();
         Engine.Frames(2);
     }
 

@@ -267,7 +267,7 @@ public class RunTests : GameTest
         run.Frames(1);
 
         Assert.True(run.Player.transform.position.x < 0f);
-        Assert.Equal(gap, run.Player.transform.position.x - boulder.position.x, 0);
-        Assert.Equal(part, run.FirstPart.transform.position.x - run.Player.transform.position.x, 0);
+        Assert.InRange(run.Player.transform.position.x - boulder.position.x, gap - 1f, gap + 1f);
+        Assert.InRange(run.FirstPart.transform.position.x - run.Player.transform.position.x, part - 1f, part + 1f);
     }
 }

@@ -27,7 +27,7 @@ public class ToyBoxTests : GameTest
         ProfileManager.Instance.CurrentProfile.m_Coins = i_Coins;
         ToyBoxWindow toyBox = OpenToyBox();
         Panel<MonkeyPanel>(p => p.m_Data.m_Name == "id_Toybox_MonkeyName_1").OnClick_Buy();
-        Engine.Frame();
+        Engine.Frames(30);
         return toyBox;
     }
 
@@ -50,7 +50,7 @@ public class ToyBoxTests : GameTest
         Assert.True(toyBox.m_Panels[0].activeSelf);
 
         Panel<MonkeyPanel>(p => p.m_Data.m_Name == "id_Toybox_MonkeyName_1").OnClick_Buy();
-        Engine.Frame();
+        Engine.Frames(30);
         Assert.Null(Window<TutorialPopup>(WindowID.ID.TutorialPopup));
         Assert.True(MonkeyManager.Instance.IsMonkeyUnlocked(MonkeyType.Chimp));
 

@@ -1,0 +1,144 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using DaltaZo;
+using DRAVATRO_LayerWindow;
+using GameApi;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Signing in, against the web API stand-in on this machine, on a port of the test's own.</summary>
+public class OnlineTests : GameTest
+{
+    private readonly GameApiServer m_Server;
+
+    public OnlineTests()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        m_Server = new GameApiServer(port);
+        m_Server.AddUser("finn", "secret");
+        m_Server.Start();
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        m_Server.Dispose();
+    }
+
+    private void Start()
+    {
+        StartGame(() => PhotonManager.Instance.m_Host = m_Server.Url);
+    }
+
+    /// <summary>Runs frames while the requests travel, until the condition holds.</summary>
+    private static bool Until(Func<bool> i_Condition)
+    {
+        for (int i = 0; i < 500 && !i_Condition(); i++)
+        {
+            Engine.Frame();
+            Thread.Sleep(5);
+        }
+        return i_Condition();
+    }
+
+    private LoginPopup OpenLogin()
+    {
+        Window<MainMenuWindow>(WindowID.ID.MainMenuWindow).OnClick_Profile();
+        Engine.Frame();
+        Window<ProfileWindow>(WindowID.ID.ProfileWindow).OnClick_AddPlayer();
+        Engine.Frame();
+        Window<AddPlayerWindow>(WindowID.ID.AddPlayerWindow).OnClick_Login();
+        return Window<LoginPopup>(WindowID.ID.LoginPopup);
+    }
+
+    private void SignIn(string i_Name, string i_Password)
+    {
+        LoginPopup login = OpenLogin();
+        login.OnEdit_UserName(i_Name);
+        login.OnEdit_Password(i_Password);
+        login.OnClick_Login();
+    }
+
+    [Fact]
+    public void SigningInTakesTheAccountIntoTheProfileWhileTheBusyPopupShows()
+    {
+        Start();
+        SignIn("finn", "secret");
+
+        Assert.True(Until(() => Window<LoginPopup>(WindowID.ID.LoginPopup) == null));
+        Assert.NotNull(Window<BusyPopup>(WindowID.ID.BusyPopup));
+        Assert.True(Until(() => !PhotonManager.Instance.IsLogginIn));
+        Profile profile = ProfileManager.Instance.CurrentProfile;
+        Assert.Equal("finn", profile.m_Name);
+        Assert.False(string.IsNullOrEmpty(profile.m_UserToken));
+        Assert.True(PhotonManager.Instance.IsPhotonUser);
+        Assert.True(Until(() => Window<BusyPopup>(WindowID.ID.BusyPopup) == null));
+        Assert.NotNull(Window<ProfileWindow>(WindowID.ID.ProfileWindow));
+        Assert.Contains(ADMSManager.Instance.m_Tracked, e => e.Contains("signin"));
+    }
+
+    [Fact]
+    public void AWrongPasswordIsRefusedWithTheServersErrorAndCancellingCloses()
+    {
+        Start();
+        SignIn("finn", "guess");
+        LoginPopup login = Window<LoginPopup>(WindowID.ID.LoginPopup);
+
+        Assert.True(Until(() => login.m_Error.text != string.Empty));
+        Assert.Equal("Wrong password.", login.m_Error.text);
+        Assert.False(PhotonManager.Instance.IsPhotonUser);
+        login.OnEdit_UserName("nobody");
+        login.OnClick_Login();
+        Assert.True(Until(() => login.m_Error.text == "This user does not exist."));
+
+        login.OnClick_Cancel();
+        Assert.Null(Window<LoginPopup>(WindowID.ID.LoginPopup));
+        Assert.NotNull(Window<AddPlayerWindow>(WindowID.ID.AddPlayerWindow));
+    }
+
+    [Fact]
+    public void AGameSavedOnlineComesBackOnANewProfileWithItsBadges()
+    {
+        Start();
+        SignIn("finn", "secret");
+        Assert.True(Until(() => !PhotonManager.Instance.IsLogginIn && PhotonManager.Instance.IsPhotonUser));
+        ProfileManager.Instance.CurrentProfile.m_Coins = 321;
+        BadgeManager.Instance.Notify(BadgeID.ID.FullyEquipped, true);
+        SaveGameManager.Instance.SaveAllData();
+        PhotonManager.Instance.OnSave();
+        Assert.True(Until(() => !PhotonManager.Instance.IsSaving));
+
+        ProfileManager.Instance.SwitchProfile(ProfileManager.Instance.CreateProfile(2));
+        Assert.Equal(0, ProfileManager.Instance.CurrentProfile.m_Coins);
+        Assert.False(BadgeManager.Instance.GetBadge(BadgeID.ID.FullyEquipped).Completed());
+        WindowManager.Instance.OnBackButton();
+        Engine.Frame();
+        SignIn("finn", "secret");
+        Assert.True(Until(() => ProfileManager.Instance.CurrentProfile.m_Coins == 321));
+
+        Assert.True(BadgeManager.Instance.GetBadge(BadgeID.ID.FullyEquipped).Completed());
+        Assert.Equal("321", Window<ProfileWindow>(WindowID.ID.ProfileWindow).m_Coins.text);
+    }
+
+    [Fact]
+    public void ARememberedAccountSignsInAgainOnTheNextStart()
+    {
+        Start();
+        PhotonManager.Instance.SendLoginRequest("finn", "secret", (ok, code, data) =>
+            PhotonManager.Instance.OnLogin((string)data["UserName"], "secret", (string)data["UserToken"], null, true));
+        Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
+        Application.Quit();
+
+        Engine.Reset();
+        Start();
+
+        Assert.True(PhotonManager.Instance.IsLogginIn);
+        Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
+        Assert.Equal("finn", ProfileManager.Instance.CurrentProfile.m_Name);
+    }
+}
