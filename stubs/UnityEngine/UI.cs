@@ -127,7 +127,7 @@ namespace UnityEngine.UI
     public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
     {
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
-        public class OptionData { public OptionData(string text) { this.text = text; } public string text { get; set; } }
+        public class OptionData { public OptionData() { } public OptionData(string text) { this.text = text; } public string text { get; set; } }
         private int m_Value;
         public List<OptionData> options { get; set; } = new List<OptionData>();
         public Text captionText { get; set; }
