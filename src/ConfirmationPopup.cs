@@ -39,7 +39,7 @@ public class ConfirmationPopup : Window
         }
     }
 
-    public void OnClick_Cancel()
+    public virtual void OnClick_Cancel()
     {
         Close();
     }

@@ -4,22 +4,11 @@ using Xunit;
 
 public class ComponentsTests : GameTest
 {
-    private static T Make<T>(System.Action<T> i_Setup = null) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        T script = go.AddComponent<T>();
-        Prefabs.Fill(script);
-        if (i_Setup != null) i_Setup(script);
-        go.SetActive(true);
-        return script;
-    }
-
     [Fact]
     public void TheAdPanelSlidesInAndOutAlongItsCurveAndTellsTheAnalytics()
     {
         StartGame();
-        AdNoozeCurve ad = Make<AdNoozeCurve>(a =>
+        AdNoozeCurve ad = Scene<AdNoozeCurve>(a =>
         {
             a.gameObject.AddComponent<RectTransform>();
             a.m_Curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
@@ -42,21 +31,21 @@ public class ComponentsTests : GameTest
     {
         StartGame();
         Animator animator = new GameObject("Animated").AddComponent<Animator>();
-        Make<EventAnimator>(e =>
+        Scene<EventAnimator>(e =>
         {
             e.m_Root = true;
             e.m_FirstAnimator = new EventAnimator.AnimatorData { m_Animator = animator, m_Parameter = "Show", m_ParameterType = AnimatorControllerParameterType.Bool, m_BoolValue = true };
         });
         Assert.True(animator.GetBool("Show"));
 
-        PlayAnimator triggers = Make<PlayAnimator>(p => p.m_Anims = new List<PlayAnimator.AnimInfo> { new PlayAnimator.AnimInfo { m_Anim = animator, m_AnimIn = "In", m_AnimOut = "Out" } });
+        PlayAnimator triggers = Scene<PlayAnimator>(p => p.m_Anims = new List<PlayAnimator.AnimInfo> { new PlayAnimator.AnimInfo { m_Anim = animator, m_AnimIn = "In", m_AnimOut = "Out" } });
         triggers.PlayIn();
         triggers.PlayOut();
         Assert.Equal(new[] { "In", "Out" }, animator.Triggers);
 
         Animation legacy = new GameObject("Legacy").AddComponent<Animation>();
         AnimationClip clipIn = new AnimationClip { name = "in", length = 0.5f };
-        PlayAnimation clips = Make<PlayAnimation>(p => p.m_Anims = new List<PlayAnimation.AnimInfo> { new PlayAnimation.AnimInfo { m_Anim = legacy, m_AnimIn = clipIn, m_AnimIdle = new AnimationClip { name = "idle" }, m_AnimOut = new AnimationClip { name = "out" } } });
+        PlayAnimation clips = Scene<PlayAnimation>(p => p.m_Anims = new List<PlayAnimation.AnimInfo> { new PlayAnimation.AnimInfo { m_Anim = legacy, m_AnimIn = clipIn, m_AnimIdle = new AnimationClip { name = "idle" }, m_AnimOut = new AnimationClip { name = "out" } } });
         clips.PlayIn();
         Assert.Equal("in", legacy.Playing);
         Engine.Frames(40);
@@ -95,13 +84,13 @@ public class ComponentsTests : GameTest
     public void TheProgressBarFillsWhatIsLeftBetweenItsEndsAndTheBestDistanceFlagCelebratesOnce()
     {
         StartGame();
-        ProgressBar bar = Make<ProgressBar>();
+        ProgressBar bar = Scene<ProgressBar>();
         bar.SetProgress(0.8f);
         Assert.Equal(40f, bar.m_FillImage.rectTransform.sizeDelta.x, 2);
         bar.SetProgress(0.5f);
         Assert.Equal(0f, bar.m_FillImage.rectTransform.sizeDelta.x);
 
-        BestDistanceFlag flag = Make<BestDistanceFlag>();
+        BestDistanceFlag flag = Scene<BestDistanceFlag>();
         GameObject player = new GameObject("Vehicle");
         player.layer = LayerMask.NameToLayer("Player");
         Collider2D collider = player.AddComponent<BoxCollider2D>();

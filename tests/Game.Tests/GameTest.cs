@@ -41,6 +41,18 @@ public abstract class GameTest : IDisposable
         StartGame();
     }
 
+    /// <summary>An object with the script, as a scene would hold it: its data and placeholders, then i_Setup, then awake.</summary>
+    protected static T Scene<T>(System.Action<T> i_Setup = null) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T script = go.AddComponent<T>();
+        Prefabs.Fill(script);
+        if (i_Setup != null) i_Setup(script);
+        go.SetActive(true);
+        return script;
+    }
+
     protected static T Window<T>(WindowID.ID i_ID) where T : Window
     {
         return WindowManager.Instance.GetWindow(i_ID) as T;
