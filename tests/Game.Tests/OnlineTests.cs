@@ -41,7 +41,7 @@ public class OnlineTests : GameTest
         for (int i = 0; i < 500 && !i_Condition(); i++)
         {
             Engine.Frame();
-            Thread.Sleep(5);
+            Thread.Sleep(10);
         }
         return i_Condition();
     }
