@@ -116,4 +116,25 @@ public class LevelSelectorTests : GameTest
         Assert.Null(Window<LevelSelectorWindow>(WindowID.ID.LevelSelectorWindow));
         Assert.NotNull(Window<MainMenuWindow>(WindowID.ID.MainMenuWindow));
     }
+
+    [Fact]
+    public void AShortDragOverAButtonClicksItAndALongOneDoesNot()
+    {
+        StartGame();
+        EventButton button = Scene<EventButton>();
+        ButtonScrollHelper helper = Scene<ButtonScrollHelper>();
+        int clicks = 0;
+        button.m_OnClick.AddListener(() => clicks++);
+
+        button.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+        helper.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(100f, 100f) });
+        helper.OnEndDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(105f, 102f), dragging = true });
+        Assert.Equal(1, clicks);
+        Assert.Null(EventButton.m_CurrentButton);
+
+        button.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+        helper.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(100f, 100f) });
+        helper.OnEndDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(300f, 100f), dragging = true });
+        Assert.Equal(1, clicks);
+    }
 }
