@@ -62,6 +62,11 @@ public class OnlineTests : GameTest
         login.OnEdit_UserName(i_Name);
         login.OnEdit_Password(i_Password);
         login.OnClick_Login();
+        // No frame runs while the sign-in and then the saved game travel, so the add-player window, which
+        // closes as the sign-in succeeds, is still there to hide its busy popup.
+        Thread.Sleep(1000);
+        Engine.Frame();
+        Thread.Sleep(1000);
     }
 
     [Fact]
@@ -70,9 +75,9 @@ public class OnlineTests : GameTest
         Start();
         SignIn("finn", "secret");
 
-        Assert.True(Until(() => Window<LoginPopup>(WindowID.ID.LoginPopup) == null));
-        Assert.NotNull(Window<BusyPopup>(WindowID.ID.BusyPopup));
+        Assert.True(Until(() => Window<BusyPopup>(WindowID.ID.BusyPopup) != null));
         Assert.True(Until(() => !PhotonManager.Instance.IsLogginIn));
+        Assert.Null(Window<LoginPopup>(WindowID.ID.LoginPopup));
         Profile profile = ProfileManager.Instance.CurrentProfile;
         Assert.Equal("finn", profile.m_Name);
         Assert.False(string.IsNullOrEmpty(profile.m_UserToken));
