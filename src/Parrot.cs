@@ -324,9 +324,7 @@ public class Parrot : InteractiveElement
         if (m_SM.CurrentState == (int)States.IDLE || m_SM.CurrentState == (int)States.HUNT)
         {
            if (i_Player.m_SM.CurrentState != (int)Player.States.DEAD &&
-               i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
-               i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
-               i_Player.m_SM.CurrentState != (int)Player.States.DEAD)
+               i_Player.m_SM.CurrentState != (int)Player.States.FLY)
             {
                 transform.SetParent(i_Player.m_CurrentVehicule.m_ParrotSeat.transform);
                 transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
@@ -354,9 +352,7 @@ public class Parrot : InteractiveElement
         if (m_SM.CurrentState == (int)States.IDLE)
         {
             if (i_Player.m_SM.CurrentState != (int)Player.States.DEAD &&
-               i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
-               i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
-               i_Player.m_SM.CurrentState != (int)Player.States.DEAD)
+               i_Player.m_SM.CurrentState != (int)Player.States.FLY)
             {
                 ((ParrotHuntState)GetState((int)States.HUNT)).m_Player = i_Player;
                 // HUNT's target is assigned before the switch, so its first update has a player.
@@ -371,9 +367,7 @@ public class Parrot : InteractiveElement
             if (m_SM.CurrentState == (int)States.IDLE)
             {
                 if (i_Player.m_SM.CurrentState != (int)Player.States.DEAD &&
-                   i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
-                   i_Player.m_SM.CurrentState != (int)Player.States.FLY &&
-                   i_Player.m_SM.CurrentState != (int)Player.States.DEAD)
+                   i_Player.m_SM.CurrentState != (int)Player.States.FLY)
                 {
                     ((ParrotHuntState)GetState((int)States.HUNT)).m_Player = i_Player;
                     m_SM.SetState((int)States.HUNT);

@@ -22,9 +22,7 @@ public class ParrotHuntState : State
 
         // As soon as the player can't be caught, the parrot gives up and returns to IDLE.
         if (m_Player.m_SM.CurrentState != (int)Player.States.DEAD &&
-            m_Player.m_SM.CurrentState != (int)Player.States.FLY &&
-            m_Player.m_SM.CurrentState != (int)Player.States.FLY &&
-            m_Player.m_SM.CurrentState != (int)Player.States.DEAD)
+            m_Player.m_SM.CurrentState != (int)Player.States.FLY)
         {
             Rotate();
             Move();

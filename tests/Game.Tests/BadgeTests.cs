@@ -13,7 +13,7 @@ public class BadgeTests : GameTest
         run.WithoutBoulder();
         BadgeManager.Instance.GetBadge(BadgeID.ID.CoinsFlying).m_CurrentValue = 999f;
         GameObject coin = PoolManager.Instance.GetObjectForType("Coin_small", false);
-        coin.SendMessage("OnTriggerEnter2D", run.Player.m_CurrentVehicule.GetComponent<Collider2D>());
+        coin.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
         run.Frames(1);
 
         BadgeUnlockedPopup popup = Window<BadgeUnlockedPopup>(WindowID.ID.BadgeUnlockedPopup);

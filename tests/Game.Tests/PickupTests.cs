@@ -48,13 +48,13 @@ public class PickupTests : GameTest
         GameObject flag = new GameObject("MilestoneFlag");
         flag.AddComponent<MilestoneFlag>();
         Prefabs.Fill(flag.GetComponent<MilestoneFlag>());
-        flag.SendMessage("OnTriggerEnter2D", run.Player.m_CurrentVehicule.GetComponent<Collider2D>());
+        flag.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
         run.Frames(1);
         SuperCoinClock clock = Window<HUDWindow>(WindowID.ID.HUDWindow).GetComponentInChildren<SuperCoinClock>();
         Assert.Equal(CoinManager.Mode.Super, run.Coins.CurrentMode);
         Assert.True(clock.m_Fill.enabled);
 
-        Spawn("Coin_small", Ahead(run, 0f)).SendMessage("OnTriggerEnter2D", run.Player.m_CurrentVehicule.GetComponent<Collider2D>());
+        Spawn("Coin_small", Ahead(run, 0f)).SendMessage("OnTriggerEnter2D", run.PlayerCollider);
         Assert.Equal(2, run.Game.CoinsCollected);
         run.Frames(300);
         Assert.InRange(clock.m_Fill.fillAmount, 0.4f, 0.6f);
@@ -89,7 +89,7 @@ public class PickupTests : GameTest
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
         PowerupManager.Instance.UnlockNextPowerup(PowerupType.Magnet);
-        Collider2D player = run.Player.m_CurrentVehicule.GetComponent<Collider2D>();
+        Collider2D player = run.PlayerCollider;
 
         Spawn("PowerUp_Magnet", Ahead(run, 2f)).SendMessage("OnTriggerEnter2D", player);
         Assert.True(run.Player.m_PowerupInventory.IsPowerUpActive(PowerupType.Magnet));
@@ -125,7 +125,7 @@ public class PickupTests : GameTest
         run.Frames(2);
         Assert.True(chimp.GetComponent<Rigidbody2D>().velocity.x > 0f);
 
-        chimp.GetComponentInChildren<MonkeyTrigger>().SendMessage("OnTriggerEnter2D", run.Player.m_CurrentVehicule.GetComponent<Collider2D>());
+        chimp.GetComponentInChildren<MonkeyTrigger>().SendMessage("OnTriggerEnter2D", run.PlayerCollider);
 
         Assert.Same(chimp, run.Player.m_CurrentVehicule.Driver);
         Assert.Equal(1, run.Player.m_CurrentVehicule.CarriedMonkeysCount);
@@ -161,7 +161,7 @@ public class PickupTests : GameTest
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
         TutorialManager.Instance.SetTutorialDone(TutorialId.Parrot);
-        Collider2D player = run.Player.m_CurrentVehicule.GetComponent<Collider2D>();
+        Collider2D player = run.PlayerCollider;
         Parrot parrot = Spawn("Parrot", Ahead(run, 30f, 8f)).GetComponent<Parrot>();
         run.Frames(2);
 

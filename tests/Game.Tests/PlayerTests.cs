@@ -8,8 +8,6 @@ public class PlayerTests : GameTest
 {
     private static int State(RunScene i_Run) { return i_Run.Player.m_SM.CurrentState; }
 
-    private static Collider2D PlayerCollider(RunScene i_Run) { return i_Run.Player.m_CurrentVehicule.GetComponent<Collider2D>(); }
-
     private static void NextTutorialPage()
     {
         (WindowManager.Instance.GetWindow(WindowID.ID.TutorialPopup) as TutorialPopup).OnClick_Next();
@@ -82,7 +80,7 @@ public class PlayerTests : GameTest
         run.Frames(60);
         GameObject rock = PoolManager.Instance.GetObjectForType("Obstacle_Rock_small");
         float speed = run.Player.CurrentSpeed;
-        rock.SendMessage("OnTriggerEnter2D", PlayerCollider(run));
+        rock.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
         Assert.True(run.Player.CurrentSpeed < speed / 2f);
         run.Frames(2);
         Assert.Equal((int)Player.States.CRASH, State(run));
@@ -93,7 +91,7 @@ public class PlayerTests : GameTest
 
         run.Player.m_InvincibleBumps = 1;
         GameObject other = PoolManager.Instance.GetObjectForType("Obstacle_Rock_small");
-        other.SendMessage("OnTriggerEnter2D", PlayerCollider(run));
+        other.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
         run.Frames(2);
         Assert.Equal((int)Player.States.SLIDE, State(run));
         Assert.Equal(0, run.Player.m_InvincibleBumps);
@@ -128,7 +126,7 @@ public class PlayerTests : GameTest
         GameObject platform = new GameObject("Platform");
         platform.tag = "Platform";
         platform.AddComponent<PlatformTrigger>();
-        Collision2D contact = new Collision2D(PlayerCollider(run), new ContactPoint2D(run.Player.transform.position, Vector2.up));
+        Collision2D contact = new Collision2D(run.PlayerCollider, new ContactPoint2D(run.Player.transform.position, Vector2.up));
         platform.SendMessage("OnCollisionEnter2D", contact);
         platform.SendMessage("OnCollisionEnter2D", contact);
         Assert.Equal(1f, ChallengesManager.Instance.m_ActiveChallenges[0].m_Value);
@@ -137,7 +135,7 @@ public class PlayerTests : GameTest
 
         ChallengesManager.Instance.GoToChallenge(10, 0f);
         GameObject cabin = PoolManager.Instance.GetObjectForType("Obstacle_Cabin");
-        cabin.SendMessage("OnTriggerEnter2D", PlayerCollider(run));
+        cabin.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
         Assert.Equal(1f, ChallengesManager.Instance.m_ActiveChallenges[0].m_Value);
         Assert.False(cabin.GetComponent<BoxCollider2D>().enabled);
     }

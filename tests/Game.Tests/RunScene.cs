@@ -26,6 +26,9 @@ public class RunScene
     public CoinManager Coins;
     public ParalaxStage Background;
 
+    /// <summary>The collider of the vehicle the player rides, as triggers and contacts see it.</summary>
+    public Collider2D PlayerCollider { get { return Player.m_CurrentVehicule.GetComponent<Collider2D>(); } }
+
     private float m_FirstPartEnd;
     private readonly Dictionary<Rigidbody2D, Collider2D> m_Contacts = new Dictionary<Rigidbody2D, Collider2D>();
     private readonly HashSet<(Collider2D, Collider2D)> m_Overlaps = new HashSet<(Collider2D, Collider2D)>();
