@@ -1,10 +1,11 @@
+using DaltaZo;
 using DRAVATRO_LayerWindow;
 using RenneVan;
 using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// Counts down before the run goes on, then unpauses it and closes.
+/// Counts down before the run goes on, then shows the HUD, unpauses the run and closes.
 /// </summary>
 public class CountdownPopup : Window
 {
@@ -36,6 +37,11 @@ public class CountdownPopup : Window
         else
         {
             AudioManager.Instance.Play(AudioID_Global.game_countdown_end);
+            Window hud = WindowManager.Instance.GetWindow(WindowID.ID.HUDWindow);
+            if (hud != null)
+            {
+                hud.gameObject.SetActive(true);
+            }
             GameManager.Instance.GamePaused = false;
             Close();
         }

@@ -62,6 +62,7 @@ namespace DRAVATRO_LayerWindow
         {
             if (m_Closed) return;
             m_Closed = true;
+            m_WindowSM.SetState((int)WindowState.State.desactive);
             WindowClosed();
             if (WindowManager.IsDestroyed()) return;
             WindowManager.Instance.Remove(this, i_Instant);

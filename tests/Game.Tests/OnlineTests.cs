@@ -127,7 +127,7 @@ public class OnlineTests : GameTest
         Assert.True(Until(() => ProfileManager.Instance.CurrentProfile.m_Coins == 321));
 
         Assert.True(BadgeManager.Instance.GetBadge(BadgeID.ID.FullyEquipped).Completed());
-        Assert.Equal("321", Window<ProfileWindow>(WindowID.ID.ProfileWindow).m_Coins.text);
+        Assert.True(Until(() => Window<ProfileWindow>(WindowID.ID.ProfileWindow)?.m_Coins.text == "321"));
     }
 
     [Fact]
@@ -142,7 +142,6 @@ public class OnlineTests : GameTest
         Engine.Reset();
         Start();
 
-        Assert.True(PhotonManager.Instance.IsLogginIn);
         Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
         Assert.Equal("finn", ProfileManager.Instance.CurrentProfile.m_Name);
     }

@@ -57,11 +57,17 @@ public class RunScene
         new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
         Engine.Frames(2);
         RunScene run = Play(i_Level, i_FirstPartEnd);
-        run.FramesUntil(() => run.Player.m_Rigidbody.isKinematic);
-        run.Frames(70);
-        run.Player.m_CurrentVehicule.m_Fish.SendMessage("OnIntroAnimationDone");
-        run.Frames(70);
+        run.ThroughIntro();
         return run;
+    }
+
+    /// <summary>Waits for the fish's intro, plays its animation's end event as the engine would, and waits for the challenge popup.</summary>
+    public void ThroughIntro()
+    {
+        Animator fish = Player.m_CurrentVehicule.m_Fish.GetComponent<Animator>();
+        FramesUntil(() => fish.Triggers.Contains("Intro"));
+        fish.SendMessage("OnIntroAnimationDone");
+        FramesUntil(() => WindowManager.Instance.GetWindow(WindowID.ID.ChallengePopup) != null);
     }
 
     /// <summary>Plays the level up to the run's start, the challenge closed.</summary>

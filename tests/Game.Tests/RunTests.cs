@@ -17,15 +17,13 @@ public class RunTests : GameTest
         RunScene run = RunScene.Play(0);
         Assert.True(run.Game.IntroStart);
 
-        Assert.True(run.FramesUntil(() => run.Player.m_Rigidbody.isKinematic));
-        run.Frames(70);
-        Assert.Contains("Intro", run.Player.m_CurrentVehicule.m_Fish.GetComponent<Animator>().Triggers);
-        run.Player.m_CurrentVehicule.m_Fish.SendMessage("OnIntroAnimationDone");
-        run.Frames(70);
+        run.ThroughIntro();
+        run.Frames(300);
 
         ChallengePopup popup = Window<ChallengePopup>(WindowID.ID.ChallengePopup);
         Assert.Equal("Warm up", popup.m_Name.text);
         Assert.Equal((int)Player.States.SLIDE, run.Player.m_SM.NextState);
+        Assert.Single(run.Player.m_CurrentVehicule.m_Fish.GetComponent<Animator>().Triggers, "Intro");
     }
 
     [Fact]
@@ -88,10 +86,7 @@ public class RunTests : GameTest
         StartGame();
         ProgressionManager.Instance.GetLevelInfo(0).m_BestDistance = 40;
         RunScene run = RunScene.Play(0);
-        run.FramesUntil(() => run.Player.m_Rigidbody.isKinematic);
-        run.Frames(70);
-        run.Player.m_CurrentVehicule.m_Fish.SendMessage("OnIntroAnimationDone");
-        run.Frames(70);
+        run.ThroughIntro();
         int records = 0;
         ScoreManager.Instance.OnScore += (type, label, score, show) => { if (type == ScoreManager.ScoreType.NewRecord) records++; };
         Window<ChallengePopup>(WindowID.ID.ChallengePopup).OnClick_Start();
@@ -152,6 +147,12 @@ public class RunTests : GameTest
         run.Frames(200);
         Assert.False(run.Game.GamePaused);
         Assert.Null(Window<CountdownPopup>(WindowID.ID.CountdownPopup));
+        Assert.True(Window<HUDWindow>(WindowID.ID.HUDWindow).gameObject.activeSelf);
+        WindowManager.Instance.OnBackButton();
+        run.Frames(1);
+        Assert.NotNull(Window<PausePopup>(WindowID.ID.PausePopup));
+        Window<PausePopup>(WindowID.ID.PausePopup).OnClick_Resume();
+        run.Frames(200);
 
         ProfileManager.Instance.CurrentProfile.m_Coins = 120;
         run.Boulders.SpawnBoulder();
