@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ApplicationManager : Singleton<ApplicationManager>
 {
-    /// <summary>The managers, in the order they are created.</summary>
+    /// <summary>The managers, in the order they are created: each before the ones that reach it as the save loads.</summary>
     private static readonly System.Type[] s_Managers =
     {
         typeof(SaveGameManager),
@@ -26,8 +26,8 @@ public class ApplicationManager : Singleton<ApplicationManager>
         typeof(ChallengesManager),
         typeof(ScoreManager),
         typeof(CoinPatternManager),
-        typeof(ProfileManager),
         typeof(PhotonManager),
+        typeof(ProfileManager),
         typeof(InternetReachabilityVerifier),
         typeof(MovieManager),
         typeof(WindowManager),

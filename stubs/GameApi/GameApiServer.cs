@@ -1,6 +1,7 @@
 // Stand-in for the game's web API (a game's server): a small HTTP server on 127.0.0.1 that keeps users,
 // their saved game and their badges in memory, and answers the routes the game's PhotonManager calls with
-// the fields it reads. Errors: 462 unknown user, 463 wrong password, 464 name taken, 465 unknown token.
+// the fields it reads. Errors: 462 unknown user, 463 wrong password, 464 name taken, 465 unknown token,
+// 466 wrong secret question or answer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,8 @@ namespace GameApi
             public string Name;
             public string Password;
             public string Token;
+            public string Question = string.Empty;
+            public string Answer = string.Empty;
             public string Game = string.Empty;
             public readonly List<string> Badges = new List<string>();
         }
@@ -79,7 +82,22 @@ namespace GameApi
                     case "/api/user/register":
                         if (m_Users.ContainsKey(Field(form, "UserName"))) { Reply(i_Context, 464, new { Message = "The user name is taken." }); return; }
                         AddUser(Field(form, "UserName"), Field(form, "Password"));
+                        m_Users[Field(form, "UserName")].Question = Field(form, "SecQuestionId");
+                        m_Users[Field(form, "UserName")].Answer = Field(form, "SecQuestionAnswerId");
                         Reply(i_Context, 200, SignedIn(m_Users[Field(form, "UserName")]));
+                        return;
+                    case "/api/user/getrandomname":
+                        string name;
+                        do name = "Player" + Random.Shared.Next(1000, 10000); while (m_Users.ContainsKey(name));
+                        Reply(i_Context, 200, new { UserName = name });
+                        return;
+                    case "/api/user/validate":
+                    case "/api/user/resetpassword":
+                        User known;
+                        if (!m_Users.TryGetValue(Field(form, "UserName"), out known)) { Reply(i_Context, 462, new { Message = "Unknown user." }); return; }
+                        if (known.Question != Field(form, "SecQuestionId") || known.Answer != Field(form, "SecQuestionAnswerId")) { Reply(i_Context, 466, new { Message = "Wrong answer." }); return; }
+                        if (route == "/api/user/resetpassword") known.Password = Field(form, "Password");
+                        Reply(i_Context, 200, new { });
                         return;
                     case "/api/user/login":
                         User user;

@@ -56,9 +56,10 @@ public class OnlineTests : GameTest
         return Window<LoginPopup>(WindowID.ID.LoginPopup);
     }
 
-    private void SignIn(string i_Name, string i_Password)
+    private void SignIn(string i_Name, string i_Password, bool i_KeepLoggedIn = false)
     {
         LoginPopup login = OpenLogin();
+        login.OnToggle_KeepLoggedIn(i_KeepLoggedIn);
         login.OnEdit_UserName(i_Name);
         login.OnEdit_Password(i_Password);
         login.OnClick_Login();
@@ -134,8 +135,7 @@ public class OnlineTests : GameTest
     public void ARememberedAccountSignsInAgainOnTheNextStart()
     {
         Start();
-        PhotonManager.Instance.SendLoginRequest("finn", "secret", (ok, code, data) =>
-            PhotonManager.Instance.OnLogin((string)data["UserName"], "secret", (string)data["UserToken"], null, true));
+        SignIn("finn", "secret", true);
         Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
         Application.Quit();
 
@@ -144,5 +144,60 @@ public class OnlineTests : GameTest
 
         Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
         Assert.Equal("finn", ProfileManager.Instance.CurrentProfile.m_Name);
+    }
+
+    [Fact]
+    public void OnASaveWithABadgeANewAccountIsRegisteredWithAFreeNameAndSignedIn()
+    {
+        Start();
+        BadgeManager.Instance.Notify(BadgeID.ID.FullyEquipped, true);
+        SaveGameManager.Instance.SaveAllData();
+        Engine.Reset();
+        Start();
+
+        LoginPopup login = OpenLogin();
+        login.OnClick_Join();
+        Assert.True(Until(() => login.m_UserName.text != string.Empty));
+        string name = login.m_UserName.text;
+        Assert.Equal("Your favourite animal?", login.m_Question.text);
+        login.OnSelect_Question(1);
+        Assert.Equal("Red", login.m_Answer.text);
+        login.OnEdit_Password("pass");
+        login.OnClick_Submit();
+
+        Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
+        Assert.Equal(name, ProfileManager.Instance.CurrentProfile.m_Name);
+        Assert.Null(Window<LoginPopup>(WindowID.ID.LoginPopup));
+    }
+
+    [Fact]
+    public void AForgottenPasswordIsResetAfterTheSecretAnswerAndTheNewOneSignsIn()
+    {
+        Start();
+        bool registered = false;
+        PhotonManager.Instance.SendRegisterRequest("lou", "old", 2, 3, (ok, code, data) => registered = ok);
+        Assert.True(Until(() => registered));
+        LoginPopup login = OpenLogin();
+        login.OnClick_ForgotPassword();
+        login.OnEdit_UserName("lou");
+        login.OnSelect_Question(1);
+        login.OnClick_Submit();
+        Assert.True(Until(() => login.m_Error.text == "The name or the answer is wrong."));
+
+        login.OnSelect_Answer(2);
+        login.OnClick_Submit();
+        Assert.True(Until(() => login.m_Title.text == "Choose a new password"));
+        login.OnEdit_Password("new");
+        login.OnEdit_ConfirmPassword("neu");
+        login.OnClick_Submit();
+        Assert.Equal("The passwords must match.", login.m_Error.text);
+        login.OnEdit_ConfirmPassword("new");
+        login.OnClick_Submit();
+        Assert.True(Until(() => login.m_Title.text == "Sign in"));
+
+        login.OnEdit_Password("new");
+        login.OnClick_Login();
+        Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
+        Assert.Equal("lou", ProfileManager.Instance.CurrentProfile.m_Name);
     }
 }
