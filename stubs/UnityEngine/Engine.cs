@@ -146,6 +146,7 @@ namespace UnityEngine
             Input.Reset();
             Application.Reset();
             AndroidJavaObject.Calls.Clear();
+            Random.InitState(0);
         }
 
         // ---------------------------------------------------------------- loop

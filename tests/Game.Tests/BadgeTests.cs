@@ -12,9 +12,8 @@ public class BadgeTests : GameTest
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
         BadgeManager.Instance.GetBadge(BadgeID.ID.CoinsFlying).m_CurrentValue = 999f;
-        GameObject coin = PoolManager.Instance.GetObjectForType("Coin_small", false);
-        coin.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
-        run.Frames(1);
+        run.Spawn("Coin_small", 2f);
+        Assert.True(run.FramesUntil(() => Window<BadgeUnlockedPopup>(WindowID.ID.BadgeUnlockedPopup) != null, 30));
 
         BadgeUnlockedPopup popup = Window<BadgeUnlockedPopup>(WindowID.ID.BadgeUnlockedPopup);
         Assert.Equal("Coins flying", popup.m_Title.text);

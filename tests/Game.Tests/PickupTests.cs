@@ -6,19 +6,6 @@ using Xunit;
 
 public class PickupTests : GameTest
 {
-    private static GameObject Spawn(string i_Name, Vector3 i_Position)
-    {
-        GameObject obj = PoolManager.Instance.GetObjectForType(i_Name, false);
-        obj.transform.SetParent(GameManager.Instance.m_InteractiveHolder);
-        obj.transform.position = i_Position;
-        return obj;
-    }
-
-    private static Vector3 Ahead(RunScene i_Run, float i_X, float i_Y = 0.5f)
-    {
-        return i_Run.Player.transform.position + new Vector3(i_X, i_Y, 0f);
-    }
-
     [Fact]
     public void RidingThroughCoinsCollectsThemForTheRunTheChallengeAndTheScore()
     {
@@ -26,8 +13,8 @@ public class PickupTests : GameTest
         run.WithoutBoulder();
         ChallengesManager.Instance.GoToChallenge(1, 0f);
         run.Frames(30);
-        GameObject small = Spawn("Coin_small", Ahead(run, 20f));
-        GameObject big = Spawn("Coin_big", Ahead(run, 24f));
+        GameObject small = run.Spawn("Coin_small", 20f);
+        GameObject big = run.Spawn("Coin_big", 24f);
         int score = ScoreManager.Instance.mCurrentScore;
 
         run.FramesUntil(() => run.Game.CoinsCollected == 6, 120);
@@ -45,17 +32,14 @@ public class PickupTests : GameTest
     {
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
-        GameObject flag = new GameObject("MilestoneFlag");
-        flag.AddComponent<MilestoneFlag>();
-        Prefabs.Fill(flag.GetComponent<MilestoneFlag>());
-        flag.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
-        run.Frames(1);
+        run.Spawn("MilestoneFlag", 2f);
+        Assert.True(run.FramesUntil(() => run.Coins.CurrentMode == CoinManager.Mode.Super, 30));
         SuperCoinClock clock = Window<HUDWindow>(WindowID.ID.HUDWindow).GetComponentInChildren<SuperCoinClock>();
         Assert.Equal(CoinManager.Mode.Super, run.Coins.CurrentMode);
         Assert.True(clock.m_Fill.enabled);
 
-        Spawn("Coin_small", Ahead(run, 0f)).SendMessage("OnTriggerEnter2D", run.PlayerCollider);
-        Assert.Equal(2, run.Game.CoinsCollected);
+        run.Spawn("Coin_small", 2f);
+        Assert.True(run.FramesUntil(() => run.Game.CoinsCollected == 2, 30));
         run.Frames(300);
         Assert.InRange(clock.m_Fill.fillAmount, 0.4f, 0.6f);
 
@@ -89,19 +73,18 @@ public class PickupTests : GameTest
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
         PowerupManager.Instance.UnlockNextPowerup(PowerupType.Magnet);
-        Collider2D player = run.PlayerCollider;
 
-        Spawn("PowerUp_Magnet", Ahead(run, 2f)).SendMessage("OnTriggerEnter2D", player);
-        Assert.True(run.Player.m_PowerupInventory.IsPowerUpActive(PowerupType.Magnet));
+        run.Spawn("PowerUp_Magnet", 2f);
+        Assert.True(run.FramesUntil(() => run.Player.m_PowerupInventory.IsPowerUpActive(PowerupType.Magnet), 30));
         Assert.Equal(15f, run.Player.m_CoinAttractionDistance);
-        GameObject coin = Spawn("Coin_small", Ahead(run, 10f, 8f));
+        GameObject coin = run.Spawn("Coin_small", 10f, 8f);
         run.Frames(20);
         Assert.True(Vector3.Distance(coin.transform.position, run.Player.transform.position) < 8f || !coin.activeSelf);
 
-        Spawn("PowerUp_MultiplierCoin", Ahead(run, 2f)).SendMessage("OnTriggerEnter2D", player);
-        Assert.Equal(2f, run.Game.m_CoinMultiplier);
-        Spawn("PowerUp_Invincibility", Ahead(run, 2f)).SendMessage("OnTriggerEnter2D", player);
-        Assert.Equal(1, run.Player.m_InvincibleBumps);
+        run.Spawn("PowerUp_MultiplierCoin", 2f);
+        Assert.True(run.FramesUntil(() => run.Game.m_CoinMultiplier == 2f, 30));
+        run.Spawn("PowerUp_Invincibility", 2f);
+        Assert.True(run.FramesUntil(() => run.Player.m_InvincibleBumps == 1, 30));
         PowerupClock shield = Window<HUDWindow>(WindowID.ID.HUDWindow).GetComponentsInChildren<PowerupClock>().Single(c => c.m_Type == PowerupType.Invincible);
         run.Frames(1);
         Assert.True(shield.m_Fill.fillAmount > 0.9f);
@@ -120,13 +103,12 @@ public class PickupTests : GameTest
         run.WithoutBoulder();
         int monkeys = 0;
         ScoreManager.Instance.OnScore += (type, label, score, show) => { if (type == ScoreManager.ScoreType.PerMonkeyCollect) monkeys++; };
-        Monkey chimp = Spawn("Chimp", Ahead(run, 40f, 0f)).GetComponent<Monkey>();
+        Monkey chimp = run.Spawn("Chimp", 40f, 0f).GetComponent<Monkey>();
         Monkey spider = run.Player.m_CurrentVehicule.Driver;
         run.Frames(2);
         Assert.True(chimp.GetComponent<Rigidbody2D>().velocity.x > 0f);
 
-        chimp.GetComponentInChildren<MonkeyTrigger>().SendMessage("OnTriggerEnter2D", run.PlayerCollider);
-
+        Assert.True(run.FramesUntil(() => run.Player.m_CurrentVehicule.Driver == chimp, 1200));
         Assert.Same(chimp, run.Player.m_CurrentVehicule.Driver);
         Assert.Equal(1, run.Player.m_CurrentVehicule.CarriedMonkeysCount);
         Assert.NotNull(spider.transform.parent.GetComponentInParent<MonkeySeat>());
@@ -143,7 +125,7 @@ public class PickupTests : GameTest
     public void AReusedMonkeyGetsItsImmunityBack()
     {
         RunScene run = RunScene.Riding(0);
-        Monkey gorilla = Spawn("Gorilla", Ahead(run, 40f, 0f)).GetComponent<Monkey>();
+        Monkey gorilla = run.Spawn("Gorilla", 40f, 0f).GetComponent<Monkey>();
         run.Frames(1);
         gorilla.Hit();
         Assert.Equal(0, gorilla.CurrentImmunity);
@@ -161,17 +143,10 @@ public class PickupTests : GameTest
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
         TutorialManager.Instance.SetTutorialDone(TutorialId.Parrot);
-        Collider2D player = run.PlayerCollider;
-        Parrot parrot = Spawn("Parrot", Ahead(run, 30f, 8f)).GetComponent<Parrot>();
-        run.Frames(2);
+        Parrot parrot = run.Spawn("Parrot", 30f, 8f).GetComponent<Parrot>();
 
-        parrot.GetComponentInChildren<ParrotSightTrigger>().SendMessage("OnTriggerEnter2D", player);
-        run.Frames(2);
-        Assert.Equal((int)Parrot.States.HUNT, parrot.m_SM.CurrentState);
-
-        parrot.GetComponentInChildren<ParrotTrigger>().SendMessage("OnTriggerEnter2D", player);
-        run.Frames(2);
-        Assert.Equal((int)Player.States.FLY, run.Player.m_SM.CurrentState);
+        Assert.True(run.FramesUntil(() => parrot.m_SM.CurrentState == (int)Parrot.States.HUNT, 120));
+        Assert.True(run.FramesUntil(() => run.Player.m_SM.CurrentState == (int)Player.States.FLY, 300));
         Assert.Equal((int)Parrot.States.CARRY, parrot.m_SM.CurrentState);
         run.Frames(30);
         Assert.True(run.Player.transform.position.y > 0.5f);

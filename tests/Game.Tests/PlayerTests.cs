@@ -73,70 +73,99 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void RunningIntoARockBumpsUnlessInvincibleWhichBreaksIt()
+    public void ALongRideWithRegularJumpsLandsEveryJump()
+    {
+        RunScene run = RunScene.Riding(0, 150f);
+        run.WithoutBoulder();
+        run.Player.m_ParmanentInvincibility = true;
+        int jumps = 0, landings = 0, caught = 0, crashes = 0, previous = State(run);
+
+        for (int frame = 0; run.Player.transform.position.x < 2000f && frame < 8000; frame++)
+        {
+            run.Hold(frame % 200 == 0);
+            run.Frames(1);
+            if (Window<TutorialPopup>(WindowID.ID.TutorialPopup) != null) NextTutorialPage();
+            int state = State(run);
+            if (state != previous && state == (int)Player.States.JUMP) jumps++;
+            if (state != previous && previous == (int)Player.States.JUMP && state == (int)Player.States.SLIDE) landings++;
+            if (state != previous && previous == (int)Player.States.JUMP && state == (int)Player.States.FLY) caught++;
+            if (state != previous && state == (int)Player.States.CRASH) crashes++;
+            previous = state;
+        }
+
+        Assert.True(run.Player.transform.position.x >= 2000f);
+        Assert.True(jumps >= 25);
+        Assert.InRange(landings + caught, jumps - 1, jumps);
+        Assert.Equal(0, crashes);
+    }
+
+    [Fact]
+    public void RunningIntoARockBreaksItWhenInvincibleAndElseBumps()
     {
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
         run.Frames(60);
-        GameObject rock = PoolManager.Instance.GetObjectForType("Obstacle_Rock_small");
-        float speed = run.Player.CurrentSpeed;
-        rock.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
-        Assert.True(run.Player.CurrentSpeed < speed / 2f);
-        run.Frames(2);
-        Assert.Equal((int)Player.States.CRASH, State(run));
-
-        run.FramesUntil(() => State(run) == (int)Player.States.RECOVER, 600);
-        for (int i = 0; i < 5; i++) run.Tap();
-        Assert.True(run.FramesUntil(() => State(run) == (int)Player.States.SLIDE, 300));
-
         run.Player.m_InvincibleBumps = 1;
-        GameObject other = PoolManager.Instance.GetObjectForType("Obstacle_Rock_small");
-        other.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
+        GameObject rock = run.Spawn("Obstacle_Rock_small", 10f, 0f);
+        Assert.True(run.FramesUntil(() => !rock.activeSelf, 120));
         run.Frames(2);
         Assert.Equal((int)Player.States.SLIDE, State(run));
         Assert.Equal(0, run.Player.m_InvincibleBumps);
-        Assert.False(other.activeSelf);
+
+        float speed = run.Player.CurrentSpeed;
+        run.Spawn("Obstacle_Rock_small", 10f, 0f);
+        Assert.True(run.FramesUntil(() => run.Player.CurrentSpeed < speed / 2f, 120));
+        Assert.True(run.FramesUntil(() => State(run) == (int)Player.States.CRASH, 5));
+        run.FramesUntil(() => State(run) == (int)Player.States.RECOVER, 600);
+        for (int i = 0; i < 5; i++) run.Tap();
+        Assert.True(run.FramesUntil(() => State(run) == (int)Player.States.SLIDE, 300));
     }
 
     [Fact]
-    public void LandingOnARockBouncesAndScores()
+    public void LandingOnARockTopBouncesScoresAndCountsForItsChallenge()
     {
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
         run.Frames(30);
+        ChallengesManager.Instance.GoToChallenge(4, 0f);
         int bounces = 0;
         ScoreManager.Instance.OnScore += (type, label, score, show) => { if (type == ScoreManager.ScoreType.Bounce) bounces++; };
-        GameObject rock = PoolManager.Instance.GetObjectForType("Obstacle_Rock_small");
-        rock.transform.position = run.Player.transform.position + new Vector3(0f, -2f, 0f);
-        Transform top = rock.transform.Find("Top");
 
-        run.Player.m_CurrentVehicule.SendMessage("OnCollisionEnter2D", new Collision2D(top.GetComponent<Collider2D>(), new ContactPoint2D(run.Player.transform.position, Vector2.up)));
+        run.JumpAndComeDown();
+        run.Spawn("Obstacle_Rock_small", 2f, 0f);
 
-        Assert.Equal(1, bounces);
+        Assert.True(run.FramesUntil(() => bounces == 1, 60));
         Assert.True(run.Player.m_Rigidbody.velocity.y > 0f);
+        Assert.Equal(1f, ChallengesManager.Instance.m_ActiveChallenges[0].m_Value);
     }
 
     [Fact]
-    public void PlatformsAndCabinsAdvanceTheirChallenges()
+    public void PlatformsRampsAndCabinsMetOnTheWayAdvanceTheirChallenges()
     {
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
-        run.Frames(10);
+        run.Frames(30);
         ChallengesManager.Instance.GoToChallenge(8, 0f);
-        GameObject platform = new GameObject("Platform");
-        platform.tag = "Platform";
-        platform.AddComponent<PlatformTrigger>();
-        Collision2D contact = new Collision2D(run.PlayerCollider, new ContactPoint2D(run.Player.transform.position, Vector2.up));
-        platform.SendMessage("OnCollisionEnter2D", contact);
-        platform.SendMessage("OnCollisionEnter2D", contact);
-        Assert.Equal(1f, ChallengesManager.Instance.m_ActiveChallenges[0].m_Value);
-        PoolManager.Instance.GetObjectForType("Platform_Small_2").SendMessage("OnCollisionEnter2D", contact);
-        Assert.Equal(2f, ChallengesManager.Instance.m_ActiveChallenges[0].m_Value);
+        run.JumpAndComeDown();
+        run.Spawn("Platform_Small_2", 5f, 1.5f);
+        Assert.True(run.FramesUntil(() => ChallengesManager.Instance.m_ActiveChallenges[0].m_Value == 1f, 60));
+        ChallengesManager.Instance.GoToChallenge(7, 0f);
+        Assert.True(run.FramesUntil(() => ChallengesManager.Instance.m_ActiveChallenges[0].m_Value > 5f, 60));
 
-        ChallengesManager.Instance.GoToChallenge(10, 0f);
-        GameObject cabin = PoolManager.Instance.GetObjectForType("Obstacle_Cabin");
-        cabin.SendMessage("OnTriggerEnter2D", run.PlayerCollider);
+        run.FramesUntil(() => State(run) == (int)Player.States.SLIDE && run.Player.transform.position.y < 0.1f);
+        ChallengesManager.Instance.GoToChallenge(5, 0f);
+        int launches = 0;
+        ScoreManager.Instance.OnScore += (type, label, score, show) => { if (type == ScoreManager.ScoreType.RampLaunch) launches++; };
+        run.Spawn("Jump_small", 20f, 0f);
+        Assert.True(run.FramesUntil(() => launches == 1, 120));
         Assert.Equal(1f, ChallengesManager.Instance.m_ActiveChallenges[0].m_Value);
+        Assert.True(run.Player.m_Rigidbody.velocity.y > 10f);
+
+        run.FramesUntil(() => State(run) == (int)Player.States.JUMP);
+        run.FramesUntil(() => State(run) == (int)Player.States.SLIDE);
+        ChallengesManager.Instance.GoToChallenge(10, 0f);
+        GameObject cabin = run.Spawn("Obstacle_Cabin", 10f, 0f);
+        Assert.True(run.FramesUntil(() => ChallengesManager.Instance.m_ActiveChallenges[0].m_Value == 1f, 60));
         Assert.False(cabin.GetComponent<BoxCollider2D>().enabled);
     }
 

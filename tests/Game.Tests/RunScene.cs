@@ -14,6 +14,8 @@ public class RunScene
 {
     public const float Dt = 1f / 60f;
     public const float Gravity = 9.81f;
+    /// <summary>How far above a surface the engine keeps a body resting on it.</summary>
+    public const float ContactOffset = 0.01f;
 
     public GameManager Game;
     public Player Player;
@@ -25,9 +27,6 @@ public class RunScene
     public DifficultyManager Difficulty;
     public CoinManager Coins;
     public ParalaxStage Background;
-
-    /// <summary>The collider of the vehicle the player rides, as triggers and contacts see it.</summary>
-    public Collider2D PlayerCollider { get { return Player.m_CurrentVehicule.GetComponent<Collider2D>(); } }
 
     private float m_FirstPartEnd;
     private readonly Dictionary<Rigidbody2D, Collider2D> m_Contacts = new Dictionary<Rigidbody2D, Collider2D>();
@@ -83,6 +82,22 @@ public class RunScene
     public void WithoutBoulder()
     {
         Boulders.m_Boulder.gameObject.SetActive(false);
+    }
+
+    /// <summary>Puts a pooled object in the player's path, i_Ahead in front of it at the height given, as a world part's loader would.</summary>
+    public GameObject Spawn(string i_Name, float i_Ahead, float i_Height = 0.5f)
+    {
+        GameObject obj = PoolManager.Instance.GetObjectForType(i_Name, false);
+        obj.transform.SetParent(Game.m_InteractiveHolder);
+        obj.transform.position = new Vector3(Player.transform.position.x + i_Ahead, i_Height, 0f);
+        return obj;
+    }
+
+    /// <summary>Jumps, then waits until the player comes down low over the ground, where a test puts what it lands on.</summary>
+    public void JumpAndComeDown()
+    {
+        Tap();
+        FramesUntil(() => Player.m_Rigidbody.velocity.y < 0f && Player.transform.position.y < 4f, 300);
     }
 
     /// <summary>Holds the screen down (or lets go), as a finger would.</summary>
@@ -225,18 +240,22 @@ public class RunScene
             RaycastHit2D hit = Physics2D.Raycast(position + Vector2.up * 2f, Vector2.down, 2.1f, groundMask);
             if (hit && velocity.y <= 0f)
             {
-                position.y = hit.point.y;
+                position.y = hit.point.y + ContactOffset;
                 velocity.y = 0f;
                 contact = hit.collider;
             }
             body.velocity = velocity;
             body.transform.position = new Vector3(position.x, position.y, body.transform.position.z);
 
+            // Both sides of a contact hear of it: the body, and the object it touches.
             m_Contacts.TryGetValue(body, out Collider2D previous);
+            Collider2D own = body.GetComponentsInChildren<Collider2D>().FirstOrDefault(c => !c.isTrigger);
             if (previous != contact)
             {
                 if (previous != null) body.gameObject.BroadcastMessage("OnCollisionExit2D", new Collision2D(previous));
+                if (previous != null && own != null) previous.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(own));
                 if (contact != null) body.gameObject.BroadcastMessage("OnCollisionEnter2D", new Collision2D(contact, new ContactPoint2D(hit.point, hit.normal)));
+                if (contact != null && own != null) contact.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(own, new ContactPoint2D(hit.point, hit.normal)));
                 m_Contacts[body] = contact;
             }
         }
