@@ -63,11 +63,20 @@ public class OnlineTests : GameTest
         login.OnEdit_UserName(i_Name);
         login.OnEdit_Password(i_Password);
         login.OnClick_Login();
-        // No frame runs while the sign-in and then the saved game travel, so the add-player window, which
-        // closes as the sign-in succeeds, is still there to hide its busy popup.
-        Thread.Sleep(1000);
-        Engine.Frame();
-        Thread.Sleep(1000);
+        WhileSigningIn(login);
+    }
+
+    /// <summary>
+    /// Frames come slowly while the sign-in and then the saved game travel, so that the add-player
+    /// window, which closes as the sign-in succeeds, is still there to hide its busy popup.
+    /// </summary>
+    private void WhileSigningIn(LoginPopup i_Login)
+    {
+        for (int i = 0; i < 100 && i_Login.m_Error.text == string.Empty && (Window<LoginPopup>(WindowID.ID.LoginPopup) != null || PhotonManager.Instance.IsLogginIn); i++)
+        {
+            Thread.Sleep(100);
+            Engine.Frame();
+        }
     }
 
     [Fact]
@@ -164,6 +173,7 @@ public class OnlineTests : GameTest
         Assert.Equal("Red", login.m_Answer.text);
         login.OnEdit_Password("pass");
         login.OnClick_Submit();
+        WhileSigningIn(login);
 
         Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
         Assert.Equal(name, ProfileManager.Instance.CurrentProfile.m_Name);
@@ -197,6 +207,7 @@ public class OnlineTests : GameTest
 
         login.OnEdit_Password("new");
         login.OnClick_Login();
+        WhileSigningIn(login);
         Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
         Assert.Equal("lou", ProfileManager.Instance.CurrentProfile.m_Name);
     }
