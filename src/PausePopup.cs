@@ -26,6 +26,8 @@ public class PausePopup : Window
     public void OnClick_Quit()
     {
         Close();
+        // The run's power-ups end with it, as they do when the run ends, before the HUD's clocks go.
+        GameManager.Instance.m_Player.m_PowerupInventory.RemoveAllPowerup();
         WindowManager.Instance.RemoveWindow(WindowID.ID.HUDWindow);
         LoadingWindow.m_NextScene = SceneID.ID.ApplicationLauncher;
         LoadingWindow.m_NextWindow = WindowID.ID.MainMenuWindow;

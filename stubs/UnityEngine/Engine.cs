@@ -15,6 +15,7 @@ namespace UnityEngine
 
         private static readonly List<GameObject> s_Roots = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        private static bool s_TearingDown;
         private static readonly List<Timer> s_Timers = new List<Timer>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
@@ -62,6 +63,7 @@ namespace UnityEngine
             object[] args = m.GetParameters().Length == 1 ? new[] { arg } : null;
             object result;
             try { result = m.Invoke(mb, args); }
+            catch (TargetInvocationException) when (s_TearingDown) { return true; }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
             if (result is IEnumerator routine) StartCoroutine(mb, routine);
             return true;
@@ -138,7 +140,13 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets every timer, coroutine, scene and scene handler: a fresh engine for the next run or test.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_Roots.ToArray()) Destroy(go);
+            // As on quitting: what a script makes or throws on its way out goes too, and leaves nothing for the next run.
+            s_TearingDown = true;
+            for (int pass = 0; pass < 10 && s_Roots.Count > 0; pass++)
+            {
+                foreach (GameObject go in s_Roots.ToArray()) Destroy(go);
+            }
+            s_TearingDown = false;
             s_Roots.Clear(); s_Behaviours.Clear(); s_Timers.Clear(); s_Coroutines.Clear(); s_PendingScenes.Clear();
             ActiveScene = string.Empty;
             SceneLoaded = null;

@@ -35,6 +35,23 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void TheThirdStageLaysThePatternOfTwoWorldPartsAndThePlayerRidesIntoIt()
+    {
+        RunScene run = RunScene.Riding(0, 150f);
+        run.WithoutBoulder();
+        run.Player.m_ParmanentInvincibility = true;
+        TutorialManager.Instance.SetTutorialDone(TutorialId.Parrot);
+        run.Game.DistanceTravel(1500f);
+
+        Assert.True(run.FramesUntil(() => run.Level.m_WorldPartList.Any(p => p.name == "WorldPart_1003"), 3000));
+        WorldPart[] parts = run.Level.m_WorldPartList.ToArray();
+        int linker = System.Array.FindIndex(parts, p => p.name == "WorldPart_1003");
+        Assert.Equal("WorldPart_02", parts[linker - 1].name);
+        Assert.Equal("WorldPart_03", parts[linker + 1].name);
+        Assert.True(run.FramesUntil(() => run.Level.m_CurrentWorldPart == 3 && run.Player.transform.position.x > parts[linker + 1].transform.position.x, 3000));
+    }
+
+    [Fact]
     public void TheNightLevelUsesTheNightStagesMaterialsAndScenery()
     {
         RunScene run = RunScene.Riding(1, 150f);

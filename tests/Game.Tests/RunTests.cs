@@ -193,6 +193,8 @@ public class RunTests : GameTest
         Assert.False(run.Game.GamePaused);
         Assert.True(run.Game.DistanceDone > distance);
 
+        run.Spawn("PowerUp_Magnet", 2f);
+        Assert.True(run.FramesUntil(() => run.Player.m_PowerupInventory.IsPowerUpActive(PowerupType.Magnet), 30));
         hud.OnClick_Pause();
         run.Frames(1);
         Window<PausePopup>(WindowID.ID.PausePopup).OnClick_Quit();
