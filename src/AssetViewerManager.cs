@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The asset viewer: it previews its models side by side (or each fitted to a unit size when
-/// normalised), rotates them on the chosen axis, puts them back, and switches their shader.
+/// normalised) from its start, rotates them on the chosen axis, puts them back, and switches their shader.
 /// </summary>
 public class AssetViewerManager : Singleton<AssetViewerManager>
 {
@@ -30,6 +30,11 @@ public class AssetViewerManager : Singleton<AssetViewerManager>
     public float m_DistanceBetween = 1f;
 
     private List<AssetEllements> m_Elements = new List<AssetEllements>();
+
+    private void Start()
+    {
+        Init();
+    }
 
     /// <summary>Lays the models out again: side by side, or each fitted to the unit bounds when normalised.</summary>
     public void Init()

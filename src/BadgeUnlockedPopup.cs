@@ -16,6 +16,7 @@ public class BadgeUnlockedPopup : Window
 
 	float m_CurrentTime;
 	public float m_TimeStay = 5;
+	BadgeID.ID m_BadgeID;
 
 	void OnDestroy()
 	{
@@ -34,6 +35,7 @@ public class BadgeUnlockedPopup : Window
 		m_Title.text = i_Badge.GetName();
 		m_Description.text = i_Badge.GetDescription();
 		m_BadgeIcon.sprite = i_Badge.m_Icon;
+		m_BadgeID = i_Badge.m_ID;
 
 		ADMSManager.Instance.TrackEventMobile( ADMSEvent.BadgeReward, "v45=" + i_Badge.GetName() );
 		if(GameplayManager.Exists())
@@ -70,7 +72,7 @@ public class BadgeUnlockedPopup : Window
 
 	public void OnClick_SeeAll()
 	{
-
+		BadgesViewPopup.LoadPopup( m_BadgeID, null );
 	}
 
 	public void OnClick_SaveBadges()

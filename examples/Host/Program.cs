@@ -82,7 +82,8 @@ public static class Program
                 Application.internetReachability = words[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
                 break;
             case "send":
-                Find(words[1]).gameObject.SendMessage(words[2], words.Length > 3 ? words[3] : null);
+                GameObject receiver = Find(words[1]).gameObject;
+                receiver.SendMessage(words[2], words.Length > 3 ? MessageArgument(receiver, words[2], words[3]) : null);
                 break;
             default:
                 Call(words[0], words[1], words.Skip(2).ToArray());
@@ -109,6 +110,18 @@ public static class Program
         if (method == null) throw new InvalidOperationException(className + " has no public " + methodName + " taking " + args.Length + " arguments");
         object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
         method.Invoke(target, values);
+    }
+
+    /// <summary>The text as the type that the receiving script's method takes, as an animation event hands its value.</summary>
+    private static object MessageArgument(GameObject receiver, string methodName, string text)
+    {
+        foreach (MonoBehaviour script in receiver.GetComponents<MonoBehaviour>())
+        {
+            MethodInfo method = script.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == 1);
+            if (method != null) return Parse(text, method.GetParameters()[0].ParameterType);
+        }
+        return text;
     }
 
     private static object Parse(string text, Type type)

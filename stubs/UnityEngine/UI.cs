@@ -77,7 +77,8 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic, ILayoutElement
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
+        private float m_FillAmount = 1f;
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
     public class RawImage : MaskableGraphic

@@ -48,22 +48,21 @@ public class BadgeTests : GameTest
     }
 
     [Fact]
-    public void TheCarouselOpensOnTheChosenBadgeAndMovesBetweenThem()
+    public void SeeingAllFromAnUnlockedBadgeOpensTheCarouselOnItAndMovesBetweenThem()
     {
         StartGame();
-        BadgeManager.Instance.GetBadge(BadgeID.ID.AllAboard).SetCompleted();
-        BadgesViewPopup loaded = null;
-        BadgesViewPopup.LoadPopup(BadgeID.ID.CoinsFlying, popup => loaded = popup);
+        BadgeManager.Instance.Notify(BadgeID.ID.CoinsFlying, 1000f);
+        Engine.Frame();
+        Window<BadgeUnlockedPopup>(WindowID.ID.BadgeUnlockedPopup).OnClick_SeeAll();
         Engine.Frame();
 
         BadgesViewPopup carousel = Window<BadgesViewPopup>(WindowID.ID.BadgeViewPopup);
-        Assert.Same(carousel, loaded);
         Assert.Equal("Coins flying", carousel.m_NameLabel.text);
-        Assert.Equal(0.5f, carousel.m_BadgeIcon.color.a);
+        Assert.Equal(1f, carousel.m_BadgeIcon.color.a);
 
         carousel.OnClick_Next();
         Assert.Equal("All aboard", carousel.m_NameLabel.text);
-        Assert.Equal(1f, carousel.m_BadgeIcon.color.a);
+        Assert.Equal(0.5f, carousel.m_BadgeIcon.color.a);
         Assert.Contains(ADMSManager.Instance.m_Tracked, e => e.Contains("rightarrowclick"));
 
         Input.SetMouseButton(0, true);

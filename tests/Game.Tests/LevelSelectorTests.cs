@@ -24,6 +24,7 @@ public class LevelSelectorTests : GameTest
         Assert.Equal("42", selector.m_CoinsLabel.text);
         Assert.True(selector.m_VideoLockedState.activeSelf);
         Assert.False(selector.m_NextButton.activeSelf);
+        Assert.False(selector.m_PreviousButton.activeSelf);
         Assert.False(selector.m_ScrollRectHelper.GetComponent<ScrollRect>().enabled);
     }
 

@@ -76,13 +76,15 @@ public class ScreensTests : GameTest
         Assert.Equal(1, AssetViewerManager.m_SelectRotation);
         Assert.False(manager.m_Background.activeSelf);
 
-        viewer.OnNormalizedModel(false);
         Assert.Equal("ModelA,ModelB", AssetViewerManager.m_Settings.m_ListActive);
         Transform modelB = manager.m_Models[1].transform;
         Assert.True(modelB.position.x > manager.m_Models[0].transform.position.x);
 
         viewer.OnValueChangeKindRotation(2);
-        viewer.OnChangeValueAngle(90f);
+        viewer.m_RotationSlider.value = 90f;
+        viewer.OnChangeValueAngle(viewer.m_RotationSlider.value);
+        Assert.Equal(90f, modelB.eulerAngles.z, 1);
+        viewer.OnModelPivot(true);
         Assert.Equal(90f, modelB.eulerAngles.z, 1);
         viewer.OnValueChangeKindRotation(0);
         Assert.Equal(0f, modelB.eulerAngles.z, 1);
