@@ -82,9 +82,10 @@ namespace GameApi
                     case "/api/user/register":
                         if (m_Users.ContainsKey(Field(form, "UserName"))) { Reply(i_Context, 464, new { Message = "The user name is taken." }); return; }
                         AddUser(Field(form, "UserName"), Field(form, "Password"));
-                        m_Users[Field(form, "UserName")].Question = Field(form, "SecQuestionId");
-                        m_Users[Field(form, "UserName")].Answer = Field(form, "SecQuestionAnswerId");
-                        Reply(i_Context, 200, SignedIn(m_Users[Field(form, "UserName")]));
+                        User added = m_Users[Field(form, "UserName")];
+                        added.Question = Field(form, "SecQuestionId");
+                        added.Answer = Field(form, "SecQuestionAnswerId");
+                        Reply(i_Context, 200, SignedIn(added));
                         return;
                     case "/api/user/getrandomname":
                         string name;

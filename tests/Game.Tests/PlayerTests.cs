@@ -86,10 +86,13 @@ public class PlayerTests : GameTest
             run.Frames(1);
             if (Window<TutorialPopup>(WindowID.ID.TutorialPopup) != null) NextTutorialPage();
             int state = State(run);
-            if (state != previous && state == (int)Player.States.JUMP) jumps++;
-            if (state != previous && previous == (int)Player.States.JUMP && state == (int)Player.States.SLIDE) landings++;
-            if (state != previous && previous == (int)Player.States.JUMP && state == (int)Player.States.FLY) caught++;
-            if (state != previous && state == (int)Player.States.CRASH) crashes++;
+            if (state != previous)
+            {
+                if (state == (int)Player.States.JUMP) jumps++;
+                if (previous == (int)Player.States.JUMP && state == (int)Player.States.SLIDE) landings++;
+                if (previous == (int)Player.States.JUMP && state == (int)Player.States.FLY) caught++;
+                if (state == (int)Player.States.CRASH) crashes++;
+            }
             previous = state;
         }
 

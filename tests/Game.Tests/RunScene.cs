@@ -249,9 +249,9 @@ public class RunScene
 
             // Both sides of a contact hear of it: the body, and the object it touches.
             m_Contacts.TryGetValue(body, out Collider2D previous);
-            Collider2D own = body.GetComponentsInChildren<Collider2D>().FirstOrDefault(c => !c.isTrigger);
             if (previous != contact)
             {
+                Collider2D own = body.GetComponentsInChildren<Collider2D>().FirstOrDefault(c => !c.isTrigger);
                 if (previous != null) body.gameObject.BroadcastMessage("OnCollisionExit2D", new Collision2D(previous));
                 if (previous != null && own != null) previous.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(own));
                 if (contact != null) body.gameObject.BroadcastMessage("OnCollisionEnter2D", new Collision2D(contact, new ContactPoint2D(hit.point, hit.normal)));
