@@ -1,6 +1,6 @@
 // The start of the game outside the engine: it does the engine's part and no more. It creates the
 // ApplicationManager object (as the first scene would), runs frames, and reads commands on standard input:
-//   frames N                       advance N frames (1/60 s each)
+//   frames N                       advance N frames (1/60 s each, in real time)
 //   CLASS[#N] METHOD [ARG...]      call a public method of a live script of that class (the N-th, from 0), as a button would
 //   back                           the device's Back key
 //   show                           print the open windows and the texts they show
@@ -64,11 +64,13 @@ public static class Program
         switch (words[0])
         {
             case "frames":
-                // A millisecond of real time a frame, so that requests to a server can travel meanwhile.
+                // In real time, as on a device, so that a request's timeout counts the seconds it waits.
+                System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
                 for (int i = 0; i < int.Parse(words[1]); i++)
                 {
                     Engine.Frame();
-                    System.Threading.Thread.Sleep(1);
+                    long ahead = (i + 1) * 1000L / 60 - clock.ElapsedMilliseconds;
+                    if (ahead > 0) System.Threading.Thread.Sleep((int)ahead);
                 }
                 return;
             case "back":

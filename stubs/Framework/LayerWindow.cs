@@ -1,7 +1,7 @@
 // Stand-in for the maker's window framework (DRAVATRO_LayerWindow): windows stacked in the order they open,
 // each driven by a small state machine (active: WindowOpened once, then WindowIdle each frame; desactive:
-// WindowClosed, then the window leaves the stack and is destroyed once its closing time is over, or at once
-// when closed instantly). A window is made from the class named like its id.
+// WindowClosed, then the window leaves the stack and is destroyed once its closing time is over and the
+// coroutines it started have ended, or at once when closed instantly). A window is made from the class named like its id.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,7 +70,9 @@ namespace DRAVATRO_LayerWindow
 
         private void DestroyWindow()
         {
-            Destroy(gameObject);
+            // A coroutine that the window started as it closed goes on to its end, as the game's windows count on.
+            if (Engine.HasCoroutines(this)) Invoke("DestroyWindow", m_CloseTime);
+            else Destroy(gameObject);
         }
 
         public bool IsClosed { get { return m_Closed; } }

@@ -239,6 +239,9 @@ namespace UnityEngine
             foreach (Coroutine c in s_Coroutines.Where(c => c.m_Owner == (object)mb).ToArray()) StopCoroutine(c);
         }
 
+        /// <summary>True while a coroutine that the script started still runs.</summary>
+        public static bool HasCoroutines(MonoBehaviour mb) { return s_Coroutines.Any(c => c.m_Owner == (object)mb); }
+
         private static void Step(Coroutine c)
         {
             if (c.m_Owner.m_Destroyed || !c.m_Owner.gameObject.activeInHierarchy) { StopCoroutine(c); return; }

@@ -29,6 +29,8 @@ public abstract class GameTest : IDisposable
     /// <summary>Starts the game as the host does, and runs its first frames (after i_BeforeFirstFrame, if given).</summary>
     protected void StartGame(System.Action i_BeforeFirstFrame = null)
     {
+        // A launch has no busy popup, though the flag that tells so is static and outlives the engine here.
+        BusyPopup.Hide(true);
         new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
         if (i_BeforeFirstFrame != null) i_BeforeFirstFrame();
         Engine.Frames(2);

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -35,13 +36,17 @@ public class OnlineTests : GameTest
         StartGame(() => PhotonManager.Instance.m_Host = m_Server.Url);
     }
 
-    /// <summary>Runs frames while the requests travel, until the condition holds.</summary>
+    /// <summary>
+    /// Runs frames, no faster than the clock, while the requests travel, until the condition holds; for
+    /// longer than PhotonManager's own request timeout, so that the game decides when a request fails.
+    /// </summary>
     private static bool Until(Func<bool> i_Condition)
     {
-        for (int i = 0; i < 500 && !i_Condition(); i++)
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!i_Condition() && clock.Elapsed.TotalSeconds < 3 * PhotonManager.Instance.m_RequestTimeout)
         {
             Engine.Frame();
-            Thread.Sleep(10);
+            Thread.Sleep(17);
         }
         return i_Condition();
     }
@@ -63,20 +68,6 @@ public class OnlineTests : GameTest
         login.OnEdit_UserName(i_Name);
         login.OnEdit_Password(i_Password);
         login.OnClick_Login();
-        WhileSigningIn(login);
-    }
-
-    /// <summary>
-    /// Frames come slowly while the sign-in and then the saved game travel, so that the add-player
-    /// window, which closes as the sign-in succeeds, is still there to hide its busy popup.
-    /// </summary>
-    private void WhileSigningIn(LoginPopup i_Login)
-    {
-        for (int i = 0; i < 100 && i_Login.m_Error.text == string.Empty && (Window<LoginPopup>(WindowID.ID.LoginPopup) != null || PhotonManager.Instance.IsLogginIn); i++)
-        {
-            Thread.Sleep(100);
-            Engine.Frame();
-        }
     }
 
     [Fact]
@@ -121,7 +112,7 @@ public class OnlineTests : GameTest
     {
         Start();
         SignIn("finn", "secret");
-        Assert.True(Until(() => !PhotonManager.Instance.IsLogginIn && PhotonManager.Instance.IsPhotonUser));
+        Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && Window<BusyPopup>(WindowID.ID.BusyPopup) == null));
         ProfileManager.Instance.CurrentProfile.m_Coins = 321;
         BadgeManager.Instance.Notify(BadgeID.ID.FullyEquipped, true);
         SaveGameManager.Instance.SaveAllData();
@@ -173,7 +164,6 @@ public class OnlineTests : GameTest
         Assert.Equal("Red", login.m_Answer.text);
         login.OnEdit_Password("pass");
         login.OnClick_Submit();
-        WhileSigningIn(login);
 
         Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
         Assert.Equal(name, ProfileManager.Instance.CurrentProfile.m_Name);
@@ -207,7 +197,6 @@ public class OnlineTests : GameTest
 
         login.OnEdit_Password("new");
         login.OnClick_Login();
-        WhileSigningIn(login);
         Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && !PhotonManager.Instance.IsLogginIn));
         Assert.Equal("lou", ProfileManager.Instance.CurrentProfile.m_Name);
     }
