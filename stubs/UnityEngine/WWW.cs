@@ -18,6 +18,7 @@ namespace UnityEngine
     {
         private static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private readonly Task m_Task;
+        private readonly int m_Frame = Engine.FrameCount;
         private string m_Text = string.Empty;
         private string m_Error;
         private readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
@@ -48,7 +49,8 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone { get { return m_Task.IsCompleted; } }
+        /// <summary>As in the engine, whose loop brings a request's answer in: never in the frame that sent it.</summary>
+        public bool isDone { get { return m_Task.IsCompleted && Engine.FrameCount > m_Frame; } }
         public string text { get { return isDone ? m_Text : string.Empty; } }
         public string error { get { return isDone ? m_Error : null; } }
         public Dictionary<string, string> responseHeaders { get { return isDone ? m_Headers : new Dictionary<string, string>(); } }
