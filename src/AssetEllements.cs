@@ -108,8 +108,8 @@ public class AssetEllements
 				foreach (AssetEllements assetEllements2 in i_ListElements)
 				{
 					assetEllements2.UseTotalBounds(num);
-					// The cursor advances by half of each model's width plus i_DistanceBetween.
-					num += assetEllements2.m_TotalBounds.size.x * 0.5f + i_DistanceBetween;
+					// The cursor advances by the model's width plus i_DistanceBetween.
+					num += assetEllements2.m_TotalBounds.size.x + i_DistanceBetween;
 				}
 			}
 		}
@@ -140,7 +140,7 @@ public class AssetEllements
 			{
 				Renderer renderer = this.m_ListRenderer[i];
 				Material[] materials = renderer.materials;
-				for (int j = 0; j < renderer.materials.Length; j++)
+				for (int j = 0; j < materials.Length; j++)
 				{
 					materials[j] = this.m_ListMaterialRenderer[i][j];
 				}
@@ -158,7 +158,7 @@ public class AssetEllements
 		{
 			Renderer renderer = this.m_ListRenderer[i];
 			Material[] materials = renderer.materials;
-			for (int j = 0; j < renderer.materials.Length; j++)
+			for (int j = 0; j < materials.Length; j++)
 			{
 				materials[j] = i_Material;
 			}

@@ -72,9 +72,8 @@ public class AssetViewerWindow : DRAVATRO_LayerWindow.Window
 
     public void OnValueChangeGranuleGrid(int id)
     {
-        // float.Parse uses the current culture, so a label like "0.5" can fail where the decimal
-        // separator is a comma.
-        AssetViewerCamera.m_Offset = float.Parse(m_DropdownGridGranule.captionText.text);
+        // The labels are written with a decimal point, whatever the machine's culture.
+        AssetViewerCamera.m_Offset = float.Parse(m_DropdownGridGranule.captionText.text, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public void OnChangeValueAngle(float value)

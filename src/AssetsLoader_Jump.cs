@@ -30,7 +30,7 @@ public class AssetsLoader_Jump : AssetsLoader
   {
     base.SpawnAssets();
 
-    GameObject tSpawn = Singleton<PoolManager>.Instance.GetObjectForType("Jump_small", false);
+    GameObject tSpawn = Singleton<PoolManager>.Instance.GetObjectForType("Jump_" + mJumpType, false);
     tSpawn.transform.SetParent(Singleton<GameManager>.Instance.m_InteractiveHolder);
     // The ramp takes the loader's rotation, so the slope is set by how the loader is placed.
     tSpawn.transform.rotation = transform.rotation;

@@ -46,8 +46,10 @@ public class AssetsLoader_PowerUp : AssetsLoader
             if(Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.CoinMultiplier).m_IncludeInBuild)
                 for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(3); }
 
-            // Range excludes its maximum, so the index stays within 0..Count-1.
-            _powerUpType = (PowerUpType)_powerUpFromEasyToHardCompletion[UnityEngine.Random.Range(0, _powerUpFromEasyToHardCompletion.Count)];
+            // Range excludes its maximum, so the index stays within 0..Count-1. With none included,
+            // nothing is placed.
+            if (_powerUpFromEasyToHardCompletion.Count > 0)
+                _powerUpType = (PowerUpType)_powerUpFromEasyToHardCompletion[UnityEngine.Random.Range(0, _powerUpFromEasyToHardCompletion.Count)];
         }
 
         GameObject goPowerUp = null;

@@ -80,8 +80,9 @@ public class AssetsLoader_Singe : AssetsLoader
 
             // Every eligible type holds 10 entries, so the odds are equal. If all three are
             // unlocked and the last type was Chimp, the list has 20 entries and Spider and Gorilla
-            // get 1/2 each. The random path never adds Parrot.
-            _singeType = (SingeType)_singeFromEasyToHardCompletion[UnityEngine.Random.Range(0, _singeFromEasyToHardCompletion.Count)];
+            // get 1/2 each. The random path never adds Parrot. With none eligible, nothing is placed.
+            if (_singeFromEasyToHardCompletion.Count > 0)
+                _singeType = (SingeType)_singeFromEasyToHardCompletion[UnityEngine.Random.Range(0, _singeFromEasyToHardCompletion.Count)];
             // Only random picks update the last type. Loaders with a fixed type leave it
             // unchanged.
             GameManager.Instance.m_LastGeneratedType = _singeType;

@@ -29,7 +29,7 @@ public class CharacterSelectorWindow : DRAVATRO_LayerWindow.Window
     {
         Close(false);
 
-        // NONE means that no window follows this one.
+        // None means that no window follows this one.
         if (oNextScreen != WindowID.ID.None)
         {
             Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.AddWindow(oNextScreen);

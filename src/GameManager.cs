@@ -425,7 +425,7 @@ public class GameManager : Singleton<GameManager>
 
     public void CollectCoin(int i_CoinValue)
     {
-        int coins = (int)m_CoinMultiplier * i_CoinValue;
+        int coins = (int)(m_CoinMultiplier * i_CoinValue);
 
         AddCoins(coins);
 

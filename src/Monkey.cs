@@ -77,21 +77,24 @@ public class Monkey : CollectableMonkey
         // Both day materials must be set for any swap, night swaps included.
         if (m_DecalMaterial != null && m_NoDecalMaterial != null)
         {
+            // materials gives a copy of the array, so the edited array is assigned back below.
+            Material[] materials = m_Renderer.materials;
             // Level 0 uses the day materials. Every other level uses the night ones.
             if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == 0)
             {
                 if (i_Type == MATERIAL_DECAL) // DECAL
-                    m_Renderer.materials[m_SkinMaterialIndex] = m_DecalMaterial;
+                    materials[m_SkinMaterialIndex] = m_DecalMaterial;
                 else if (i_Type == MATERIAL_NO_DECAL) // NO DECAL
-                    m_Renderer.materials[m_SkinMaterialIndex] = m_NoDecalMaterial;
+                    materials[m_SkinMaterialIndex] = m_NoDecalMaterial;
             }
             else
             {
                 if (i_Type == MATERIAL_DECAL) // DECAL
-                    m_Renderer.materials[m_SkinMaterialIndex] = m_DecalNightMaterial;
+                    materials[m_SkinMaterialIndex] = m_DecalNightMaterial;
                 else if (i_Type == MATERIAL_NO_DECAL) // NO DECAL
-                    m_Renderer.materials[m_SkinMaterialIndex] = m_NoDecalNightMaterial;
+                    materials[m_SkinMaterialIndex] = m_NoDecalNightMaterial;
             }
+            m_Renderer.materials = materials;
         }
     }
 

@@ -15,7 +15,7 @@ public class MovieManager : Singleton<MovieManager>
     private string m_CurrentMovieURL = string.Empty;
     /// <summary>
     /// Becomes true as soon as a play request is accepted, including while the movie is loading,
-    /// and stays true until ERROR or ENDED clears the URL.
+    /// and stays true until ERROR or ENDED clears the URL, or the plugin refuses to start it.
     /// </summary>
     public bool IsVideoPlaying { get { return !string.IsNullOrEmpty(m_CurrentMovieURL); } }
 
@@ -56,8 +56,9 @@ public class MovieManager : Singleton<MovieManager>
     protected void Update()
     {
         // The half-way point is estimated by summing frame times, not by asking the plugin. For
-        // example, with a duration of 10, HALF_REACHED fires once the summed time reaches 5.
-        if (!m_HalfMoviePlayed && m_MovieDuration != -1 && IsPlaying())
+        // example, with a duration of 10, HALF_REACHED fires once the summed time reaches 5. Time
+        // paused does not count.
+        if (!m_HalfMoviePlayed && m_MovieDuration != -1 && IsPlaying() && !m_Paused)
         {
             m_PlaybackTime += Time.deltaTime;
             double currentProgress = m_PlaybackTime / m_MovieDuration;
@@ -117,14 +118,16 @@ public class MovieManager : Singleton<MovieManager>
         m_OverlayOffsets[3] = af_RightOffset;
 
         m_CurrentMovieURL = ao_MovieURL;
-        // Stays true until the plugin reports PLAY or ERROR. Until then IsPlaying returns false.
+        // Stays true until the plugin reports PLAY or ERROR, or refuses the movie below. Until then
+        // IsPlaying returns false.
         m_MovieLoading = true;
         m_Callback = ao_Callback;
 
+        bool started;
         // Fullscreen
         if (af_TopOffset == 0.0f && af_LeftOffset == 0.0f && af_BottomOffset == 1.0f && af_RightOffset == 1.0f)
         {
-            return ValnorexMovieMgr_PlayFullscreen(ao_MovieURL, m_Volume);
+            started = ValnorexMovieMgr_PlayFullscreen(ao_MovieURL, m_Volume);
         }
         // Using offsets
         else
@@ -136,8 +139,16 @@ public class MovieManager : Singleton<MovieManager>
             int ai_Bottom = (int)(Screen.height * m_OverlayOffsets[2]);
             int ai_Right = (int)(Screen.width * m_OverlayOffsets[3]);
 
-            return ValnorexMovieMgr_PlayMovie(ao_MovieURL, ai_Top, ai_Left, ai_Bottom, ai_Right, m_Volume);
+            started = ValnorexMovieMgr_PlayMovie(ao_MovieURL, ai_Top, ai_Left, ai_Bottom, ai_Right, m_Volume);
         }
+
+        // A movie the plugin could not start leaves nothing loading, so the next request is taken.
+        if (!started)
+        {
+            m_CurrentMovieURL = string.Empty;
+            m_MovieLoading = false;
+        }
+        return started;
     }
 
     //

@@ -59,7 +59,7 @@ public class ParalaxManager : Singleton<ParalaxManager>
 		SpriteTexture.LoadImage(pngBytes);
 		
 		Sprite mSprite = new Sprite();
-		mSprite = Sprite.Create(SpriteTexture, new Rect(0, 0, SnapshotManager.Instance.m_ImageWidth, SnapshotManager.Instance.m_ImageHeight), new Vector2((float)(SnapshotManager.Instance.m_ImageWidth/2),(float)(SnapshotManager.Instance.m_ImageHeight/2)));
+		mSprite = Sprite.Create(SpriteTexture, new Rect(0, 0, SnapshotManager.Instance.m_ImageWidth, SnapshotManager.Instance.m_ImageHeight), new Vector2(0.5f, 0.5f));
 		_list.Add(mSprite);
 	}
 }

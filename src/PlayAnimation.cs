@@ -122,6 +122,8 @@ public class PlayAnimation : MonoBehaviour
 	
 	public void PlayOut ()
 	{
+		// An idle still waiting on its In clip would replace the Out clip.
+		StopAllCoroutines();
 		foreach(AnimInfo ai in m_Anims)
 		{
 			if (ai.m_Anim == null)
@@ -153,8 +155,8 @@ public class PlayAnimation : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Waits one play-through of the In clip, e.g. a 1.5 s clip starts idle after 1.5 s, regardless
-	/// of any Out played meanwhile.
+	/// Waits one play-through of the In clip, e.g. a 1.5 s clip starts idle after 1.5 s, unless
+	/// PlayOut comes first.
 	/// </summary>
 	IEnumerator PlayIdle(AnimInfo i_Info)
 	{

@@ -173,7 +173,7 @@ public class PowerupManager : Singleton<PowerupManager>
         {
             PowerupType temp = (PowerupType)newKey;
 
-            if (m_PowerupUpgrades[temp] == 0)
+            if (NewSaveInfo[newKey] > m_PowerupUpgrades[temp])
             {
                 m_PowerupUpgrades[temp] = NewSaveInfo[newKey];
                 returnDic[newKey] = NewSaveInfo[newKey];

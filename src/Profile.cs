@@ -147,7 +147,8 @@ public class Profile : IDravatroSerializable {
     public void WriteBinary(System.IO.BinaryWriter aOutput)
     {
         DravatroSerializer<string>.Write(aOutput, m_Name);
-        DravatroSerializer<string>.Write(aOutput, m_Password);
+        // The password is kept only to sign in again on the next start, as the player asked.
+        DravatroSerializer<string>.Write(aOutput, m_Remember ? m_Password : string.Empty);
         DravatroSerializer<string>.Write(aOutput, m_UserToken);
         DravatroSerializer<int>.Write(aOutput, m_IconId);
         DravatroSerializer<bool>.Write(aOutput, m_VideoUnlocked);

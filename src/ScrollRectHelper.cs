@@ -226,8 +226,8 @@ public class ScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHandle
 
         m_ItemCount = m_Content.childCount;
 
-        // Normalized distance between pages: 5 children give 1 / 4 = 0.25.
-        m_GapPercentage = 1.0f / (m_ItemCount - 1);
+        // Normalized distance between pages: 5 children give 1 / 4 = 0.25. A single page has none.
+        m_GapPercentage = m_ItemCount > 1 ? 1.0f / (m_ItemCount - 1) : 0.0f;
 
         m_ScrollRect.onValueChanged.AddListener(UpdatePanel);
 
@@ -267,7 +267,7 @@ public class ScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHandle
         m_DeltaPos.x += i_Offset;
         m_DeltaPos.x = Mathf.Clamp(m_DeltaPos.x,0, m_Content.sizeDelta.x - m_ScrollRectTransform.sizeDelta.x);
 
-        m_DeltaPos.y = m_Content.anchoredPosition.y;
+        m_DeltaPos.y = -m_Content.anchoredPosition.y;
         // Negated because showing later pages moves the content toward negative x; y is kept.
         m_Content.anchoredPosition = -m_DeltaPos;
     }
@@ -357,8 +357,10 @@ public class ScrollRectHelper : MonoBehaviour, IBeginDragHandler, IEndDragHandle
             if ((i_EventData.pressPosition - i_EventData.position).magnitude <= 10)
             {
                 // With m_ClickPercentage 0.25, taps in the left quarter go back a page and taps in
-                // the right quarter go forward.
-                float l_Percentage = i_EventData.position.x / m_ScrollRectTransform.rect.width;
+                // the right quarter go forward. The tap is measured from the panel's own left edge.
+                Vector2 l_LocalPoint;
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(m_ScrollRectTransform, i_EventData.position, i_EventData.pressEventCamera, out l_LocalPoint);
+                float l_Percentage = (l_LocalPoint.x - m_ScrollRectTransform.rect.x) / m_ScrollRectTransform.rect.width;
 
                 if(l_Percentage <= m_ClickPercentage)
                 {

@@ -20,6 +20,13 @@ public class SuperCoinClock : MonoBehaviour
 		m_CoinManager.OnModeChanged += OnCoinModeChanged;
 	}
 
+	void OnDestroy()
+	{
+		// A clock destroyed before Start never subscribed.
+		if (m_CoinManager != null)
+			m_CoinManager.OnModeChanged -= OnCoinModeChanged;
+	}
+
 	void Update()
 	{
 		// Outside Super mode the fill is empty.

@@ -94,8 +94,8 @@ public class TutorialManager : Singleton<TutorialManager>
 
 	void Update ()
 	{
-        // The queued follow-up is retried every frame until ShowTutorial opens it and clears
-        // m_NextTuto.
+        // The queued follow-up is retried every frame until ShowTutorial opens it, or finds it
+        // shown, and clears m_NextTuto.
         if (m_NextTuto != null)
         {
             ShowTutorial(m_NextTuto.m_Id);
@@ -171,6 +171,8 @@ public class TutorialManager : Singleton<TutorialManager>
                     m_ActionCallback = window.ActionDetectedCallback;
                     return true;
                 } else {  
+                    // A follow-up shown already (a save may hold it) is dropped from the queue.
+                    m_NextTuto = null;
                     return false;
                 }
             }

@@ -118,8 +118,8 @@ public class VehiculeManager : Singleton<VehiculeManager>
     }
 
 	/// <summary>
-	/// The old save wins, except for types whose old value is exactly 0. Example: old 0 and new 3
-	/// gives 3, but old 2 and new 3 keeps 2.
+	/// The higher level of the two saves wins. Example: old 2 and new 3 gives 3, old 2 and new -1
+	/// keeps 2.
 	/// </summary>
 	public Dictionary<int, int> TakeBestProfile( Dictionary<int, int> OldSaveInfo, Dictionary<int, int> NewSaveInfo )
 	{
@@ -130,7 +130,7 @@ public class VehiculeManager : Singleton<VehiculeManager>
 		}
 
 		foreach ( int i in NewSaveInfo.Keys ) {
-			if(m_VehiculeUpgrades[(VehiculeType)i] == 0)
+			if(NewSaveInfo[i] > m_VehiculeUpgrades[(VehiculeType)i])
             {
 				m_VehiculeUpgrades[(VehiculeType)i] = NewSaveInfo[i];
 				bestSaveInfo[i] = NewSaveInfo[i];

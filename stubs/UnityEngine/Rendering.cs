@@ -54,7 +54,8 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? string.Empty }; }
+        /// <summary>The pivot is given as a fraction of the rect and read back in pixels, as the engine does.</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture?.name ?? string.Empty }; }
     }
 
     public class Mesh : Object
@@ -75,7 +76,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material material { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] materials { get { return m_Materials; } set { m_Materials = value; } }
+        public Material[] materials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value; } }
         public Material[] sharedMaterials { get { return m_Materials; } set { m_Materials = value; } }
         public int sortingOrder { get; set; }
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }

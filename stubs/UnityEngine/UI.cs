@@ -41,6 +41,7 @@ namespace UnityEngine.EventSystems
         public bool dragging { get; set; }
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
+        public Camera pressEventCamera { get; set; }
         public Vector2 delta { get; set; }
     }
     public interface IEventSystemHandler { }

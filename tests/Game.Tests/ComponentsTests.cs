@@ -52,6 +52,10 @@ public class ComponentsTests : GameTest
         Assert.Equal("idle", legacy.Playing);
         clips.PlayOut();
         Assert.Equal("out", legacy.Playing);
+        clips.PlayIn();
+        clips.PlayOut();
+        Engine.Frames(40);
+        Assert.Equal("out", legacy.Playing);
     }
 
     [Fact]

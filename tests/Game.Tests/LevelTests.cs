@@ -109,5 +109,6 @@ public class LevelTests : GameTest
         Assert.Equal(2048, sprite.texture.width);
         Assert.Equal(1024, sprite.texture.height);
         Assert.Equal(new Vector2(2048f, 1024f), sprite.rect.size);
+        Assert.Equal(new Vector2(1024f, 512f), sprite.pivot);
     }
 }

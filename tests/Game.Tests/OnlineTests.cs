@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -86,6 +88,7 @@ public class OnlineTests : GameTest
         Assert.True(Until(() => Window<BusyPopup>(WindowID.ID.BusyPopup) == null));
         Assert.NotNull(Window<ProfileWindow>(WindowID.ID.ProfileWindow));
         Assert.Contains(ADMSManager.Instance.m_Tracked, e => e.Contains("signin"));
+        Assert.DoesNotContain("secret", File.ReadAllText(Directory.GetFiles(m_SaveFolder).Single()));
     }
 
     [Fact]
@@ -114,6 +117,10 @@ public class OnlineTests : GameTest
         SignIn("finn", "secret");
         Assert.True(Until(() => PhotonManager.Instance.IsPhotonUser && Window<BusyPopup>(WindowID.ID.BusyPopup) == null));
         ProfileManager.Instance.CurrentProfile.m_Coins = 321;
+        PowerupManager.Instance.UnlockNextPowerup(PowerupType.Magnet);
+        PowerupManager.Instance.UnlockNextPowerup(PowerupType.Magnet);
+        VehiculeManager.Instance.UnlockNextVehicule();
+        VehiculeManager.Instance.UnlockNextVehicule();
         BadgeManager.Instance.Notify(BadgeID.ID.FullyEquipped, true);
         SaveGameManager.Instance.SaveAllData();
         PhotonManager.Instance.OnSave();
@@ -122,12 +129,16 @@ public class OnlineTests : GameTest
         ProfileManager.Instance.SwitchProfile(ProfileManager.Instance.CreateProfile(2));
         Assert.Equal(0, ProfileManager.Instance.CurrentProfile.m_Coins);
         Assert.False(BadgeManager.Instance.GetBadge(BadgeID.ID.FullyEquipped).Completed());
+        PowerupManager.Instance.UnlockNextPowerup(PowerupType.Magnet);
+        VehiculeManager.Instance.UnlockNextVehicule();
         WindowManager.Instance.OnBackButton();
         Engine.Frame();
         SignIn("finn", "secret");
         Assert.True(Until(() => ProfileManager.Instance.CurrentProfile.m_Coins == 321));
 
         Assert.True(BadgeManager.Instance.GetBadge(BadgeID.ID.FullyEquipped).Completed());
+        Assert.Equal(2, PowerupManager.Instance.GetLatestUpgradePowerupIndex(PowerupType.Magnet));
+        Assert.Equal(2, VehiculeManager.Instance.GetLastestUpgradeVehiculeIndex());
         Assert.True(Until(() => Window<ProfileWindow>(WindowID.ID.ProfileWindow)?.m_Coins.text == "321"));
     }
 

@@ -114,6 +114,8 @@ public class PickupTests : GameTest
         Assert.NotNull(spider.transform.parent.GetComponentInParent<MonkeySeat>());
         Assert.Equal(1, monkeys);
         Assert.False(chimp.GetComponent<RunningState>().enabled);
+        Assert.Same(chimp.m_DecalMaterial, chimp.m_Renderer.materials[0]);
+        Assert.Same(spider.m_NoDecalMaterial, spider.m_Renderer.materials[0]);
 
         run.Player.m_CurrentVehicule.Hit();
         Assert.Equal(0, run.Player.m_CurrentVehicule.CarriedMonkeysCount);
@@ -142,10 +144,14 @@ public class PickupTests : GameTest
     {
         RunScene run = RunScene.Riding(0);
         run.WithoutBoulder();
-        TutorialManager.Instance.SetTutorialDone(TutorialId.Parrot);
+        // A save may hold the parrot tutorial's follow-up as shown already.
+        TutorialManager.Instance.SetTutorialDone(TutorialId.ParrotJump);
         Parrot parrot = run.Spawn("Parrot", 30f, 8f).GetComponent<Parrot>();
 
         Assert.True(run.FramesUntil(() => parrot.m_SM.CurrentState == (int)Parrot.States.HUNT, 120));
+        Assert.True(run.FramesUntil(() => Window<TutorialPopup>(WindowID.ID.TutorialPopup) != null, 300));
+        Assert.Equal("A parrot caught you!", Window<TutorialPopup>(WindowID.ID.TutorialPopup).m_Title.text);
+        Window<TutorialPopup>(WindowID.ID.TutorialPopup).OnClick_Next();
         Assert.True(run.FramesUntil(() => run.Player.m_SM.CurrentState == (int)Player.States.FLY, 300));
         Assert.Equal((int)Parrot.States.CARRY, parrot.m_SM.CurrentState);
         run.Frames(30);
@@ -157,5 +163,6 @@ public class PickupTests : GameTest
         Assert.Null(parrot.transform.parent);
         Assert.True(run.FramesUntil(() => !parrot.gameObject.activeInHierarchy, 1500));
         Assert.True(run.FramesUntil(() => run.Player.m_SM.CurrentState == (int)Player.States.SLIDE, 600));
+        Assert.True(TutorialManager.Instance.ShowTutorial(TutorialId.Flip));
     }
 }

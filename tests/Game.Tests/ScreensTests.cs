@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using DaltaZo;
 using DRAVATRO_LayerWindow;
@@ -78,7 +79,7 @@ public class ScreensTests : GameTest
 
         Assert.Equal("ModelA,ModelB", AssetViewerManager.m_Settings.m_ListActive);
         Transform modelB = manager.m_Models[1].transform;
-        Assert.True(modelB.position.x > manager.m_Models[0].transform.position.x);
+        Assert.Equal(manager.m_DistanceBetween, modelB.GetComponent<Renderer>().bounds.min.x - manager.m_Models[0].GetComponent<Renderer>().bounds.max.x, 2);
 
         viewer.OnValueChangeKindRotation(2);
         viewer.m_RotationSlider.value = 90f;
@@ -99,6 +100,11 @@ public class ScreensTests : GameTest
         viewer.m_DropdownGridSize.value = 2;
         viewer.OnValueChangeSizeGrid(2);
         Assert.Equal(20, AssetViewerCamera.m_GridSize);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        viewer.m_DropdownGridGranule.value = 1;
+        try { viewer.OnValueChangeGranuleGrid(1); } finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(0.5f, AssetViewerCamera.m_Offset);
         viewer.OnClickGrid(true);
         Assert.True(AssetViewerCamera.m_IsDrawGrid);
         viewer.OnClickBackground(true);
