@@ -28,8 +28,8 @@ public class BusyPopup : Window
 
     private void Start()
     {
-        //Compute the rotation increment for one turn per m_Duration
-        m_RotationIncrement = 360f / (m_Duration / Time.fixedDeltaTime);
+        //Compute the rotation increment, per second, for one turn per m_Duration
+        m_RotationIncrement = 360f / m_Duration;
         m_DisplayTime = 0f;
     }
 
@@ -37,7 +37,7 @@ public class BusyPopup : Window
     {
         base.Update();
 
-        m_Rotation += m_RotationIncrement;
+        m_Rotation += m_RotationIncrement * Time.deltaTime;
 
         m_LoadingRing.rotation = Quaternion.Euler(0, 0, m_Rotation);
 

@@ -15,7 +15,7 @@ public class ButtonScrollHelper : MonoBehaviour, IBeginDragHandler, IEndDragHand
 	{
 		// A drag ending near its start counts as a click: dragging is cleared and the current
 		// button gets its pointer-up.
-		if ( (m_StartPos - eventData.position).sqrMagnitude < m_MaxDistance )
+		if ( (m_StartPos - eventData.position).magnitude < m_MaxDistance )
 		{
 			eventData.dragging = false;
 

@@ -198,14 +198,17 @@ public class ParalaxStage : MonoBehaviour
 			Vector3 position = transform.position;
 			position.x -= mAmountX;
 			position.y -= mAmountY;
-			// Depth is recomputed from the shifted y here whether or not mDepthBaseByY is set.
-			float num = position.y / 10000f;
-			if (Mathf.Abs(num - this.m_LastZOffset) < 0.05f)
+			// Depth is recomputed from the shifted y, as when the piece was placed.
+			if (this.mDepthBaseByY)
 			{
-				num += 0.1f;
+				float num = position.y / 10000f;
+				if (Mathf.Abs(num - this.m_LastZOffset) < 0.05f)
+				{
+					num += 0.1f;
+				}
+				position.z = this.m_Zposition + num;
+				this.m_LastZOffset = num;
 			}
-			position.z = this.m_Zposition + num;
-			this.m_LastZOffset = num;
 			transform.position = position;
 		}
 	}

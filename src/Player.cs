@@ -1166,7 +1166,7 @@ public class Player : MonoBehaviour {
             m_CurrentVehicule.Hit();
         }
        
-        else
+        else if (!m_ParmanentInvincibility)
             m_InvincibleBumps--;
     }
 

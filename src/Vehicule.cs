@@ -250,6 +250,7 @@ public class Vehicule : MonoBehaviour
   {
     // Pooled objects are requested by prefab name.
     m_Driver = Singleton<PoolManager>.Instance.GetObjectForType(i_Monkey.name, false).GetComponent<Monkey>();
+    m_Driver.OnStartBiking += OnDriverStartBiking;
     SeatDriver();
     m_Driver.SetAsDriver();
     m_Driver.ShowPedals(true);
