@@ -22,16 +22,15 @@ public class AssetEllements
 		this.m_ListMaterialRenderer = new List<List<Material>>();
 		// renderer.materials returns per-renderer material instances. They are kept so shader mode
 		// 4 can put them back.
-		Renderer[] componentsInChildren = this.m_Transform.GetComponentsInChildren<Renderer>();
-		foreach (Renderer renderer in componentsInChildren)
+		foreach (Renderer renderer in this.m_Transform.GetComponentsInChildren<Renderer>())
 		{
 			this.m_ListRenderer.Add(renderer);
-			List<Material> list = new List<Material>();
-			foreach (Material item in renderer.materials)
+			List<Material> materials = new List<Material>();
+			foreach (Material material in renderer.materials)
 			{
-				list.Add(item);
+				materials.Add(material);
 			}
-			this.m_ListMaterialRenderer.Add(list);
+			this.m_ListMaterialRenderer.Add(materials);
 		}
 	}
 
@@ -104,12 +103,12 @@ public class AssetEllements
 			}
 			else
 			{
-				float num = 0f;
-				foreach (AssetEllements assetEllements2 in i_ListElements)
+				float cursor = 0f;
+				foreach (AssetEllements assetEllements in i_ListElements)
 				{
-					assetEllements2.UseTotalBounds(num);
+					assetEllements.UseTotalBounds(cursor);
 					// The cursor advances by the model's width plus i_DistanceBetween.
-					num += assetEllements2.m_TotalBounds.size.x + i_DistanceBetween;
+					cursor += assetEllements.m_TotalBounds.size.x + i_DistanceBetween;
 				}
 			}
 		}
@@ -183,10 +182,10 @@ public class AssetEllements
 
 	private void UseTotalBounds(float i_Distance)
 	{
-		Vector3 vector = this.m_Transform.position - this.m_TotalBounds.center;
+		Vector3 pivotOffset = this.m_Transform.position - this.m_TotalBounds.center;
 		// Puts the bounds' left edge at i_Distance, its bottom at y = 0 and its centre at z = 0.
 		// The pivot keeps its offset from the bounds.
-		this.m_Transform.position = new Vector3(i_Distance + vector.x + this.m_TotalBounds.size.x * 0.5f, vector.y + this.m_TotalBounds.size.y * 0.5f, vector.z);
+		this.m_Transform.position = new Vector3(i_Distance + pivotOffset.x + this.m_TotalBounds.size.x * 0.5f, pivotOffset.y + this.m_TotalBounds.size.y * 0.5f, pivotOffset.z);
 		this.m_TotalBounds.center = new Vector3(i_Distance + this.m_TotalBounds.size.x * 0.5f, this.m_TotalBounds.size.y * 0.5f, 0f);
 		// Stored so SetOriginePosModel can return here.
 		this.m_OriginePosition.Set(this.m_Transform.position.x, this.m_Transform.position.y, this.m_Transform.position.z);
@@ -194,15 +193,10 @@ public class AssetEllements
 
 	private void UseMasterBounds()
 	{
-		float num = Mathf.Max(new float[]
-		{
-			this.m_TotalBounds.size.x,
-			this.m_TotalBounds.size.y,
-			this.m_TotalBounds.size.z
-		});
+		float largestSide = Mathf.Max(this.m_TotalBounds.size.x, this.m_TotalBounds.size.y, this.m_TotalBounds.size.z);
 		// Dividing by the largest side makes that side 1, e.g. bounds of 2 × 4 × 1 scale to 0.5 ×
 		// 1 × 0.25.
-		this.m_Transform.localScale /= num;
+		this.m_Transform.localScale /= largestSide;
 		// The bounds start as a zero-size box at the pivot, so the pivot is always inside the
 		// recomputed bounds.
 		Bounds bounds = new Bounds(this.m_Transform.position, Vector3.zero);
@@ -211,37 +205,37 @@ public class AssetEllements
 			bounds.Encapsulate(renderer.bounds);
 		}
 		this.m_TotalBounds = bounds;
-		Vector3 vector = this.m_Transform.position - this.m_TotalBounds.center;
+		Vector3 pivotOffset = this.m_Transform.position - this.m_TotalBounds.center;
 		// Lowers the model by half the unused height, e.g. a height of 0.5 drops it 0.25. Its base
 		// then lines up with the bottom of a unit-tall box centred on the master bounds.
-		float num2 = (1f - this.m_TotalBounds.size.y) * 0.5f;
-		this.m_Transform.position = new Vector3(this.m_MasterBounds.center.x + vector.x, this.m_MasterBounds.center.y + vector.y - num2, this.m_MasterBounds.center.z + vector.z);
-		this.m_TotalBounds.center = new Vector3(this.m_MasterBounds.center.x, this.m_MasterBounds.center.y - num2, this.m_MasterBounds.center.z);
+		float drop = (1f - this.m_TotalBounds.size.y) * 0.5f;
+		this.m_Transform.position = new Vector3(this.m_MasterBounds.center.x + pivotOffset.x, this.m_MasterBounds.center.y + pivotOffset.y - drop, this.m_MasterBounds.center.z + pivotOffset.z);
+		this.m_TotalBounds.center = new Vector3(this.m_MasterBounds.center.x, this.m_MasterBounds.center.y - drop, this.m_MasterBounds.center.z);
 		this.m_OriginePosition.Set(this.m_Transform.position.x, this.m_Transform.position.y, this.m_Transform.position.z);
 	}
 
 	private void CreateWireFrame()
 	{
-		ArrayList arrayList = new ArrayList();
-		int num = 0;
+		ArrayList corners = new ArrayList();
+		int cornerCount = 0;
 		foreach (Mesh mesh in this.m_ListMesh)
 		{
-			num += mesh.triangles.Length;
+			cornerCount += mesh.triangles.Length;
 		}
-		this.m_Lines = new Vector3[num];
-		foreach (Mesh mesh2 in this.m_ListMesh)
+		this.m_Lines = new Vector3[cornerCount];
+		foreach (Mesh mesh in this.m_ListMesh)
 		{
-			Vector3[] vertices = mesh2.vertices;
-			int[] triangles = mesh2.triangles;
+			Vector3[] vertices = mesh.vertices;
+			int[] triangles = mesh.triangles;
 			for (int j = 0; j < triangles.Length / 3; j++)
 			{
-				arrayList.Add(vertices[triangles[j * 3]]);
-				arrayList.Add(vertices[triangles[j * 3 + 1]]);
-				arrayList.Add(vertices[triangles[j * 3 + 2]]);
+				corners.Add(vertices[triangles[j * 3]]);
+				corners.Add(vertices[triangles[j * 3 + 1]]);
+				corners.Add(vertices[triangles[j * 3 + 2]]);
 			}
 			for (int k = 0; k < triangles.Length; k++)
 			{
-				this.m_Lines[k] = (Vector3)arrayList[k];
+				this.m_Lines[k] = (Vector3)corners[k];
 			}
 		}
 	}

@@ -21,22 +21,22 @@ public class ObstacleGroundTrigger : MonoBehaviour
 
 	public void OnCollisionEnter2D(Collision2D _collider)
 	{
-		Player componentInParent = _collider.gameObject.GetComponentInParent<Player>();
-		if (componentInParent != null && !this.m_Landed)
+		Player player = _collider.gameObject.GetComponentInParent<Player>();
+		if (player != null && !this.m_Landed)
 		{
-			componentInParent.OnLandingCollision(base.gameObject);
+			player.OnLandingCollision(base.gameObject);
 		}
 	}
 
 	public void OnCollisionExit2D(Collision2D _collider)
 	{
-		Player componentInParent = _collider.gameObject.GetComponentInParent<Player>();
-		if (componentInParent != null && !this.m_Exit)
+		Player player = _collider.gameObject.GetComponentInParent<Player>();
+		if (player != null && !this.m_Exit)
 		{
 			// This is set on exit, not on enter. After the player first leaves, later contacts no
 			// longer report a landing.
 			this.m_Landed = true;
-			componentInParent.OnLandingExit(base.gameObject);
+			player.OnLandingExit(base.gameObject);
 		}
 	}
 

@@ -32,7 +32,7 @@ public class ParalaxStage : MonoBehaviour
 			this.m_Player = Singleton<GameManager>.Instance.m_Player;
 		}
 		this.m_Target = this.m_Player.m_Transform;
-		Singleton<GameManager>.Instance.AddCallback(new GameManager.Callback(this.RollBack));
+		Singleton<GameManager>.Instance.AddCallback(this.RollBack);
 	}
 
 	public void LateUpdate()
@@ -49,16 +49,16 @@ public class ParalaxStage : MonoBehaviour
 		// the default 70). At least one piece always stays as the anchor for the next.
 		if (this.m_ParalaxList.Count > 1 && this.m_Target.position.x - this.m_ParalaxList[0].transform.position.x > this.m_DistanceSpawn * 2f)
 		{
-			GameObject gameObject = this.m_ParalaxList[0].gameObject;
+			GameObject oldest = this.m_ParalaxList[0].gameObject;
 			this.m_ParalaxList.Remove(this.m_ParalaxList[0]);
 			// m_FirstParalax was not taken from the pool, so it is destroyed instead of pooled.
-			if (this.m_FirstParalax != null && gameObject == this.m_FirstParalax.gameObject)
+			if (this.m_FirstParalax != null && oldest == this.m_FirstParalax.gameObject)
 			{
-				UnityEngine.Object.Destroy(gameObject);
+				UnityEngine.Object.Destroy(oldest);
 			}
 			else
 			{
-				Singleton<PoolManager>.Instance.PoolObject(gameObject);
+				Singleton<PoolManager>.Instance.PoolObject(oldest);
 			}
 		}
 		if (this.m_ParalaxList[this.m_ParalaxList.Count - 1].transform.position.x - this.m_Target.position.x + this.m_XOffset < this.m_DistanceSpawn)
@@ -75,39 +75,39 @@ public class ParalaxStage : MonoBehaviour
 		position.x += this.mParalaxBound + this.m_XOffset + UnityEngine.Random.Range(-this.mParalaxRandom, this.mParalaxRandom);
 		// Pieces not allowed in caves are skipped over caves and where no world part exists.
 		// m_XOffset then grows by one bound, so the next try lands further on.
-		bool flag = this.mPlaceInCave;
-		if (!flag)
+		bool canPlace = this.mPlaceInCave;
+		if (!canPlace)
 		{
 			WorldPart worldPartAtPos = LevelManager.Instance.GetWorldPartAtPos(position);
 			if (worldPartAtPos != null && !worldPartAtPos.m_IsCave)
 			{
-				flag = true;
+				canPlace = true;
 			}
 		}
-		if (flag)
+		if (canPlace)
 		{
 			this.m_XOffset = 0f;
-			int num = 1;
+			int type = 1;
 			if (mFixParalax != 0)
 			{
-				num = mFixParalax;
+				type = mFixParalax;
 			}
 			// The pool key is the name plus a two-digit type, e.g. 3 gives "Paralax_03" and 12
 			// gives "Paralax_12".
-			string text = this.m_PlatformName;
-			if (num < 10)
+			string poolKey = this.m_PlatformName;
+			if (type < 10)
 			{
-				text = text + "0" + num.ToString();
+				poolKey = poolKey + "0" + type.ToString();
 			}
 			else
 			{
-				text += num.ToString();
+				poolKey += type.ToString();
 			}
-			GameObject objectForType = Singleton<PoolManager>.Instance.GetObjectForType(text, false);
-			objectForType.transform.parent = this.m_PrefabHolder;
-			objectForType.transform.position = position;
-			this.m_ParalaxList.Add(objectForType.transform);
-			base.StartCoroutine(this.WaitPartAdded(objectForType));
+			GameObject paralax = Singleton<PoolManager>.Instance.GetObjectForType(poolKey, false);
+			paralax.transform.parent = this.m_PrefabHolder;
+			paralax.transform.position = position;
+			this.m_ParalaxList.Add(paralax.transform);
+			base.StartCoroutine(this.WaitPartAdded(paralax));
 		}
 		else
 		{
@@ -119,7 +119,6 @@ public class ParalaxStage : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.01f);
 		this.ParalaxAdded(_Paralax);
-		yield break;
 	}
 
 	public void ParalaxAdded(GameObject _Paralax)
@@ -129,22 +128,22 @@ public class ParalaxStage : MonoBehaviour
 		Vector2 normal = Vector2.zero;
 		if (!this.mAlwaysGroundLevel)
 		{
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(position, Vector2.down, 500f, Singleton<GameManager>.Instance.LAYER_GROUND.value | Singleton<GameManager>.Instance.LAYER_UNDER_GROUND_MASK.value);
-			position.y = raycastHit2D.point.y;
-			normal = raycastHit2D.normal;
+			RaycastHit2D hit = Physics2D.Raycast(position, Vector2.down, 500f, Singleton<GameManager>.Instance.LAYER_GROUND.value | Singleton<GameManager>.Instance.LAYER_UNDER_GROUND_MASK.value);
+			position.y = hit.point.y;
+			normal = hit.normal;
 		}
 		else
 		{
-			float num = 0f;
-			RaycastHit2D[] array = Physics2D.RaycastAll(position, Vector2.down, 500f, Singleton<GameManager>.Instance.LAYER_GROUND.value | Singleton<GameManager>.Instance.LAYER_UNDER_GROUND_MASK.value);
-			for (int i = 0; i < array.Length; i++)
+			float farthest = 0f;
+			RaycastHit2D[] hits = Physics2D.RaycastAll(position, Vector2.down, 500f, Singleton<GameManager>.Instance.LAYER_GROUND.value | Singleton<GameManager>.Instance.LAYER_UNDER_GROUND_MASK.value);
+			for (int i = 0; i < hits.Length; i++)
 			{
 				// The farthest hit wins, so the piece sits on the lowest ground surface under it.
-				if (array[i].distance > num)
+				if (hits[i].distance > farthest)
 				{
-					num = array[i].distance;
-					position.y = array[i].point.y;
-					normal = array[i].normal;
+					farthest = hits[i].distance;
+					position.y = hits[i].point.y;
+					normal = hits[i].normal;
 				}
 			}
 		}
@@ -152,25 +151,25 @@ public class ParalaxStage : MonoBehaviour
 		{
 			// Depth follows height, e.g. y = 200 adds 0.02 to z. A piece within 0.05 of the
 			// previous one gets 0.1 more, so the two don't share a depth.
-			float num2 = position.y / 10000f;
-			if (Mathf.Abs(num2 - this.m_LastZOffset) < 0.05f)
+			float depthOffset = position.y / 10000f;
+			if (Mathf.Abs(depthOffset - this.m_LastZOffset) < 0.05f)
 			{
-				num2 += 0.1f;
+				depthOffset += 0.1f;
 			}
-			position.z = this.m_Zposition + num2;
-			this.m_LastZOffset = num2;
+			position.z = this.m_Zposition + depthOffset;
+			this.m_LastZOffset = depthOffset;
 		}
 		if (this.m_SafetyOffset != 0f)
 		{
-			Vector3 position2 = _Paralax.transform.position;
-			position2.y = Camera.main.transform.position.y + 100f;
-			position2.x += this.m_SafetyOffset;
-			RaycastHit2D raycastHit2D2 = Physics2D.Raycast(position2, Vector2.down, 500f, Singleton<GameManager>.Instance.LAYER_GROUND.value | Singleton<GameManager>.Instance.LAYER_UNDER_GROUND_MASK.value);
+			Vector3 safetyPosition = _Paralax.transform.position;
+			safetyPosition.y = Camera.main.transform.position.y + 100f;
+			safetyPosition.x += this.m_SafetyOffset;
+			RaycastHit2D safetyHit = Physics2D.Raycast(safetyPosition, Vector2.down, 500f, Singleton<GameManager>.Instance.LAYER_GROUND.value | Singleton<GameManager>.Instance.LAYER_UNDER_GROUND_MASK.value);
 			// Probes again m_SafetyOffset further along and keeps the lower of the two ground
 			// heights.
-			if (raycastHit2D2.point.y < position.y)
+			if (safetyHit.point.y < position.y)
 			{
-				position.y = raycastHit2D2.point.y;
+				position.y = safetyHit.point.y;
 			}
 		}
 		if (this.mSetGroundNormal)
@@ -193,23 +192,23 @@ public class ParalaxStage : MonoBehaviour
 
 	public void RollBack(float mAmountX, float mAmountY)
 	{
-		foreach (Transform transform in this.m_ParalaxList)
+		foreach (Transform paralax in this.m_ParalaxList)
 		{
-			Vector3 position = transform.position;
+			Vector3 position = paralax.position;
 			position.x -= mAmountX;
 			position.y -= mAmountY;
 			// Depth is recomputed from the shifted y, as when the piece was placed.
 			if (this.mDepthBaseByY)
 			{
-				float num = position.y / 10000f;
-				if (Mathf.Abs(num - this.m_LastZOffset) < 0.05f)
+				float depthOffset = position.y / 10000f;
+				if (Mathf.Abs(depthOffset - this.m_LastZOffset) < 0.05f)
 				{
-					num += 0.1f;
+					depthOffset += 0.1f;
 				}
-				position.z = this.m_Zposition + num;
-				this.m_LastZOffset = num;
+				position.z = this.m_Zposition + depthOffset;
+				this.m_LastZOffset = depthOffset;
 			}
-			transform.position = position;
+			paralax.position = position;
 		}
 	}
 

@@ -29,12 +29,12 @@ public class Platform : InteractiveElement
 
 	public void OnCollisionEnter2D(Collision2D _collider)
 	{
-		Player componentInParent = _collider.gameObject.GetComponentInParent<Player>();
+		Player player = _collider.gameObject.GetComponentInParent<Player>();
 		// Every player contact reports a landing; unlike PlatformTrigger there is no once-only
 		// flag.
-		if (componentInParent != null)
+		if (player != null)
 		{
-			componentInParent.OnLandingCollision(gameObject);
+			player.OnLandingCollision(gameObject);
 		}
 	}
 

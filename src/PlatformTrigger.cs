@@ -27,23 +27,23 @@ public class PlatformTrigger : MonoBehaviour
 
 	public void OnCollisionEnter2D(Collision2D _collider)
 	{
-		Player componentInParent = _collider.gameObject.GetComponentInParent<Player>();
+		Player player = _collider.gameObject.GetComponentInParent<Player>();
 		// Counts only when the first contact point is lower than half a unit above the player's
 		// origin, so hits from below are ignored.
-		if (componentInParent != null && !this.m_Landed && _collider.contacts[0].point.y < componentInParent.transform.position.y + 0.5f)
+		if (player != null && !this.m_Landed && _collider.contacts[0].point.y < player.transform.position.y + 0.5f)
 		{
 			this.m_Landed = true;
-			componentInParent.OnLandingCollision(base.gameObject);
+			player.OnLandingCollision(base.gameObject);
 		}
 	}
 
 	public void OnCollisionExit2D(Collision2D _collider)
 	{
-		Player componentInParent = _collider.gameObject.GetComponentInParent<Player>();
-		if (componentInParent != null && !this.m_Exit)
+		Player player = _collider.gameObject.GetComponentInParent<Player>();
+		if (player != null && !this.m_Exit)
 		{
 			this.m_Exit = true;
-			componentInParent.OnLandingExit(base.gameObject);
+			player.OnLandingExit(base.gameObject);
 		}
 	}
 

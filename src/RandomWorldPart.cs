@@ -36,13 +36,11 @@ public class RandomWorldPart : WorldPart
 		{
 			// Reads four characters after the main name, where WorldPart reads two; non-numeric
 			// text gives 0.
-			string s = base.name.Substring(Singleton<GameManager>.Instance.m_MainWorldPartName.Length, 4);
-			int mIndex;
-			if (!int.TryParse(s, out mIndex))
+			string indexText = base.name.Substring(Singleton<GameManager>.Instance.m_MainWorldPartName.Length, 4);
+			if (!int.TryParse(indexText, out this.mIndex))
 			{
-				mIndex = 0;
+				this.mIndex = 0;
 			}
-			this.mIndex = mIndex;
 		}
 	}
 
@@ -65,61 +63,60 @@ public class RandomWorldPart : WorldPart
 		this.terrainSecondaryHeights = new List<float>();
 		List<Vector2> vertsRaw = this._GroundTerrain.Path.GetVertsRaw();
 		// The new first vertex sits 0.01 left of the old start.
-		float num = vertsRaw[0].x - 0.01f;
-		float num2 = vertsRaw[0].y;
-		Vector2 point = new Vector2(num, num2);
+		float x = vertsRaw[0].x - 0.01f;
+		float y = vertsRaw[0].y;
+		Vector2 point = new Vector2(x, y);
 		this._GroundTerrain.ClearPoints();
 		this._GroundTerrain.AddPoint(point, -1);
-		WorldPart worldPart = LevelManager.Instance.m_WorldPartList[LevelManager.Instance.m_WorldPartList.Count - 1];
-		List<Vector2> vertsRaw2 = worldPart._GroundTerrain.Path.GetVertsRaw();
-		Vector2 vector = vertsRaw2[vertsRaw2.Count - 1];
-		Vector2 vector2 = worldPart.mAllSmoothPoint[worldPart.mAllSmoothPoint.Count - 2];
-		float num3 = (float)UnityEngine.Random.Range(this.mDistanceBetweenPoint_min, this.mDistanceBetweenPoint_max);
+		WorldPart lastPart = LevelManager.Instance.m_WorldPartList[LevelManager.Instance.m_WorldPartList.Count - 1];
+		List<Vector2> lastVerts = lastPart._GroundTerrain.Path.GetVertsRaw();
+		Vector2 lastEnd = lastVerts[lastVerts.Count - 1];
+		Vector2 lastSmoothPoint = lastPart.mAllSmoothPoint[lastPart.mAllSmoothPoint.Count - 2];
+		float step = UnityEngine.Random.Range(this.mDistanceBetweenPoint_min, this.mDistanceBetweenPoint_max);
 		// Continues the previous part's end slope over this step, e.g. a rise of 2 over 4 with a
 		// step of 10 gives 5.
-		float num4 = (vector.y - vector2.y) / ((vector.x - vector2.x) / num3);
-		num += num3;
-		num2 += num4;
-		point = new Vector2(num, num2);
+		float rise = (lastEnd.y - lastSmoothPoint.y) / ((lastEnd.x - lastSmoothPoint.x) / step);
+		x += step;
+		y += rise;
+		point = new Vector2(x, y);
 		this._GroundTerrain.AddPoint(point, -1);
 		// Integer ranges exclude the maximum, so the defaults give 8 to 11 units per step and 5 to
-		// 9 steps. The loop makes num5 + 1 heights.
-		int num5 = UnityEngine.Random.Range(this.mLenght_min, this.mLenght_max);
-		int num6 = 0;
-		for (int i = 0; i < num5 + 1; i++)
+		// 9 steps. The loop makes stepCount + 1 heights.
+		int stepCount = UnityEngine.Random.Range(this.mLenght_min, this.mLenght_max);
+		int cliffCooldown = 0;
+		for (int i = 0; i < stepCount + 1; i++)
 		{
-			float num7 = num2 + UnityEngine.Random.Range(this.mHeightDifference_Min, this.mHeightDifference_Max);
-			this.terrainHeights.Add(num7);
-			num2 = num7;
+			float height = y + UnityEngine.Random.Range(this.mHeightDifference_Min, this.mHeightDifference_Max);
+			this.terrainHeights.Add(height);
+			y = height;
 			// A cliff has a mCliffChance percent chance and never falls on the last two steps. It
 			// also blocks further cliffs for the next mCliffTimeOut steps.
-			if ((float)UnityEngine.Random.Range(0, 100) < this.mCliffChance && i + 1 < num5 && num6 == 0)
+			if (UnityEngine.Random.Range(0, 100) < this.mCliffChance && i + 1 < stepCount && cliffCooldown == 0)
 			{
-				num6 = this.mCliffTimeOut;
-				float num8 = num7 - UnityEngine.Random.Range(this.mCliffDrop_min, this.mCliffDrop_max);
-				this.terrainSecondaryHeights.Add(num8);
-				num2 = num8;
+				cliffCooldown = this.mCliffTimeOut;
+				float cliffHeight = height - UnityEngine.Random.Range(this.mCliffDrop_min, this.mCliffDrop_max);
+				this.terrainSecondaryHeights.Add(cliffHeight);
+				y = cliffHeight;
 			}
 			else
 			{
-				if (num6 > 0)
+				if (cliffCooldown > 0)
 				{
-					num6--;
+					cliffCooldown--;
 				}
-				this.terrainSecondaryHeights.Add(num7);
+				this.terrainSecondaryHeights.Add(height);
 			}
 		}
 		for (int j = 0; j < this.terrainHeights.Count; j++)
 		{
-			float num9 = (float)UnityEngine.Random.Range(this.mDistanceBetweenPoint_min, this.mDistanceBetweenPoint_max);
-			num += num9;
-			point = new Vector2(num, this.terrainHeights[j]);
+			x += UnityEngine.Random.Range(this.mDistanceBetweenPoint_min, this.mDistanceBetweenPoint_max);
+			point = new Vector2(x, this.terrainHeights[j]);
 			this._GroundTerrain.AddPoint(point, -1);
 			// A cliff adds a second point at the same x, giving a vertical drop; later heights
 			// continue from the lower one.
 			if (this.terrainSecondaryHeights[j] != this.terrainHeights[j])
 			{
-				point = new Vector2(num, this.terrainSecondaryHeights[j]);
+				point = new Vector2(x, this.terrainSecondaryHeights[j]);
 				this._GroundTerrain.AddPoint(point, -1);
 			}
 		}
@@ -130,12 +127,12 @@ public class RandomWorldPart : WorldPart
 		List<Vector2> vertsRaw = this._GroundTerrain.Path.GetVertsRaw();
 		float x = vertsRaw[vertsRaw.Count - 1].x;
 		float y = vertsRaw[vertsRaw.Count - 2].y;
-		Vector2 vector = _lastPart._GroundTerrain.Path.GetVertsRaw()[0];
-		Vector2 vector2 = _lastPart.mAllSmoothPoint[1];
-		float num = vertsRaw[this._GroundPath.Count - 1].x - vertsRaw[this._GroundPath.Count - 2].x;
-		float num2 = (vector2.y - vector.y) / ((vector2.x - vector.x) / num);
-		float y2 = y + num2;
-		Vector2 vertex = new Vector2(x, y2);
+		Vector2 nextStart = _lastPart._GroundTerrain.Path.GetVertsRaw()[0];
+		Vector2 nextSmoothPoint = _lastPart.mAllSmoothPoint[1];
+		float lastStep = vertsRaw[this._GroundPath.Count - 1].x - vertsRaw[this._GroundPath.Count - 2].x;
+		float rise = (nextSmoothPoint.y - nextStart.y) / ((nextSmoothPoint.x - nextStart.x) / lastStep);
+		float endY = y + rise;
+		Vector2 vertex = new Vector2(x, endY);
 		// Moves the last vertex so this part ends on the slope of _lastPart's first segment,
 		// scaled to this part's last step width.
 		this._GroundPath.ChangeVertsRaw(this._GroundPath.Count - 1, vertex);
@@ -147,7 +144,6 @@ public class RandomWorldPart : WorldPart
 	{
 		yield return new WaitForEndOfFrame();
 		this._GroundTerrain.Build(false);
-		yield break;
 	}
 
 	[HideInInspector]

@@ -9,10 +9,7 @@ public class WorldPart : MonoBehaviour
 	{
 		// The index comes from characters 10 and 11 of the name. The name must be at least 12
 		// characters long, and a failed parse leaves 0.
-		string s = base.name.Substring(10, 2);
-		int mIndex;
-		int.TryParse(s, out mIndex);
-		this.mIndex = mIndex;
+		int.TryParse(base.name.Substring(10, 2), out this.mIndex);
 		// Weights are registered once per instance, in Awake.
 		Singleton<WorldPartWeightManager>.Instance.AddToWeight(this.mIndex, this.m_Weight, this.m_StageAddedWeight);
 		for (int i = 0; i < this.m_CaveParalax.Count; i++)
@@ -54,13 +51,11 @@ public class WorldPart : MonoBehaviour
 		// Awake.
 		if (base.name.Contains(Singleton<GameManager>.Instance.m_MainWorldPartName))
 		{
-			string s = base.name.Substring(Singleton<GameManager>.Instance.m_MainWorldPartName.Length, 2);
-			int mIndex;
-			if (!int.TryParse(s, out mIndex))
+			string indexText = base.name.Substring(Singleton<GameManager>.Instance.m_MainWorldPartName.Length, 2);
+			if (!int.TryParse(indexText, out this.mIndex))
 			{
-				mIndex = 0;
+				this.mIndex = 0;
 			}
-			this.mIndex = mIndex;
 		}
 	}
 
@@ -97,7 +92,6 @@ public class WorldPart : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 			_assets.WorldOnEnable();
 		}
-		yield break;
 	}
 
 	public virtual void PoolOnStart()
