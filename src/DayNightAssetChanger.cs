@@ -27,7 +27,7 @@ public class DayNightAssetChanger : MonoBehaviour
     GameObject changeTo = m_DayAsset;
     GameObject hideThis = m_NightAsset;
 
-    if (Singleton< ProgressionManager>.Instance.m_CurrentLevel == 1)   // level1 night!
+    if (Singleton< ProgressionManager>.Instance.m_CurrentLevel == (int)LevelID.Night)   // level1 night!
     {
       changeTo = m_NightAsset;
       hideThis = m_DayAsset;

@@ -28,7 +28,7 @@ public class DayNightColorChanger : MonoBehaviour
   void ChangeColor ()
   {
     Color colorToChangeTo = m_DayColor;
-    if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == 1)   // level1 night!
+    if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == (int)LevelID.Night)   // level1 night!
     {
       colorToChangeTo = m_NightColor;
     }

@@ -25,7 +25,7 @@ public class DayNightMaterialChanger : MonoBehaviour
 	void ChangeMaterial ()
 	{
     Material changeTo = m_DayMaterial;
-    if (Singleton< ProgressionManager>.Instance.m_CurrentLevel == 1)   // level1 night!
+    if (Singleton< ProgressionManager>.Instance.m_CurrentLevel == (int)LevelID.Night)   // level1 night!
     {
       changeTo = m_NightMaterial;
     }

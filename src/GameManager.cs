@@ -375,7 +375,7 @@ public class GameManager : Singleton<GameManager>
         Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.PoorFish, mAmount);
         Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.MonkeyFree, mAmount);
         // Spelunker only counts distance covered in caves on level 1.
-        if(Singleton<ProgressionManager>.Instance.m_CurrentLevel == 1 && m_Player.InCave)
+        if(Singleton<ProgressionManager>.Instance.m_CurrentLevel == (int)LevelID.Night && m_Player.InCave)
             Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.Spelunker, mAmount);
 
         if(m_Player.m_PowerupInventory.GetPowerupByName(PowerupType.Invincible) != null)
@@ -435,12 +435,12 @@ public class GameManager : Singleton<GameManager>
         Singleton<ScoreManager>.Instance.CollectCoin();
         // Picking up any coin restarts the PoorFish progress.
         Singleton<BadgeManager>.Instance.NotifyReset(BadgeID.ID.PoorFish);
-        Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.CoinsFlying, (float)coins);
+        Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.CoinsFlying, coins);
         if(m_Player.m_SM.CurrentState == (int)Player.States.FLY)
-            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.AerialCash, (float)coins);
+            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.AerialCash, coins);
 
         if(m_Player.m_PowerupInventory.GetPowerupByName(PowerupType.Magnet) != null)
-            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.MagneticPower, (float)coins);
+            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.MagneticPower, coins);
     }
 
     public void AddCoins(int i_Coins)
@@ -666,7 +666,7 @@ public class GameManager : Singleton<GameManager>
         
         // Level 0 uses the day look. Every other level uses night and also shows the mushroom
         // parallax.
-        if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == 0)
+        if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == (int)LevelID.Day)
         {
             groundMat = m_DayGroundMaterial;
             fillMat = m_DayFillMaterial;

@@ -120,7 +120,7 @@ public class LevelManager : MonoBehaviour
 			else
 			{
 				// Level 0 uses the day stage list; any other level uses the night list.
-				if(ProgressionManager.Instance.m_CurrentLevel == 0)
+				if(ProgressionManager.Instance.m_CurrentLevel == (int)LevelID.Day)
 				{
 					m_StageDifficulty = DataManager.Instance.StageData.m_StageList;
 				}
@@ -527,7 +527,7 @@ public class LevelManager : MonoBehaviour
 		Material _VineMaterial = GameManager.Instance.m_DayVineMaterial;
 
 		// Level 1 uses the night materials; every other level keeps the day materials.
-		if(ProgressionManager.Instance.m_CurrentLevel == 1)
+		if(ProgressionManager.Instance.m_CurrentLevel == (int)LevelID.Night)
 		{
 			_GroundMaterial = GameManager.Instance.m_NightGroundMaterial;
 			_FillMaterial = GameManager.Instance.m_NightFillMaterial;

@@ -126,9 +126,9 @@ public class LevelSelectorWindow : Window
 
         Close(false);
 
-        // 0 is the day level. The static LoadingWindow fields must be set before the loading
-        // window opens, because it reads them while running.
-        ProgressionManager.Instance.m_CurrentLevel = 0;
+        // The static LoadingWindow fields must be set before the loading window opens, because it
+        // reads them while running.
+        ProgressionManager.Instance.m_CurrentLevel = (int)LevelID.Day;
         LoadingWindow.m_NextScene = SceneID.ID.PoolLoader;
         LoadingWindow.m_NextWindow = WindowID.ID.None;
         WindowManager.Instance.AddWindow(WindowID.ID.LoadingWindow);
@@ -141,8 +141,7 @@ public class LevelSelectorWindow : Window
 
         Close(false);
 
-        // 1 is the night level.
-        ProgressionManager.Instance.m_CurrentLevel = 1;
+        ProgressionManager.Instance.m_CurrentLevel = (int)LevelID.Night;
         LoadingWindow.m_NextScene = SceneID.ID.PoolLoader;
         LoadingWindow.m_NextWindow = WindowID.ID.None;
         WindowManager.Instance.AddWindow(WindowID.ID.LoadingWindow);

@@ -80,7 +80,7 @@ public class Monkey : CollectableMonkey
             // materials gives a copy of the array, so the edited array is assigned back below.
             Material[] materials = m_Renderer.materials;
             // Level 0 uses the day materials. Every other level uses the night ones.
-            if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == 0)
+            if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == (int)LevelID.Day)
             {
                 if (i_Type == MATERIAL_DECAL) // DECAL
                     materials[m_SkinMaterialIndex] = m_DecalMaterial;

@@ -147,31 +147,31 @@ public class Parrot : InteractiveElement
     /// </summary>
     private void InitSM()
     {
-        m_States[0] = new ParrotIdleState(this);
-        m_States[1] = new ParrotHuntState(this);
-        m_States[2] = new ParrotCarryState(this);
-        m_States[3] = new ParrotReleaseState(this);
+        m_States[(int)States.IDLE] = new ParrotIdleState(this);
+        m_States[(int)States.HUNT] = new ParrotHuntState(this);
+        m_States[(int)States.CARRY] = new ParrotCarryState(this);
+        m_States[(int)States.RELEASE] = new ParrotReleaseState(this);
 
         m_SM.AddState((int)States.IDLE);
         m_SM.AddState((int)States.HUNT);
         m_SM.AddState((int)States.CARRY);
         m_SM.AddState((int)States.RELEASE);
 
-        m_SM.AddCallback((int)States.IDLE, StateMachine.CallbackType.LOAD, m_States[0].OnEnter);
-        m_SM.AddCallback((int)States.IDLE, StateMachine.CallbackType.FIXED_UPDATE, m_States[0].OnFixedUpdate);
-        m_SM.AddCallback((int)States.IDLE, StateMachine.CallbackType.UNLOAD, m_States[0].OnExit);
+        m_SM.AddCallback((int)States.IDLE, StateMachine.CallbackType.LOAD, m_States[(int)States.IDLE].OnEnter);
+        m_SM.AddCallback((int)States.IDLE, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.IDLE].OnFixedUpdate);
+        m_SM.AddCallback((int)States.IDLE, StateMachine.CallbackType.UNLOAD, m_States[(int)States.IDLE].OnExit);
 
-        m_SM.AddCallback((int)States.HUNT, StateMachine.CallbackType.LOAD, m_States[1].OnEnter);
-        m_SM.AddCallback((int)States.HUNT, StateMachine.CallbackType.FIXED_UPDATE, m_States[1].OnFixedUpdate);
-        m_SM.AddCallback((int)States.HUNT, StateMachine.CallbackType.UNLOAD, m_States[1].OnExit);
+        m_SM.AddCallback((int)States.HUNT, StateMachine.CallbackType.LOAD, m_States[(int)States.HUNT].OnEnter);
+        m_SM.AddCallback((int)States.HUNT, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.HUNT].OnFixedUpdate);
+        m_SM.AddCallback((int)States.HUNT, StateMachine.CallbackType.UNLOAD, m_States[(int)States.HUNT].OnExit);
 
-        m_SM.AddCallback((int)States.CARRY, StateMachine.CallbackType.LOAD, m_States[2].OnEnter);
-        m_SM.AddCallback((int)States.CARRY, StateMachine.CallbackType.FIXED_UPDATE, m_States[2].OnFixedUpdate);
-        m_SM.AddCallback((int)States.CARRY, StateMachine.CallbackType.UNLOAD, m_States[2].OnExit);
+        m_SM.AddCallback((int)States.CARRY, StateMachine.CallbackType.LOAD, m_States[(int)States.CARRY].OnEnter);
+        m_SM.AddCallback((int)States.CARRY, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.CARRY].OnFixedUpdate);
+        m_SM.AddCallback((int)States.CARRY, StateMachine.CallbackType.UNLOAD, m_States[(int)States.CARRY].OnExit);
 
-        m_SM.AddCallback((int)States.RELEASE, StateMachine.CallbackType.LOAD, m_States[3].OnEnter);
-        m_SM.AddCallback((int)States.RELEASE, StateMachine.CallbackType.FIXED_UPDATE, m_States[3].OnFixedUpdate);
-        m_SM.AddCallback((int)States.RELEASE, StateMachine.CallbackType.UNLOAD, m_States[3].OnExit);
+        m_SM.AddCallback((int)States.RELEASE, StateMachine.CallbackType.LOAD, m_States[(int)States.RELEASE].OnEnter);
+        m_SM.AddCallback((int)States.RELEASE, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.RELEASE].OnFixedUpdate);
+        m_SM.AddCallback((int)States.RELEASE, StateMachine.CallbackType.UNLOAD, m_States[(int)States.RELEASE].OnExit);
 
         m_SM.SetState((int)States.IDLE);
     }

@@ -58,8 +58,8 @@ public class ParrotHuntState : State
         // the velocity becomes zero.
         Vector2 normal = (wantedPos - m_Parrot.transform.position).normalized;
 
-        float xVelocity = normal.x * (float)m_Parrot.m_HuntSpeed;
-        float yVelocity = normal.y * (float)m_Parrot.m_HuntSpeed;
+        float xVelocity = normal.x * m_Parrot.m_HuntSpeed;
+        float yVelocity = normal.y * m_Parrot.m_HuntSpeed;
 
         m_Parrot.SetVelocity(xVelocity, yVelocity);
     }

@@ -457,40 +457,40 @@ public class Player : MonoBehaviour {
         m_SM.AddState((int)States.DEAD);
 
         //Add callbacks
-        m_SM.AddCallback((int)States.SLIDE, StateMachine.CallbackType.LOAD, new StateMachine.StateMachineCallback(m_States[(int)States.SLIDE].OnEnter));
-        m_SM.AddCallback((int)States.SLIDE, StateMachine.CallbackType.UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.SLIDE].OnUpdate));
-        m_SM.AddCallback((int)States.SLIDE, StateMachine.CallbackType.FIXED_UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.SLIDE].OnFixedUpdate));
-        m_SM.AddCallback((int)States.SLIDE, StateMachine.CallbackType.UNLOAD, new StateMachine.StateMachineCallback(m_States[(int)States.SLIDE].OnExit));
+        m_SM.AddCallback((int)States.SLIDE, StateMachine.CallbackType.LOAD, m_States[(int)States.SLIDE].OnEnter);
+        m_SM.AddCallback((int)States.SLIDE, StateMachine.CallbackType.UPDATE, m_States[(int)States.SLIDE].OnUpdate);
+        m_SM.AddCallback((int)States.SLIDE, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.SLIDE].OnFixedUpdate);
+        m_SM.AddCallback((int)States.SLIDE, StateMachine.CallbackType.UNLOAD, m_States[(int)States.SLIDE].OnExit);
 
-        m_SM.AddCallback((int)States.JUMP, StateMachine.CallbackType.LOAD, new StateMachine.StateMachineCallback(m_States[(int)States.JUMP].OnEnter));
-        m_SM.AddCallback((int)States.JUMP, StateMachine.CallbackType.UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.JUMP].OnUpdate));
-        m_SM.AddCallback((int)States.JUMP, StateMachine.CallbackType.FIXED_UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.JUMP].OnFixedUpdate));
-        m_SM.AddCallback((int)States.JUMP, StateMachine.CallbackType.UNLOAD, new StateMachine.StateMachineCallback(m_States[(int)States.JUMP].OnExit));
+        m_SM.AddCallback((int)States.JUMP, StateMachine.CallbackType.LOAD, m_States[(int)States.JUMP].OnEnter);
+        m_SM.AddCallback((int)States.JUMP, StateMachine.CallbackType.UPDATE, m_States[(int)States.JUMP].OnUpdate);
+        m_SM.AddCallback((int)States.JUMP, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.JUMP].OnFixedUpdate);
+        m_SM.AddCallback((int)States.JUMP, StateMachine.CallbackType.UNLOAD, m_States[(int)States.JUMP].OnExit);
 
-        m_SM.AddCallback((int)States.CRASH, StateMachine.CallbackType.LOAD, new StateMachine.StateMachineCallback(m_States[(int)States.CRASH].OnEnter));
-        m_SM.AddCallback((int)States.CRASH, StateMachine.CallbackType.UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.CRASH].OnUpdate));
-        m_SM.AddCallback((int)States.CRASH, StateMachine.CallbackType.FIXED_UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.CRASH].OnFixedUpdate));
-        m_SM.AddCallback((int)States.CRASH, StateMachine.CallbackType.UNLOAD, new StateMachine.StateMachineCallback(m_States[(int)States.CRASH].OnExit));
+        m_SM.AddCallback((int)States.CRASH, StateMachine.CallbackType.LOAD, m_States[(int)States.CRASH].OnEnter);
+        m_SM.AddCallback((int)States.CRASH, StateMachine.CallbackType.UPDATE, m_States[(int)States.CRASH].OnUpdate);
+        m_SM.AddCallback((int)States.CRASH, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.CRASH].OnFixedUpdate);
+        m_SM.AddCallback((int)States.CRASH, StateMachine.CallbackType.UNLOAD, m_States[(int)States.CRASH].OnExit);
 
-        m_SM.AddCallback((int)States.RECOVER, StateMachine.CallbackType.LOAD, new StateMachine.StateMachineCallback(m_States[(int)States.RECOVER].OnEnter));
-        m_SM.AddCallback((int)States.RECOVER, StateMachine.CallbackType.UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.RECOVER].OnUpdate));
-        m_SM.AddCallback((int)States.RECOVER, StateMachine.CallbackType.FIXED_UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.RECOVER].OnFixedUpdate));
-        m_SM.AddCallback((int)States.RECOVER, StateMachine.CallbackType.UNLOAD, new StateMachine.StateMachineCallback(m_States[(int)States.RECOVER].OnExit));
+        m_SM.AddCallback((int)States.RECOVER, StateMachine.CallbackType.LOAD, m_States[(int)States.RECOVER].OnEnter);
+        m_SM.AddCallback((int)States.RECOVER, StateMachine.CallbackType.UPDATE, m_States[(int)States.RECOVER].OnUpdate);
+        m_SM.AddCallback((int)States.RECOVER, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.RECOVER].OnFixedUpdate);
+        m_SM.AddCallback((int)States.RECOVER, StateMachine.CallbackType.UNLOAD, m_States[(int)States.RECOVER].OnExit);
 
-        m_SM.AddCallback((int)States.COMEBACK, StateMachine.CallbackType.LOAD, new StateMachine.StateMachineCallback(m_States[(int)States.COMEBACK].OnEnter));
-        m_SM.AddCallback((int)States.COMEBACK, StateMachine.CallbackType.UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.COMEBACK].OnUpdate));
-        m_SM.AddCallback((int)States.COMEBACK, StateMachine.CallbackType.FIXED_UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.COMEBACK].OnFixedUpdate));
-        m_SM.AddCallback((int)States.COMEBACK, StateMachine.CallbackType.UNLOAD, new StateMachine.StateMachineCallback(m_States[(int)States.COMEBACK].OnExit));
+        m_SM.AddCallback((int)States.COMEBACK, StateMachine.CallbackType.LOAD, m_States[(int)States.COMEBACK].OnEnter);
+        m_SM.AddCallback((int)States.COMEBACK, StateMachine.CallbackType.UPDATE, m_States[(int)States.COMEBACK].OnUpdate);
+        m_SM.AddCallback((int)States.COMEBACK, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.COMEBACK].OnFixedUpdate);
+        m_SM.AddCallback((int)States.COMEBACK, StateMachine.CallbackType.UNLOAD, m_States[(int)States.COMEBACK].OnExit);
 
-        m_SM.AddCallback((int)States.FLY, StateMachine.CallbackType.LOAD, new StateMachine.StateMachineCallback(m_States[(int)States.FLY].OnEnter));
-        m_SM.AddCallback((int)States.FLY, StateMachine.CallbackType.UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.FLY].OnUpdate));
-        m_SM.AddCallback((int)States.FLY, StateMachine.CallbackType.FIXED_UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.FLY].OnFixedUpdate));
-        m_SM.AddCallback((int)States.FLY, StateMachine.CallbackType.UNLOAD, new StateMachine.StateMachineCallback(m_States[(int)States.FLY].OnExit));
+        m_SM.AddCallback((int)States.FLY, StateMachine.CallbackType.LOAD, m_States[(int)States.FLY].OnEnter);
+        m_SM.AddCallback((int)States.FLY, StateMachine.CallbackType.UPDATE, m_States[(int)States.FLY].OnUpdate);
+        m_SM.AddCallback((int)States.FLY, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.FLY].OnFixedUpdate);
+        m_SM.AddCallback((int)States.FLY, StateMachine.CallbackType.UNLOAD, m_States[(int)States.FLY].OnExit);
 
-        m_SM.AddCallback((int)States.DEAD, StateMachine.CallbackType.LOAD, new StateMachine.StateMachineCallback(m_States[(int)States.DEAD].OnEnter));
-        m_SM.AddCallback((int)States.DEAD, StateMachine.CallbackType.UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.DEAD].OnUpdate));
-        m_SM.AddCallback((int)States.DEAD, StateMachine.CallbackType.FIXED_UPDATE, new StateMachine.StateMachineCallback(m_States[(int)States.DEAD].OnFixedUpdate));
-        m_SM.AddCallback((int)States.DEAD, StateMachine.CallbackType.UNLOAD, new StateMachine.StateMachineCallback(m_States[(int)States.DEAD].OnExit));
+        m_SM.AddCallback((int)States.DEAD, StateMachine.CallbackType.LOAD, m_States[(int)States.DEAD].OnEnter);
+        m_SM.AddCallback((int)States.DEAD, StateMachine.CallbackType.UPDATE, m_States[(int)States.DEAD].OnUpdate);
+        m_SM.AddCallback((int)States.DEAD, StateMachine.CallbackType.FIXED_UPDATE, m_States[(int)States.DEAD].OnFixedUpdate);
+        m_SM.AddCallback((int)States.DEAD, StateMachine.CallbackType.UNLOAD, m_States[(int)States.DEAD].OnExit);
 
         //Set the first one
         m_SM.SetState((int)States.DEAD);
@@ -1088,7 +1088,7 @@ public class Player : MonoBehaviour {
         {
             Singleton<ChallengesManager>.Instance.SetChallenges(ChallengesManager.ChallengesType.BackflipTimes, l_Backflips);
 
-            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.FlippingGood, (float)l_Backflips);
+            Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.FlippingGood, l_Backflips);
 
             m_PowerupInventory.AddPowerup(PowerupType.Landing);
 

@@ -124,13 +124,13 @@ public class PlayerFlyState : State
         {
             m_Direction.y = m_Flyer.m_MaxUpRotationFactor;
             // x is rebuilt so the length stays 1; for example, y capped at 0.6 gives x 0.8.
-            m_Direction.x = Mathf.Sqrt(1.0f - (float)Mathf.Pow(m_Direction.y, 2f));
+            m_Direction.x = Mathf.Sqrt(1.0f - Mathf.Pow(m_Direction.y, 2f));
         }
         // Same clamp downwards; x comes out positive, so the fish keeps moving forward.
         if (m_Direction.y < -m_Flyer.m_MaxDownRotationFactor)
         {
             m_Direction.y = -m_Flyer.m_MaxDownRotationFactor;
-            m_Direction.x = Mathf.Sqrt(1.0f - (float)Mathf.Pow(m_Flyer.m_MaxDownRotationFactor, 2f));
+            m_Direction.x = Mathf.Sqrt(1.0f - Mathf.Pow(m_Flyer.m_MaxDownRotationFactor, 2f));
         }
     }
 

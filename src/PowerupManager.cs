@@ -15,7 +15,7 @@ public class PowerupManager : Singleton<PowerupManager>
 		{
 			if( !entry.Equals("None") )
 			{
-                PowerupType type = (PowerupType)(int)System.Enum.Parse(typeof(PowerupType), entry);
+                PowerupType type = (PowerupType)System.Enum.Parse(typeof(PowerupType), entry);
 				m_MaxPowerupUpgrades[type] = -1;
 			}
 		}
@@ -41,7 +41,7 @@ public class PowerupManager : Singleton<PowerupManager>
 		{
 			if( !entry.Equals("None") )
 			{
-                PowerupType type = (PowerupType)(int)System.Enum.Parse(typeof(PowerupType), entry);
+                PowerupType type = (PowerupType)System.Enum.Parse(typeof(PowerupType), entry);
 				m_PowerupUpgrades[type] = -1;
 			}
 		}
@@ -141,7 +141,7 @@ public class PowerupManager : Singleton<PowerupManager>
         {
             if (!entry.Equals("None"))
             {
-                PowerupType type = (PowerupType)(int)System.Enum.Parse(typeof(PowerupType), entry);
+                PowerupType type = (PowerupType)System.Enum.Parse(typeof(PowerupType), entry);
                 if (m_MaxPowerupUpgrades[type] != m_PowerupUpgrades[type])
                 {
                     return false;

@@ -55,9 +55,9 @@ public class Profile : IDravatroSerializable {
         }
 
         m_BestDistanceDay = m_BestDistanceDay > newProfile.m_BestDistanceDay ? m_BestDistanceDay : newProfile.m_BestDistanceDay;
-        Singleton<ProgressionManager>.Instance.GetLevelInfo(0).m_BestDistance = (int)m_BestDistanceDay;
+        Singleton<ProgressionManager>.Instance.GetLevelInfo((int)LevelID.Day).m_BestDistance = (int)m_BestDistanceDay;
         m_BestDistanceNight = m_BestDistanceNight > newProfile.m_BestDistanceNight ? m_BestDistanceNight : newProfile.m_BestDistanceNight;
-        Singleton<ProgressionManager>.Instance.GetLevelInfo(1).m_BestDistance = (int)m_BestDistanceNight;
+        Singleton<ProgressionManager>.Instance.GetLevelInfo((int)LevelID.Night).m_BestDistance = (int)m_BestDistanceNight;
         m_SaveMe = m_SaveMe > newProfile.m_SaveMe ? m_SaveMe : newProfile.m_SaveMe;
 
         m_VideoUnlocked = m_VideoUnlocked? true : newProfile.m_VideoUnlocked;

@@ -50,8 +50,8 @@ public class ProfileManager : Singleton<ProfileManager>
         Singleton<PowerupManager>.Instance.LoadProfile(profile.m_PowerupInfo);
         Singleton<TutorialManager>.Instance.LoadProfile(profile.m_TutorialInfo);
         Singleton<BadgeManager>.Instance.LoadProfile(profile.m_BadgeInfo);
-        Singleton<ProgressionManager>.Instance.GetLevelInfo(0).m_BestDistance = (int)profile.m_BestDistanceDay;
-        Singleton<ProgressionManager>.Instance.GetLevelInfo(1).m_BestDistance = (int)profile.m_BestDistanceNight;
+        Singleton<ProgressionManager>.Instance.GetLevelInfo((int)LevelID.Day).m_BestDistance = (int)profile.m_BestDistanceDay;
+        Singleton<ProgressionManager>.Instance.GetLevelInfo((int)LevelID.Night).m_BestDistance = (int)profile.m_BestDistanceNight;
         Singleton<ChallengesManager>.Instance.GoToChallenge(profile.m_CurrentChallenge, profile.m_CurrentValue);
     }
 

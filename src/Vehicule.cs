@@ -285,7 +285,7 @@ public class Vehicule : MonoBehaviour
   /// </summary>
   protected virtual void SetDayNightCycle()
   {
-    if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == 1)
+    if (Singleton<ProgressionManager>.Instance.m_CurrentLevel == (int)LevelID.Night)
     {
       m_SpotlightFX.SetActive(true);
     }

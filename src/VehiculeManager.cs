@@ -156,7 +156,7 @@ public class VehiculeManager : Singleton<VehiculeManager>
         Dictionary<int, int> result = new Dictionary<int, int>();
         foreach (VehiculeType type in m_VehiculeUpgrades.Keys)
         {
-            result[((int)(type))] = m_VehiculeUpgrades[type];
+            result[(int)type] = m_VehiculeUpgrades[type];
         }
         return result;
     }

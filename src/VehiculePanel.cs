@@ -94,7 +94,7 @@ public class VehiculePanel : MonoBehaviour
 		Singleton<VehiculeManager>.Instance.UnlockNextVehicule();
 
 		// The amount spent is passed to the badge as a float.
-		Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.ShoppinSpree, (float)m_Data.m_Cost);
+		Singleton<BadgeManager>.Instance.Notify(BadgeID.ID.ShoppinSpree, m_Data.m_Cost);
 		if(OnBought != null)
 		{
 			OnBought(this);

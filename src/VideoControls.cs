@@ -36,8 +36,8 @@ public class VideoControls : MonoBehaviour
 	/// </summary>
 	public string TimeToString(float i_Seconds)
 	{
-		int min = (int)Mathf.FloorToInt(i_Seconds / 60);
-		int sec = (int)Mathf.FloorToInt(i_Seconds - min * 60);
+		int min = Mathf.FloorToInt(i_Seconds / 60);
+		int sec = Mathf.FloorToInt(i_Seconds - min * 60);
 
 		string secText = sec.ToString();
 
