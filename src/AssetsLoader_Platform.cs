@@ -27,9 +27,7 @@ public class AssetsLoader_Platform : AssetsLoader
     {
         base.SpawnAssets();
 
-        GameObject goPlatform = null;
-
-        goPlatform = PoolManager.Instance.GetObjectForType("Platform_Small_2");
+        GameObject goPlatform = PoolManager.Instance.GetObjectForType("Platform_Small_2");
 		goPlatform.transform.SetParent(GameManager.Instance.m_InteractiveHolder);	
 		// Rotation is reset to identity rather than copied from the loader, so platforms always
 		// spawn level.

@@ -14,12 +14,12 @@ public class BackgroundFitSize : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        Vector3 wordlStart = mBackgroundCam.WorldToScreenPoint(transform.position);
-        Vector3 wordlEnd = new Vector3(wordlStart.x, wordlStart.y + mSizeOnScreen, wordlStart.z);
-        Vector3 screenStart = mBackgroundCam.ScreenToWorldPoint(wordlStart);
-        Vector3 screenEnd = mBackgroundCam.ScreenToWorldPoint(wordlEnd);
+        Vector3 screenStart = mBackgroundCam.WorldToScreenPoint(transform.position);
+        Vector3 screenEnd = new Vector3(screenStart.x, screenStart.y + mSizeOnScreen, screenStart.z);
+        Vector3 worldStart = mBackgroundCam.ScreenToWorldPoint(screenStart);
+        Vector3 worldEnd = mBackgroundCam.ScreenToWorldPoint(screenEnd);
         // Scale equals the world length of that many pixels at the object's depth, so its
         // on-screen size stays fixed as the camera changes.
-        transform.localScale = Vector3.one * (screenStart - screenEnd).magnitude;
+        transform.localScale = Vector3.one * (worldStart - worldEnd).magnitude;
     }
 }

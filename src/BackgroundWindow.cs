@@ -23,7 +23,7 @@ public class BackgroundWindow : DRAVATRO_LayerWindow.Window
 
     protected override void WindowOpened()
     {
-        // FadeIn must run before opening to choose the follow-up window. NONE opens only the
+        // FadeIn must run before opening to choose the follow-up window. None opens only the
         // background.
         if (m_NextScreen != WindowID.ID.None)
         {

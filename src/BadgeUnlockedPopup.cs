@@ -53,8 +53,8 @@ public class BadgeUnlockedPopup : Window
 	{
 		base.Update();
 
-		Window video = WindowManager.Instance.GetWindow( WindowID.ID.LoadingWindow );
-		if ( video == null ) {
+		Window loading = WindowManager.Instance.GetWindow( WindowID.ID.LoadingWindow );
+		if ( loading == null ) {
 			if ( m_CanvasGroup.alpha <= 0 ) {
 				m_CanvasGroup.alpha = 1;
 			}

@@ -16,7 +16,7 @@ public class CreditsWindow : DRAVATRO_LayerWindow.Window
     {
         Close(false);
 
-        // NONE means nothing opens after the credits.
+        // None means nothing opens after the credits.
         if (oNextScreen != WindowID.ID.None)
         {
             Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.AddWindow(oNextScreen);

@@ -22,7 +22,7 @@ public class MonkeyTrigger : MonoBehaviour
             // this monkey, so a different monkey type can replace the current driver.
             if (!player.m_CurrentVehicule.Full || player.m_CurrentVehicule.Driver.m_UniqueID != mMonkey.m_UniqueID)
             {
-                if (player.m_SM.CurrentState != 5)
+                if (player.m_SM.CurrentState != (int)Player.States.FLY)
                 {
                     player.m_CurrentVehicule.Driver = mMonkey;
                     Singleton<ScoreManager>.Instance.CollectMonkey();

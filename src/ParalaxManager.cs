@@ -58,8 +58,6 @@ public class ParalaxManager : Singleton<ParalaxManager>
 		// matches the snapshot dimensions.
 		SpriteTexture.LoadImage(pngBytes);
 		
-		Sprite mSprite = new Sprite();
-		mSprite = Sprite.Create(SpriteTexture, new Rect(0, 0, SnapshotManager.Instance.m_ImageWidth, SnapshotManager.Instance.m_ImageHeight), new Vector2(0.5f, 0.5f));
-		_list.Add(mSprite);
+		_list.Add(Sprite.Create(SpriteTexture, new Rect(0, 0, SnapshotManager.Instance.m_ImageWidth, SnapshotManager.Instance.m_ImageHeight), new Vector2(0.5f, 0.5f)));
 	}
 }

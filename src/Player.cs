@@ -926,7 +926,7 @@ public class Player : MonoBehaviour {
     public bool IsStunned()
     {
         //In crash mode, in recover mode or in comeback mode
-        if (m_SM.CurrentState == 2 || m_SM.CurrentState == 3 || m_SM.CurrentState == 4)
+        if (m_SM.CurrentState == (int)States.CRASH || m_SM.CurrentState == (int)States.RECOVER || m_SM.CurrentState == (int)States.COMEBACK)
             return true;
 
         return false;

@@ -15,8 +15,7 @@ public class Powerup_Multiplier : InteractiveElement
 		// Runs each time the pickup leaves the pool, so the icon follows the player's current
 		// upgrade level.
 		int multiplierIndex = PowerupManager.Instance.GetLatestUpgradePowerupIndex(PowerupType.CoinMultiplier);
-		Sprite sprite = PowerupManager.Instance.GetUpgradeData(PowerupType.CoinMultiplier, multiplierIndex).m_Picture;
-		m_Icon.sprite = sprite;
+		m_Icon.sprite = PowerupManager.Instance.GetUpgradeData(PowerupType.CoinMultiplier, multiplierIndex).m_Picture;
 	}
 
 	public void OnTriggerEnter2D(Collider2D _collider)

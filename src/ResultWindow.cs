@@ -35,7 +35,7 @@ public class ResultWindow : Window
         if (record)
         {
             info.m_BestDistance = distance;
-            if (level == 0)
+            if (level == (int)LevelID.Day)
             {
                 profile.m_BestDistanceDay = distance;
             }

@@ -62,9 +62,9 @@ public class SlidingWindow
         float l_Variance = 0.0f;
         float l_Average = GetAverage();
 
-        foreach (object element in m_Window)
+        foreach (float element in m_Window)
         {
-            l_Variance += Mathf.Pow(element.ResultToFloat() - l_Average, 2);
+            l_Variance += Mathf.Pow(element - l_Average, 2);
         }
 
         // Population variance (divided by n); an empty window gives 0.
@@ -94,10 +94,8 @@ public class SlidingWindow
         float l_Result = 0.0f;
         int l_Count = 0;
 
-        foreach (var element in m_Window)
+        foreach (float l_Element in m_Window)
         {
-            float l_Element = element;
-
             if(l_Element <= l_SuperiorLimit && l_Element >= l_InferiorLimit)
             {
                 l_Result += l_Element;

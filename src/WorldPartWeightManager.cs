@@ -21,10 +21,10 @@ public class WorldPartWeightManager : Singleton<WorldPartWeightManager>
     {
         if(!mWeightList.ContainsKey(_ID))
         { 
-            WorldWeight mWoWeight = new WorldWeight();
-            mWoWeight.mWeight = mWeight;
-            mWoWeight.mStageAddedWeight = mAddedWeight;
-            mWeightList.Add(_ID, mWoWeight);
+            WorldWeight worldWeight = new WorldWeight();
+            worldWeight.mWeight = mWeight;
+            worldWeight.mStageAddedWeight = mAddedWeight;
+            mWeightList.Add(_ID, worldWeight);
         }
     }
 
@@ -38,9 +38,9 @@ public class WorldPartWeightManager : Singleton<WorldPartWeightManager>
         { 
             return 1;
         }
-        WorldWeight mObject = null;
-        mWeightList.TryGetValue(_ID, out mObject);
+        WorldWeight worldWeight = null;
+        mWeightList.TryGetValue(_ID, out worldWeight);
 
-        return mObject.mWeight + (Singleton<GameManager>.Instance.CurrentStage * mObject.mStageAddedWeight);
+        return worldWeight.mWeight + (Singleton<GameManager>.Instance.CurrentStage * worldWeight.mStageAddedWeight);
     }
 }
