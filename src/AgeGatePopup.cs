@@ -85,7 +85,7 @@ public class AgeGatePopup : Window
     /// <summary>
     /// Returns the first empty slot, or -1 when all four are filled, so extra presses are ignored.
     /// </summary>
-    int GetLastValue()
+    int GetFirstEmptySlot()
     {
         for(int i = 0; i<m_Values.Length; ++i)
         {
@@ -153,10 +153,10 @@ public class AgeGatePopup : Window
 
     public void OnClickNumber(int i_num)
     {
-        int value = GetLastValue();
-        if(value != -1)
+        int slot = GetFirstEmptySlot();
+        if(slot != -1)
         {
-            m_Values[value] = i_num;
+            m_Values[slot] = i_num;
             ShowValues();
         }
     }

@@ -42,7 +42,7 @@ public class AssetsLoader_Singe : AssetsLoader
         bool _isBigSingeUnlocked = _isChimpUnlocked || _isGorillaUnlocked;
 
         // Values beyond Parrot are treated as Random as well.
-        if (mSingeType == SingeType.Random || (int)mSingeType > 4)
+        if (mSingeType == SingeType.Random || mSingeType > SingeType.Parrot)
         {
             List<int> _singeFromEasyToHardCompletion = new List<int>();
             //Add Singes only if they are unlocked
@@ -56,7 +56,7 @@ public class AssetsLoader_Singe : AssetsLoader
                     //if no big singe is unlocked, you can spawn what every you want! It's the most easy here
 
 
-                    for (int i = 0; i < 10; ++i) { _singeFromEasyToHardCompletion.Add(2); }
+                    for (int i = 0; i < 10; ++i) { _singeFromEasyToHardCompletion.Add((int)SingeType.Spider); }
                 }
             }
 
@@ -66,7 +66,7 @@ public class AssetsLoader_Singe : AssetsLoader
                 if (_lastGeneratedType != SingeType.Chimp)
                 {
                     //Always spawn the other than haven't spawn the last one
-                    for (int i = 0; i < 10; ++i) { _singeFromEasyToHardCompletion.Add(0); }
+                    for (int i = 0; i < 10; ++i) { _singeFromEasyToHardCompletion.Add((int)SingeType.Chimp); }
                 }
             }
 
@@ -74,7 +74,7 @@ public class AssetsLoader_Singe : AssetsLoader
             {
                 if (_lastGeneratedType != SingeType.Gorilla)                {
                     //Always spawn the other than haven't spawn the last one
-                    for (int i = 0; i < 10; ++i) { _singeFromEasyToHardCompletion.Add(1); }
+                    for (int i = 0; i < 10; ++i) { _singeFromEasyToHardCompletion.Add((int)SingeType.Gorilla); }
                 }
             }
 

@@ -465,7 +465,7 @@ public class GameManager : Singleton<GameManager>
 
     void GiveSecondChance()
     {
-        GameObject fx = Instantiate(m_Player.m_ExplosionFX) as GameObject;
+        GameObject fx = Instantiate(m_Player.m_ExplosionFX);
         fx.transform.position = m_Player.transform.position;
 
         // Set first, so EndGame ignores further calls and EndGameForReal skips its explosion while
@@ -524,7 +524,7 @@ public class GameManager : Singleton<GameManager>
         m_Player.m_CurrentVehicule.Driver.transform.localPosition = new Vector3(0f, 0f, 0f);
         m_Player.m_CurrentVehicule.Driver.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
 
-        GameObject fx = Instantiate(m_Player.m_ExplosionFX) as GameObject;
+        GameObject fx = Instantiate(m_Player.m_ExplosionFX);
         fx.transform.position = m_Player.transform.position;
         
         // pool groogy
@@ -621,7 +621,7 @@ public class GameManager : Singleton<GameManager>
     {
         if(!m_AskingForSecondChance)
         {
-            GameObject fx = Instantiate(m_Player.m_ExplosionFX) as GameObject;
+            GameObject fx = Instantiate(m_Player.m_ExplosionFX);
             fx.transform.position = m_Player.transform.position;
         }
 

@@ -25,7 +25,7 @@ public class MonkeyLayout : MonoBehaviour
 			if (l_MonkeyData.m_InShop == true)
 			{
 				//Create panel
-				MonkeyPanel lo_Panel = Instantiate(m_MonkeyPanelPrefab).GetComponent<MonkeyPanel>() as MonkeyPanel;
+				MonkeyPanel lo_Panel = Instantiate(m_MonkeyPanelPrefab).GetComponent<MonkeyPanel>();
 
 				//Data
 				lo_Panel.m_Title.text = Singleton<LocalizationManager>.Instance.GetString(l_MonkeyData.m_Name);
@@ -36,10 +36,10 @@ public class MonkeyLayout : MonoBehaviour
 					// A cost of zero shows the localized free label instead of "0".
 					if (l_MonkeyData.m_Cost == 0)
 						l_Cost = Singleton<LocalizationManager>.Instance.GetString(LocID.id_Toybox_Price_Free);
-					lo_Text.text = l_Cost.ToString();
+					lo_Text.text = l_Cost;
 				}
 
-				GameObject lo_MonkeyModel = Instantiate(l_MonkeyData.m_Model, lo_Panel.m_MonkeyModelVisual.transform) as GameObject;
+				GameObject lo_MonkeyModel = Instantiate(l_MonkeyData.m_Model, lo_Panel.m_MonkeyModelVisual.transform);
 				// The model is reset to the visual's origin with unit scale and no rotation, so
 				// the prefab's own transform does not offset it.
 				lo_MonkeyModel.transform.localScale = Vector3.one;

@@ -13,15 +13,15 @@ public class MonkeyManager : Singleton<MonkeyManager>
 	{
 		string[] _AllMonkeyTypes = System.Enum.GetNames(typeof(MonkeyType));
 
-		foreach (string monkeyIndex in _AllMonkeyTypes)
+		foreach (string monkeyName in _AllMonkeyTypes)
 		{
-			if (monkeyIndex.Equals("None"))
+			if (monkeyName.Equals("None"))
 			{
 				continue;
 			}
 			else
 			{
-				MonkeyType _MonkeyEnum = (MonkeyType)System.Enum.Parse(typeof(MonkeyType), monkeyIndex); 
+				MonkeyType _MonkeyEnum = (MonkeyType)System.Enum.Parse(typeof(MonkeyType), monkeyName); 
 				m_MonkeysUnlocked[_MonkeyEnum] = 0;
 			}
 		}

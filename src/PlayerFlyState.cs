@@ -97,14 +97,14 @@ public class PlayerFlyState : State
 
     private void UpdateDirection()
     {
-        float l_FloatRotation = m_Flyer.m_CarryDescentRotationSpeed;
+        float l_RotationSpeed = m_Flyer.m_CarryDescentRotationSpeed;
         if (m_GoalDirection == 1)
         {
-            l_FloatRotation = m_Flyer.m_CarryAscensionRotationSpeed;
+            l_RotationSpeed = m_Flyer.m_CarryAscensionRotationSpeed;
         }
 
         // The goal of +1 or -1 gives the sign; the value is degrees per physics step.
-        float l_RotationFromDirection = m_GoalDirection * l_FloatRotation;
+        float l_RotationFromDirection = m_GoalDirection * l_RotationSpeed;
 
         // Rotating keeps the vector at length 1.
         m_Direction = Quaternion.Euler(new Vector3(0.0f, 0.0f, l_RotationFromDirection)) * m_Direction;

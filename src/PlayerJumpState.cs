@@ -143,15 +143,14 @@ public class PlayerJumpState : State
         
         float l_Decceleration = m_Player.m_DeccelerationSpeed;
          
-        float l_Temp = l_Angle;
-        if (l_Temp >= 180.0f)
+        float l_Tilt = l_Angle;
+        if (l_Tilt >= 180.0f)
         {
-            l_Temp = 360.0f - l_Temp;
+            l_Tilt = 360.0f - l_Tilt;
         }
-        float l_Ratio = l_Temp / 180.0f;
+        float l_Ratio = l_Tilt / 180.0f;
 
-        float l_Value = l_Decceleration * l_Ratio;
-        return l_Value;
+        return l_Decceleration * l_Ratio;
         
     }
 }

@@ -30,7 +30,7 @@ public class PowerupLayout : MonoBehaviour
 				if (Singleton<PowerupManager>.Instance.IsPowerupInShop(l_PowerType) == true)
 				{
 					//Create panel
-					PowerupPanel lo_Panel = Instantiate(m_PowerupPanelPrefab).GetComponent<PowerupPanel>() as PowerupPanel;
+					PowerupPanel lo_Panel = Instantiate(m_PowerupPanelPrefab).GetComponent<PowerupPanel>();
 
 					//Events
 					lo_Panel.m_Type = l_PowerType;

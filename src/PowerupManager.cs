@@ -163,19 +163,19 @@ public class PowerupManager : Singleton<PowerupManager>
 
         foreach (int oldKey in OldSaveInfo.Keys)
         {
-            PowerupType temp = (PowerupType)oldKey;
-            m_PowerupUpgrades[temp] = OldSaveInfo[oldKey];
+            PowerupType type = (PowerupType)oldKey;
+            m_PowerupUpgrades[type] = OldSaveInfo[oldKey];
 
             returnDic[oldKey] = OldSaveInfo[oldKey];
         }
            
         foreach (int newKey in NewSaveInfo.Keys)
         {
-            PowerupType temp = (PowerupType)newKey;
+            PowerupType type = (PowerupType)newKey;
 
-            if (NewSaveInfo[newKey] > m_PowerupUpgrades[temp])
+            if (NewSaveInfo[newKey] > m_PowerupUpgrades[type])
             {
-                m_PowerupUpgrades[temp] = NewSaveInfo[newKey];
+                m_PowerupUpgrades[type] = NewSaveInfo[newKey];
                 returnDic[newKey] = NewSaveInfo[newKey];
             }
         }
@@ -185,10 +185,10 @@ public class PowerupManager : Singleton<PowerupManager>
 
     public void LoadProfile(Dictionary<int, int> saveInfo)
     {
-        foreach (int oldKey in saveInfo.Keys)
+        foreach (int key in saveInfo.Keys)
         {
-            PowerupType temp = (PowerupType)oldKey;
-            m_PowerupUpgrades[temp] = saveInfo[oldKey];
+            PowerupType type = (PowerupType)key;
+            m_PowerupUpgrades[type] = saveInfo[key];
         }
     }
 

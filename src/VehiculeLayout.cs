@@ -34,7 +34,7 @@ public class VehiculeLayout : MonoBehaviour
 			if (l_VehiculeData.m_InShop == true)
 			{			
 				//Create panel
-				VehiculePanel lo_Panel = Instantiate(m_VehiculePanelPrefab).GetComponent<VehiculePanel>() as VehiculePanel;
+				VehiculePanel lo_Panel = Instantiate(m_VehiculePanelPrefab).GetComponent<VehiculePanel>();
 				Vehicule lo_Vehicule = l_VehiculeData.m_Prefab.GetComponent<Vehicule>();	
 
 				lo_Panel.m_NameLabel.text = Singleton<LocalizationManager>.Instance.GetString(l_VehiculeData.m_Name);

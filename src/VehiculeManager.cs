@@ -79,8 +79,7 @@ public class VehiculeManager : Singleton<VehiculeManager>
     
     public int GetLastestUpgradeVehiculeIndex()
     {
-        int ret = m_VehiculeUpgrades[VehiculeType.Default];
-        return ret;
+        return m_VehiculeUpgrades[VehiculeType.Default];
     }
 
 	public bool IsVehiculeUnlocked(int upgrade)
