@@ -183,8 +183,8 @@ public class Boulder : InteractiveElement
         // being 0.5 ahead gives -0.5.
         if (m_Transform.position.x >= playerPos.x && !GameManager.Instance.GameEnded && !GameManager.Instance.m_AskingForSecondChance)
         {
-            float oldDistance = playerPos.x - m_Transform.position.x;
-            SetVelocity(oldDistance, m_Rigidbody.velocity.y);
+            float gap = playerPos.x - m_Transform.position.x;
+            SetVelocity(gap, m_Rigidbody.velocity.y);
         }
 
         GetGroundBelow();

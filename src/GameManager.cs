@@ -490,7 +490,7 @@ public class GameManager : Singleton<GameManager>
 
     void OnSecondChanceAccept()
     {
-        m_GroogySwimmington.GetComponent<GroogySwimmington>().Revive();
+        m_GroogySwimmington.Revive();
         m_GroogySwimmington.OnRevive += OnReviveAnimationFinish;
         Singleton<RenneVan.AudioManager>.Instance.Stop(RenneVan.AudioID_Global.game_boulder_explosion);
     }
@@ -507,11 +507,11 @@ public class GameManager : Singleton<GameManager>
 
         // Run coins are spent first and the profile balance covers the rest. Cost 150 with 90
         // collected: 90 from the run, 60 from the profile.
-        int paidWithCoins = Mathf.Min(CoinsCollected, m_CurrentSaveMeCost);
-        int paidWithGems = m_CurrentSaveMeCost - paidWithCoins;
+        int paidFromRun = Mathf.Min(CoinsCollected, m_CurrentSaveMeCost);
+        int paidFromProfile = m_CurrentSaveMeCost - paidFromRun;
        
-        mCoins -= paidWithCoins;
-        Singleton<ProfileManager>.Instance.CurrentProfile.m_Coins -= paidWithGems;
+        mCoins -= paidFromRun;
+        Singleton<ProfileManager>.Instance.CurrentProfile.m_Coins -= paidFromProfile;
         // Refreshes the HUD coin count after the deduction.
         AddCoins(0);
 
@@ -585,7 +585,7 @@ public class GameManager : Singleton<GameManager>
             m_GroogySwimmington.m_ChaSwimmington.GetComponent<Swimmington>().SetTint(tint);
 
             Vector3 playerPos = m_Player.m_Transform.position;
-            Vector3 monkeyPos = playerPos;
+            Vector3 groggyPos = playerPos;
 
             int layerMask = LayerMask.GetMask("Ground", "Obstacle_Ground", "Second_Ground", "Under_Ground");
             // Looks down 200 units for any ground layer. With no hit, both objects keep the
@@ -596,13 +596,13 @@ public class GameManager : Singleton<GameManager>
             {
                 // GroogySwimmington sits 1 unit above the ground. The hidden player sits half its
                 // size plus 0.1 above it.
-                playerPos.y = hit.point.y + 1.0f;
-                monkeyPos.y = hit.point.y + m_Player.m_Size / 2.0f + 0.1f;
+                groggyPos.y = hit.point.y + 1.0f;
+                playerPos.y = hit.point.y + m_Player.m_Size / 2.0f + 0.1f;
             }
 
             m_GroogySwimmington.m_Transform.localEulerAngles = m_Player.m_Transform.localEulerAngles;
-            m_GroogySwimmington.m_Transform.position = playerPos;
-            m_Player.m_Transform.position = monkeyPos;
+            m_GroogySwimmington.m_Transform.position = groggyPos;
+            m_Player.m_Transform.position = playerPos;
 
             m_Camera.ExitDanger();
 

@@ -129,9 +129,9 @@ public class HUDWindow : Window {
 
     public void OnClick_Pause()
     {
-        TutorialPopup handler = WindowManager.Instance.GetWindow(WindowID.ID.TutorialPopup) as TutorialPopup;
+        TutorialPopup tutorial = WindowManager.Instance.GetWindow(WindowID.ID.TutorialPopup) as TutorialPopup;
         // Pausing is refused while the tutorial popup is open.
-        if (handler == null) // don't allow pausing if tutorial popup is on
+        if (tutorial == null) // don't allow pausing if tutorial popup is on
         {
             WindowManager.Instance.AddWindow(WindowID.ID.PausePopup, null);
             MessageManager.Broadcast(MessageIDs.MSG_Pause, true);
@@ -197,9 +197,9 @@ public class HUDWindow : Window {
         return null;
     }
 
-    private void OnScore(ScoreManager.ScoreType i_ID, string i_Label, int i_Score, bool m_ShowInHUD)
+    private void OnScore(ScoreManager.ScoreType i_ID, string i_Label, int i_Score, bool i_ShowInHUD)
     {
-        if (m_ShowInHUD == true)
+        if (i_ShowInHUD == true)
         {
             // Backflip scores are logged only while the vehicle carries at least one monkey.
             if (i_ID != ScoreManager.ScoreType.BackflipMonkey || GameManager.Instance.m_Player.m_CurrentVehicule.CarriedMonkeysCount > 0)
@@ -252,22 +252,22 @@ public class HUDWindow : Window {
     {
         // Elements come from the pool and go back there. They are not instantiated here.
         GameObject obj = PoolManager.Instance.GetObjectForType(m_ScoreLogElementPrefab.name, false);
-        ScoreLogElement handler = obj.GetComponent<ScoreLogElement>();
+        ScoreLogElement element = obj.GetComponent<ScoreLogElement>();
 
         if (i_Score != 0)
         {
-            handler.PlayNOFX(i_Type, i_Text, i_Score);
+            element.PlayNOFX(i_Type, i_Text, i_Score);
         }
         else
         {
-            handler.PlayNOFX(i_Type, i_Text);
+            element.PlayNOFX(i_Type, i_Text);
         }
 
-        handler.transform.SetParent(m_ScoreLog.transform);
-        handler.transform.localScale = Vector3.one;
+        element.transform.SetParent(m_ScoreLog.transform);
+        element.transform.localScale = Vector3.one;
 
-        handler.OnFinish += OnScoreLogElementEnd;
-        m_ScoreElements.Add(handler);
+        element.OnFinish += OnScoreLogElementEnd;
+        m_ScoreElements.Add(element);
 
         // At most three lines are kept. A fourth asks the oldest, at index 0, to end, and it
         // leaves the list through OnFinish.

@@ -76,8 +76,8 @@ public class LevelSelectorWindow : Window
     {
         // A video counts as playing while the StartVideoPopup window exists. Every click handler
         // returns early in that case.
-        Window handler = WindowManager.Instance.GetWindow(WindowID.ID.StartVideoPopup);
-        return handler != null;
+        Window video = WindowManager.Instance.GetWindow(WindowID.ID.StartVideoPopup);
+        return video != null;
     }
 
     //----------------------------------------------------------
@@ -165,8 +165,8 @@ public class LevelSelectorWindow : Window
         {
             WindowManager.Instance.AddWindow(WindowID.ID.StartVideoPopup);
             // The popup is fetched right after being added and is expected to be present.
-            StartVideoPopup handler = WindowManager.Instance.GetWindow(WindowID.ID.StartVideoPopup) as StartVideoPopup;
-            handler.InitVideo1();
+            StartVideoPopup popup = WindowManager.Instance.GetWindow(WindowID.ID.StartVideoPopup) as StartVideoPopup;
+            popup.InitVideo1();
         }
         else
         {
@@ -182,8 +182,8 @@ public class LevelSelectorWindow : Window
         if (IsNetAccessible())
         {
             WindowManager.Instance.AddWindow(WindowID.ID.StartVideoPopup);
-            StartVideoPopup handler = WindowManager.Instance.GetWindow(WindowID.ID.StartVideoPopup) as StartVideoPopup;
-            handler.InitVideo2();
+            StartVideoPopup popup = WindowManager.Instance.GetWindow(WindowID.ID.StartVideoPopup) as StartVideoPopup;
+            popup.InitVideo2();
         }
         else
         {
@@ -226,8 +226,8 @@ public class LevelSelectorWindow : Window
     private void ShowInternetPopup()
     {
         WindowManager.Instance.AddWindow(WindowID.ID.MessagePopup);
-        MessagePopup handler = WindowManager.Instance.GetWindow(WindowID.ID.MessagePopup) as MessagePopup;
-        handler.SetInfoPopup(Singleton<LocalizationManager>.Instance.GetString(LocID.id_Video_NoInternet_Title), Singleton<LocalizationManager>.Instance.GetString(LocID.id_Video_NoInternet_Text));
+        MessagePopup popup = WindowManager.Instance.GetWindow(WindowID.ID.MessagePopup) as MessagePopup;
+        popup.SetInfoPopup(Singleton<LocalizationManager>.Instance.GetString(LocID.id_Video_NoInternet_Title), Singleton<LocalizationManager>.Instance.GetString(LocID.id_Video_NoInternet_Text));
     }
 
     private void SetDay()

@@ -234,8 +234,6 @@ public class MovieManager : Singleton<MovieManager>
         {
             m_Paused = false;
             ValnorexMovieMgr_Resume();
-
-            m_Paused = false;
         }
     }
 

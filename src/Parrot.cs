@@ -198,11 +198,10 @@ public class Parrot : InteractiveElement
         float minDistance = int.MaxValue;
 
         int hitCount = Physics2D.RaycastNonAlloc(transform.position, Vector2.down, m_HitsTemp, 600f, GroundBelow_Mask);
-        int IndexMax = hitCount;
-        for (int i = 0; i < IndexMax; ++i)
+        for (int i = 0; i < hitCount; ++i)
         {
-            int layerMask = m_HitsTemp[i].collider.gameObject.layer;
-            if (layerMask != Underground_Layer)
+            int layer = m_HitsTemp[i].collider.gameObject.layer;
+            if (layer != Underground_Layer)
             {
                 if (m_HitsTemp[i].distance < minDistance)
                 {
@@ -229,8 +228,7 @@ public class Parrot : InteractiveElement
         // to 200 below, so underground ahead is seen before the parrot reaches it.
         Vector3 position = transform.position + new Vector3(30f, 100f, 0f);
         int hitCount = Physics2D.RaycastNonAlloc(position, Vector2.down, m_HitsTemp, 300f, Underground_Mask);
-        int IndexMax = hitCount;
-        for (int i = 0; i < IndexMax; ++i)
+        for (int i = 0; i < hitCount; ++i)
         {
             m_UndergroundSight.m_Position = m_HitsTemp[i].point;
             m_UndergroundSight.m_DistanceFromPlayer = m_HitsTemp[i].distance;
@@ -290,8 +288,7 @@ public class Parrot : InteractiveElement
     public void SmoothRotateTo(Quaternion rotation, float speed)
     {
         // speed is the maximum number of degrees turned per call, which is once per fixed step.
-        Quaternion newRotation = Quaternion.RotateTowards(transform.rotation, rotation, speed);
-        transform.rotation = newRotation;
+        transform.rotation = Quaternion.RotateTowards(transform.rotation, rotation, speed);
     }
     public void ReleasePlayer()
     {

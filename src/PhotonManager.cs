@@ -350,7 +350,7 @@ public class PhotonManager : Singleton<PhotonManager>
     {
         m_IsLogginIn = true;
         m_IsPhotonUser = true;
-        m_IsGuest = CurrentProfile.m_Name.Contains("Guest"); ;
+        m_IsGuest = CurrentProfile.m_Name.Contains("Guest");
 
         CurrentProfile.m_Name = userName;
         CurrentProfile.m_Password = password;
@@ -456,7 +456,6 @@ public class PhotonManager : Singleton<PhotonManager>
             }
 
             string gameData = (string)data["Game"];
-            int savediconId = CurrentProfile.m_IconId;
             ReadGameData(gameData);
         }
         else
@@ -478,7 +477,7 @@ public class PhotonManager : Singleton<PhotonManager>
             MemoryStream memStream = new MemoryStream(bytes);
             using (var reader = new BinaryReader(memStream))
             {
-                Profile loadProfile = new Profile();
+                Profile loadProfile;
                 DravatroSerialization.DravatroSerializerClass<Profile>.Read(reader, out loadProfile);
 
                 Singleton<ProfileManager>.Instance.MergeProfile(loadProfile);
