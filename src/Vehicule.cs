@@ -345,11 +345,11 @@ public class Vehicule : MonoBehaviour
   }
 
   /// <summary>
-  /// ID value 0 maps to the spider seat. Types other than the three listed get null.
+  /// Types other than the three listed get null.
   /// </summary>
   private MonkeySeat GetSeatForMonkey(Monkey i_Monkey)
   {
-    if ((int)i_Monkey.m_UniqueID == 0)
+    if (i_Monkey.m_UniqueID == MonkeyType.Spider)
     {
       return m_SpiderSeat;
     }
@@ -478,7 +478,7 @@ public class Vehicule : MonoBehaviour
   /// </summary>
   protected void PlayHitSound()
   {
-    if ((int)Driver.m_UniqueID == 0)
+    if (Driver.m_UniqueID == MonkeyType.Spider)
     {
       Singleton<AudioManager>.Instance.Play(AudioID_Global.game_monkey_hit);
     }
@@ -587,7 +587,7 @@ public class Vehicule : MonoBehaviour
 
     if (!i_Backflipped)
     {
-      if ((int)Driver.m_UniqueID == 0)
+      if (Driver.m_UniqueID == MonkeyType.Spider)
       {
         Singleton<AudioManager>.Instance.Play(AudioID_Global.game_monkey_land);
       }
@@ -602,7 +602,7 @@ public class Vehicule : MonoBehaviour
     }
     else
     {
-      if ((int)Driver.m_UniqueID == 0)
+      if (Driver.m_UniqueID == MonkeyType.Spider)
       {
         Singleton<AudioManager>.Instance.Play(AudioID_Global.game_monkey_landflip);
       }
@@ -631,7 +631,7 @@ public class Vehicule : MonoBehaviour
     {
       StopRunAudio();
     }
-    if ((int)Driver.m_UniqueID == 0)
+    if (Driver.m_UniqueID == MonkeyType.Spider)
     {
       Singleton<AudioManager>.Instance.Play(AudioID_Global.game_monkey_jump);
     }
