@@ -34,17 +34,17 @@ public class AssetsLoader_PowerUp : AssetsLoader
         PowerUpType _powerUpType = mPowerUpType;
         // Each power-up included in the build adds 10 entries holding its enum value, so included
         // types are equally likely. With two included, the list has 20 entries and each has 1/2
-        // odds. The values 1, 2 and 3 must stay aligned with PowerUpType.
+        // odds.
         if (mPowerUpType == PowerUpType.Random)
         {
             List<int> _powerUpFromEasyToHardCompletion = new List<int>();
             //Add Powerups only if there in the configuration
             if(Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.Magnet).m_IncludeInBuild)
-                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(1); }
+                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add((int)PowerUpType.CoinMagnet); }
             if(Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.Invincible).m_IncludeInBuild)
-                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(2); }
+                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add((int)PowerUpType.Invincibility); }
             if(Singleton<PowerupManager>.Instance.GetLatestUpgradeData(PowerupType.CoinMultiplier).m_IncludeInBuild)
-                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add(3); }
+                for (int i = 0; i < 10; ++i) { _powerUpFromEasyToHardCompletion.Add((int)PowerUpType.Multiplier); }
 
             // Range excludes its maximum, so the index stays within 0..Count-1. With none included,
             // nothing is placed.
